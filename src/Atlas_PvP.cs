@@ -1,0 +1,105 @@
+using UnityEngine;
+using Spine;
+
+/// <summary>
+/// PvP hero with a five-hit combo; both sides stop and take the combo cooldown once it ends.
+/// </summary>
+public class Atlas_PvP : PvPPlayerControl
+{
+    private int maxAttack = 5;
+
+    public override void Start()
+    {
+        // Must precede base.Start() so the base setup uses this move animation.
+        move = "yidong2";
+        base.Start();
+    }
+
+    public override void Update()
+    {
+        base.Update();
+    }
+    public override void AnimComplete(TrackEntry entry)
+    {
+        base.AnimComplete(entry);
+        if (entry.Animation.Name == attack1 || entry.Animation.Name == attack2
+            || entry.Animation.Name == attack3 || entry.Animation.Name == attack4 ||
+            entry.Animation.Name == attack5)
+        {
+            // Five hits end the combo: the counter wraps to 0 and attacking stops until the
+            // cooldown runs out.
+            if (countAttack >= maxAttack)
+            {
+                countAttack = 0;
+                // Unlike the story heroes, this applies to the player too, not only the computer
+                // side.
+                isAttack = false;
+                isAttacking = false;
+                coolDownTimeIsComAttack = maxCoolDownTimeIsComAttack;
+
+            }
+        }
+    }
+
+    public override void OnEvent(TrackEntry entry, Event e)
+    {
+        base.OnEvent(entry, e);
+    }
+
+    public override void PlayerAttack()
+    {
+        base.PlayerAttack();
+    }
+
+    public override void ComboAttack()
+    {
+        if (isAttack)
+        {
+            if (CountDownTimeDelayAttack())
+            {
+                // Cases 0 to 4 cover the five hits; any other value plays nothing but still sets
+                // the delay.
+                switch (countAttack)
+                {
+                    case 0:
+                        SetAnim(attack1, false);
+                        break;
+
+                    case 1:
+                        SetAnim(attack2, false);
+                        break;
+
+                    case 2:
+                        SetAnim(attack3, false);
+                        break;
+
+                    case 3:
+                        SetAnim(attack4, false);
+                        break;
+
+                    case 4:
+                        SetAnim(attack5, false);
+                        break;
+
+                    default: break;
+                }
+                coolDownTimeIsPlayerAttack = 1f;
+            }
+        }
+    }
+
+    public override void PlayerSkill1()
+    {
+        base.PlayerSkill1();
+    }
+
+    public override void PlayerSkill2()
+    {
+        base.PlayerSkill2();
+    }
+
+    public override void PlayerSkill3()
+    {
+        base.PlayerSkill3();
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SpawnItemControl : MonoBehaviour
+{
+	private void Start()
+	{
+	}
+
+	/// <summary>
+	/// Creates one inventory entry from the prefab under the scrolling list content and records it
+	/// in lstItem.
+	/// </summary>
+	public void SpawnBagButton(ItemBags _itemBags, int _itemIndex)
+	{
+		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.bagItemPrefabs, this.parentContent.position, Quaternion.identity);
+		// Reparenting can change the scale, so it is reset to 1 afterwards.
+		gameObject.transform.SetParent(this.parentContent);
+		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+		gameObject.GetComponent<ItemBagControl>().GetItemIndex(this._Main, _itemBags, _itemIndex);
+		this.lstItem.Add(gameObject);
+	}
+
+	public List<GameObject> lstItem;
+
+	public MainControl _Main;
+
+	public Transform parentContent;
+
+	public GameObject bagItemPrefabs;
+}

@@ -1,0 +1,87 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class XiNiu : EnemyControl
+{
+    public BoxCollider2D redBox;
+    public BoxCollider2D hitTypeBox;
+    public override void EnemyAttack()
+    {
+       
+        base.EnemyAttack();
+
+        redBox.enabled = true;
+        if (numberAttack == 1)
+        {
+            SetAnim(attack1, false);
+
+        }
+        else if (numberAttack == 2)
+        {
+            SetAnim(attack2, false);
+            
+            // Only the second attack plays sound 0.
+            AudioManager.Instance.PlayAudioOther(0);
+            
+        }
+        else if (numberAttack == 3)
+        {
+            SetAnim(attack3, false);
+
+        }
+    }
+
+   
+    public override void AnimComplete(Spine.TrackEntry entry)
+    {
+        base.AnimComplete(entry);
+
+        if (entry.Animation.Name == attack1 || entry.Animation.Name == attack2 || entry.Animation.Name == attack3 )
+        {
+    
+            isAttacking = false;
+            isSetDistanceAttack = false;
+            // Closing redBox here ends the damage window for all three attacks.
+            redBox.enabled = false;
+        }
+    }
+   
+    public override void EnemyBeHitType(Spine.Event e)
+    {
+        base.EnemyBeHitType(e);
+        hitTypeBox.enabled = true;
+        StartCoroutine(DelaySetEnemyBeHitType(e.Int));
+    }
+
+    IEnumerator DelaySetEnemyBeHitType(int beHitTypeValue)
+    {
+        yield return new WaitForSeconds(0.05f);
+
+        SetEnemyBeHitType(beHitTypeValue);
+       
+    }
+
+    private void SetEnemyBeHitType(int beHitTypeValue)
+    {
+        // Each player caught during the 0.05 s window receives the event's int once before the
+        // list is cleared.
+        if (_UIGame.lstPlayerSetEnemyBeHitType.Count > 0)
+        {
+            for (int i = 0; i < _UIGame.lstPlayerSetEnemyBeHitType.Count; i++)
+            {
+                _UIGame.lstPlayerSetEnemyBeHitType[i].GetComponent<PlayerControl>().GetHitEnemy(beHitTypeValue, gameObject);
+            }
+
+            
+            _UIGame.lstPlayerSetEnemyBeHitType.Clear();
+            hitTypeBox.enabled = false;
+        }
+        else
+        {
+            hitTypeBox.enabled = false;
+        }
+            
+    }
+    
+}
