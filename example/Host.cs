@@ -65,14 +65,17 @@ namespace ExampleHost
         public static void Prefab(string path, params Type[] components) => PrefabsByPath[path] = components;
         public static void PrefabField(string classField, params Type[] components) => PrefabsByField[classField] = components;
 
-        // Starts the game afresh (prefs from the folder, or the PREFS_FOLDER setting) on the first scene.
+        // Starts the game afresh (prefs from the folder, or the PREFS_FOLDER setting) on the first scene
+        // (none when null).
         public static void Start(string prefsFolder = null, string firstScene = "LoadingFirst")
         {
             Engine.Reset(prefsFolder);
             Engine.SceneBuilder = Build;
             Engine.PrefabProvider = path => PrefabsByPath.TryGetValue(path, out var types) ? MakePrefab(Path.GetFileName(path), types) : null;
             popupsShown = 0;
-            Load(firstScene);
+            frames = 0;
+            showAfter = -1;
+            if (firstScene != null) Load(firstScene);
         }
 
         public static void Load(string scene) => Engine.LoadSceneNow(scene);
