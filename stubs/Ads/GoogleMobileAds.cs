@@ -37,6 +37,7 @@ namespace GoogleMobileAds.Api
             OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
 
         public bool IsLoaded() => false;
+        internal static void Reset() { Instance.OnAdLoaded = null; Instance.OnAdFailedToLoad = null; Instance.OnAdRewarded = null; }
         public void Show() { }
     }
 }

@@ -15,6 +15,7 @@ namespace HedgehogTeam.EasyTouch
         public delegate void TouchDownHandler(Gesture gesture);
         public static event TouchDownHandler On_TouchDown;
         internal static void RaiseTouchDown(Gesture gesture) => On_TouchDown?.Invoke(gesture);
+        internal static void Reset() => On_TouchDown = null;
     }
 }
 

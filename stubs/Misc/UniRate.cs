@@ -6,6 +6,7 @@ public class UniRate
 
     public static UniRate Instance { get; } = new UniRate();
 
+    internal void Reset() => OnUserAttemptToRate = null;
     public void RateIfNetworkAvailable() => UnityEngine.Debug.Log("UniRate: rate the game");
     public void PromptIfNetworkAvailable() => UnityEngine.Debug.Log("UniRate: prompt to rate the game");
 }

@@ -56,6 +56,9 @@ namespace StandIn
             Popups.Shown.Clear();
             Store.Pays = false;
             Facebook.Unity.FB.IsLoggedIn = false;
+            GoogleMobileAds.Api.RewardBasedVideoAd.Reset();
+            HedgehogTeam.EasyTouch.EasyTouch.Reset();
+            UniRate.Instance.Reset();
         }
 
         // ---- objects ----
@@ -345,7 +348,7 @@ namespace StandIn
             if (obj is Component c && !(c is Transform))
             {
                 EndComponent(c);
-                c.go.components.Remove(c);
+                c.go.components.RemoveAll(x => ReferenceEquals(x, c));
                 return;
             }
             var root = obj is Transform tr ? tr.go : obj as GameObject;
@@ -353,8 +356,9 @@ namespace StandIn
             var tree = Tree(root).ToList();
             foreach (var go in tree)
                 foreach (var comp in go.components.ToList()) EndComponent(comp);
-            foreach (var go in tree) { go.destroyed = true; live.Remove(go); }
-            root.transform.parentT?.children.Remove(root.transform);
+            foreach (var go in tree) go.destroyed = true;
+            live.RemoveAll(g => g.destroyed);
+            root.transform.parentT?.children.RemoveAll(t => ReferenceEquals(t, root.transform));
         }
 
         static void EndComponent(Component c)

@@ -151,7 +151,7 @@ namespace UnityEngine
         public void SetParent(Transform p)
         {
             var world = position;
-            parentT?.children.Remove(this);
+            parentT?.children.RemoveAll(t => ReferenceEquals(t, this));
             parentT = p;
             p?.children.Add(this);
             position = world;
