@@ -74,7 +74,7 @@ namespace StandIn
         // Objects made inside the scope are assets (prefabs): they get no messages until cloned.
         public static IDisposable AssetScope() { assetScope++; return new Scope(() => assetScope--); }
         // Awake/OnEnable wait until the scope ends (a scene or prefab is wired first, as Unity loads it).
-        public static IDisposable DeferScope()
+        internal static IDisposable DeferScope()
         {
             deferring++;
             return new Scope(() => { if (--deferring == 0) foreach (var g in live.ToList()) if (g.transform.parentT == null) Refresh(g); });
@@ -92,9 +92,7 @@ namespace StandIn
         }
 
         public static bool IsActive(GameObject go) => !go.destroyed && go.activeInHierarchy;
-        public static bool IsAsset(GameObject go) => go.isAsset;
         public static IReadOnlyList<Component> Components(GameObject go) => go.components;
-        public static IEnumerable<GameObject> Children(GameObject go) => go.transform.children.Select(t => t.go);
 
         internal static void Register(GameObject go) { if (!go.isAsset) live.Add(go); }
 
@@ -263,7 +261,7 @@ namespace StandIn
             live.Where(g => !g.destroyed).SelectMany(g => g.components).OfType<MonoBehaviour>()
                 .Where(mb => mb.onState && !mb.destroyed).ToList();
 
-        public static void SendToAll(string message, params object[] args)
+        internal static void SendToAll(string message, params object[] args)
         {
             foreach (var mb in Running()) Send(mb, message, args);
         }
