@@ -4,6 +4,7 @@ using UnityEngine;
 public class HeroInfo{
 	public Info[] lstInfo;
 
+	public HeroInfo(){}
 	public HeroInfo(Info[] _lstInfo){
 		lstInfo = _lstInfo;
 	}
