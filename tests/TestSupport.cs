@@ -43,11 +43,11 @@ namespace GameTests
         public static IReadOnlyList<(string Title, string Message)> Popups => StandIn.Popups.Shown;
 
         // Starts the server stand-in on a free loopback port and points SERVER_URL at it.
-        // TODO(lead): fill in once stubs/GameServer is merged (branch `server`) and referenced from
-        // Game.Tests.csproj:
-        //     var server = new StandIn.GameServer(0);
-        //     Environment.SetEnvironmentVariable("SERVER_URL", server.Url);
-        //     return server;   // tests dispose it
-        public static IDisposable StartServer() => throw new NotImplementedException("TODO(lead): GameServer not merged yet");
+        public static StandIn.GameServer StartServer()
+        {
+            var server = new StandIn.GameServer(0);
+            Environment.SetEnvironmentVariable("SERVER_URL", server.Url);
+            return server;   // tests dispose it
+        }
     }
 }

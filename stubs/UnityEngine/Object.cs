@@ -41,7 +41,7 @@ namespace UnityEngine
         internal bool kept;
         internal readonly List<Component> components = new List<Component>();
 
-        internal GameObject(string name)
+        public GameObject(string name)
         {
             this.name = name;
             isAsset = Engine.assetScope > 0;
