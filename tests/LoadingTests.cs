@@ -78,6 +78,7 @@ namespace GameTests
         public void LoadingShowsOneHeroThenGoesOnAfterTwoSeconds(int typeLoading, string next)
         {
             Fresh();
+            ObscuredPrefs.SetInt("Tut", 8);   // past the tutorial, which Main would otherwise start at once
             LoadingController.typeLoading = typeLoading;
             Load("Loading");
             var screen = Screen();

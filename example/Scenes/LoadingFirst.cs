@@ -12,7 +12,9 @@ namespace ExampleHost
         internal static void Register()
         {
             Host.Kept.Add(("SaveGameController", typeof(SaveGameController)));
-            Host.Kept.Add(("AudioManager", typeof(AudioManager)));
+            Host.Kept.Add(("PayManager", typeof(PayManager)));
+            Host.Kept.Add(("AdsVideoController", typeof(AdsVideoController)));
+            Host.Kept.Add(("DataControl", typeof(DataControl)));
             Host.Scene("LoadingFirst")
                 .Object("LoadingMain", typeof(LoadingMain))
                 .Object("FirstAudio", typeof(FirstAudio))

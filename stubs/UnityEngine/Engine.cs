@@ -211,6 +211,7 @@ namespace StandIn
             if (v == null || depth > 7) return v;
             if (v is Array a)
             {
+                if (a.Rank > 1) return a.Clone();   // a table of plain values (int[,]): copied as is
                 var copy = (Array)a.Clone();
                 for (int i = 0; i < copy.Length; i++) copy.SetValue(CopyValue(copy.GetValue(i), map, depth + 1), i);
                 return copy;
