@@ -224,19 +224,25 @@ public partial class HeroRecipe : MonoBehaviour {
 			case 2: idSkill = 2; break;
 			case 3: idSkill = 3; break;
 			}
-		}else if(idSkill == 1){
+		}else if(idHero == 1){
 			switch(idSkill){
 			case 1: idSkill = 5; break;
 			case 2: idSkill = 6; break;
 			case 3: idSkill = 7; break;
 			}
-		}else if(idSkill == 2){
+		}else if(idHero == 2){
 			switch(idSkill){
 			case 1: idSkill = 9; break;
 			case 2: idSkill = 10; break;
 			case 3: idSkill = 11; break;
 			}
-		}else if(idSkill == 3){
+		}else if(idHero == 3){
+			switch(idSkill){
+			case 1: idSkill = 13; break;
+			case 2: idSkill = 14; break;
+			case 3: idSkill = 15; break;
+			}
+		}else if(idHero == 4){
 			switch(idSkill){
 			case 1: idSkill = 17; break;
 			case 2: idSkill = 18; break;

@@ -318,13 +318,11 @@ public class ItemShopControl : MonoBehaviour
             case 0:
                 PayManager.Buy("com.starlight.superhero.fight.pay.item3package");
                 break;
-            case 2:
+            case 1:
                 PayManager.Buy("com.starlight.superhero.fight.pay.item2package");
                 break;
-            case 3:
+            case 2:
                 PayManager.Buy("com.starlight.superhero.fight.pay.item1package");
-                break;
-            case 1:
                 break;
         }
     }
@@ -385,6 +383,7 @@ public class ItemShopControl : MonoBehaviour
         DateTime time = DateTime.FromBinary(Convert.ToInt64(ObscuredPrefs.GetString("FreeFragment")));
         TimeSpan timeSpan = DateTime.Now - time;
         SaveFreeGift data = DataControl.Instance.GetFreeGift();
+        if (data.freeData[3] >= 5) return;
         minutesFreeFragment = timeFragment[data.freeData[3], 0];
         secondsFreeFragment = timeFragment[data.freeData[3], 1];
         if (timeSpan.TotalMinutes >= minutesFreeFragment + 1)

@@ -1012,9 +1012,8 @@ public class LeftFrameControl : MonoBehaviour
             secondFreeDialGold = freeDialGoldTime[1, 1];
         }
 
-        // This uses the minutes component of the TimeSpan (0 to 59), not the total minutes. With
-        // row 1, the draw turns free once that component reaches 5.
-        if (diffBe.Minutes >= minuteFreeDialGold + 1)
+        // With row 1, the draw turns free once 5 minutes have passed.
+        if (diffBe.TotalMinutes >= minuteFreeDialGold + 1)
         {
             freeGoldText.text = I2.Loc.LocalizationManager.GetTranslation("main_ui_free");
             freeDialGoldTimeText.text = "";
@@ -1083,11 +1082,11 @@ public class LeftFrameControl : MonoBehaviour
             minuteFreeDialDiamond = freeDialDiamondTime[1, 1];
             secondFreeDialDiamond = freeDialDiamondTime[1, 2];
         }
-        // The hours and minutes components of the TimeSpan must both pass. With row 0, each limit
-        // is 0, so the check passes at once.
-        if (diffBe.Hours >= hourFreeDialDiamond + 1)
+        // The elapsed hours and minutes must both pass. With row 0, each limit is 0, so the check
+        // passes at once.
+        if (diffBe.TotalHours >= hourFreeDialDiamond + 1)
         {
-            if (diffBe.Minutes >= minuteFreeDialDiamond + 1)
+            if (diffBe.TotalMinutes >= minuteFreeDialDiamond + 1)
             {
 
                 freeDiamondText.text = I2.Loc.LocalizationManager.GetTranslation("main_ui_free");

@@ -707,7 +707,7 @@ public partial class MainControl : MonoBehaviour {
     /// Gold is granted before the item is removed. Stackable items (TYPE1) lose one unit, and gear
     /// closes the info panel.
     /// </summary>
-    void ButtonSellItem()
+    public void ButtonSellItem()
     {
         int priceSellItem = ItemIndexObject.GetComponent<ItemBagControl>().priceSellItem;
         _Data.AddGold(priceSellItem, goldText);

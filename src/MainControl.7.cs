@@ -248,13 +248,12 @@ public partial class MainControl : MonoBehaviour
         System.DateTime time = System.DateTime.FromBinary(System.Convert.ToInt64(ObscuredPrefs.GetString("FreeDiamond")));
         System.TimeSpan timeInterval = System.DateTime.Now - time;
         SaveFreeGift customFreeGift = _Data.GetFreeGift();
+        if (customFreeGift.freeData[0] >= 10) return;
         // Row freeData[0] of timeData gives the wait for the next claim; for example row 2 holds 4
-        // and 59, so the claim opens once the Minutes part of the elapsed time reaches 5.
+        // and 59, so the claim opens once 5 minutes have passed.
         minutesFreeDiamond = timeData[customFreeGift.freeData[0], 0];
         secondsFreeDiamond = timeData[customFreeGift.freeData[0], 1];
-        // TimeSpan.Minutes is only the 0 to 59 minute part, not the total, so an elapsed time of 1
-        // hour 3 minutes reads as 3 here.
-        if (timeInterval.Minutes >= minutesFreeDiamond + 1)
+        if (timeInterval.TotalMinutes >= minutesFreeDiamond + 1)
         {
             timeText.text = LocalizationManager.GetTranslation("main_ui_receive");
             btnFreeDiamond.enabled = true;
@@ -378,9 +377,10 @@ public partial class MainControl : MonoBehaviour
         System.DateTime time = System.DateTime.FromBinary(System.Convert.ToInt64(ObscuredPrefs.GetString("FreeRune")));
         System.TimeSpan timeInterval = System.DateTime.Now - time;
         SaveFreeGift customFreeGift = _Data.GetFreeGift();
+        if (customFreeGift.freeData[2] >= 5) return;
         minutesFreeRune = timeRune[customFreeGift.freeData[2], 0];
         secondsFreeRune = timeRune[customFreeGift.freeData[2], 1];
-        if (timeInterval.Minutes >= minutesFreeRune + 1)
+        if (timeInterval.TotalMinutes >= minutesFreeRune + 1)
         {
             timeRuneText.text = LocalizationManager.GetTranslation("main_ui_receive");
             btnFreeRune.enabled = true;
@@ -470,9 +470,10 @@ public partial class MainControl : MonoBehaviour
         System.DateTime time = System.DateTime.FromBinary(System.Convert.ToInt64(ObscuredPrefs.GetString("HeroFragment")));
         System.TimeSpan timeInterval = System.DateTime.Now - time;
         SaveFreeGift customFreeGift = _Data.GetFreeGift();
+        if (customFreeGift.freeData[4] >= 5) return;
         minutesFreeHeroFragment = timeHeroFragment[customFreeGift.freeData[4], 0];
         secondsFreeHeroFragment = timeHeroFragment[customFreeGift.freeData[4], 1];
-        if (timeInterval.Minutes >= minutesFreeHeroFragment + 1)
+        if (timeInterval.TotalMinutes >= minutesFreeHeroFragment + 1)
         {
             timeHeroFragmentText.text = LocalizationManager.GetTranslation("main_ui_receive");
             btnFreeHeroFragment.enabled = true;
@@ -698,9 +699,10 @@ public partial class MainControl : MonoBehaviour
         System.DateTime time = System.DateTime.FromBinary(System.Convert.ToInt64(ObscuredPrefs.GetString("HeroFragment")));
         System.TimeSpan timeInterval = System.DateTime.Now - time;
         SaveFreeGift customFreeGift = _Data.GetFreeGift();
+        if (customFreeGift.freeData[4] >= 5) return;
         minutesFreeHeroFragment = timeHeroFragment[customFreeGift.freeData[4], 0];
         secondsFreeHeroFragment = timeHeroFragment[customFreeGift.freeData[4], 1];
-        if (timeInterval.Minutes >= minutesFreeHeroFragment + 1)
+        if (timeInterval.TotalMinutes >= minutesFreeHeroFragment + 1)
         {
             redPointMain[2].SetActive(true);
         }
@@ -869,9 +871,10 @@ public partial class MainControl : MonoBehaviour
         System.DateTime time = System.DateTime.FromBinary(System.Convert.ToInt64(ObscuredPrefs.GetString("FreeRune")));
         System.TimeSpan timeInterval = System.DateTime.Now - time;
         SaveFreeGift customFreeGift = _Data.GetFreeGift();
+        if (customFreeGift.freeData[2] >= 5) return false;
         minutesFreeRune = timeRune[customFreeGift.freeData[2], 0];
 
-        if (timeInterval.Minutes >= minutesFreeRune + 1)
+        if (timeInterval.TotalMinutes >= minutesFreeRune + 1)
         {
             return true;
         }
@@ -922,9 +925,10 @@ public partial class MainControl : MonoBehaviour
         SaveFreeGift customFreeGift = _Data.GetFreeGift();
         // The free gold wait comes from the shop's own table, indexed by the claim count in
         // freeData[1].
+        if (customFreeGift.freeData[1] >= 5) return;
         double minutesFreeDiamond = _Shop.timeData[customFreeGift.freeData[1], 0];
 
-        if (timeInterval.Minutes >= minutesFreeDiamond + 1)
+        if (timeInterval.TotalMinutes >= minutesFreeDiamond + 1)
         {
             redPointMain[6].SetActive(true);
         }
@@ -941,9 +945,10 @@ public partial class MainControl : MonoBehaviour
         SaveFreeGift customFreeGift = DataControl.Instance.GetFreeGift();
         // The fragment wait is read from the item shop table, indexed by the claim count in
         // freeData[3].
+        if (customFreeGift.freeData[3] >= 5) return;
         double minutesFreeFragment = _ItemShop.timeFragment[customFreeGift.freeData[3], 0];
 
-        if (timeInterval.Minutes >= minutesFreeFragment + 1)
+        if (timeInterval.TotalMinutes >= minutesFreeFragment + 1)
         {
             redPointMain[7].SetActive(true);
         }

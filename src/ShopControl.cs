@@ -359,16 +359,13 @@ public class ShopControl : MonoBehaviour {
         TimeSpan difference = DateTime.Now - oldDate;
 
         SaveFreeGift freeGift = _Data.GetFreeGift();
-        // freeData[1] counts gifts already claimed and indexes the row of timeData; a value of 5
-        // or more is out of range for the 5-row table, which ButtonReceiveGold guards by hiding
-        // the button.
+        // freeData[1] counts gifts already claimed and indexes the row of timeData; at 5 the day's
+        // gifts are taken (ButtonReceiveGold hid the button) and there is no wait to show.
+        if (freeGift.freeData[1] >= 5) return;
         mintunesFreeGold = timeData[freeGift.freeData[1], 0];
         secondFreeGold = timeData[freeGift.freeData[1], 1];
 
-        // TimeSpan.Minutes is only the minutes component (0 to 59), not total minutes, so hours of
-        // elapsed time are ignored. Example: 1 h 5 min elapsed gives Minutes = 5, which is less
-        // than 7 + 1 for tier 1.
-        if (difference.Minutes >= mintunesFreeGold + 1)
+        if (difference.TotalMinutes >= mintunesFreeGold + 1)
         {
             timeText.text = I2.Loc.LocalizationManager.GetTranslation("main_ui_receive");
             receiveFreeGoldButton.enabled = true;
