@@ -260,5 +260,80 @@ namespace GameTests
             Assert.NotNull(Host.Named("PanelPromotionalRune(Clone)"));
             Assert.Empty(Engine.Exceptions);
         }
+
+        [Fact]
+        public void FreeRewardsAreClaimedThenWaitTheirCooldown()
+        {
+            var main = Hub();
+            Click("MainControl.ButtonReceiveFreeDiamond");
+            Click("WatchVideoDialog.WatchVideo");   // the rewarded video is watched to the end
+            Assert.Contains(("Congratulations", "The Gift has been received successfully!"), TestSupport.Popups);
+            Assert.Equal((5000, 10, 1), (Data.GetGold(), Data.GetDiamond(), Data.GetFreeGift().freeData[0]));
+            Assert.False(Shown("_dialogGoldFree"));
+            Run(0.1f);
+            Assert.Equal("1 : 59", main.timeText.text);   // the second claim waits two minutes
+            Assert.False(main.btnFreeDiamond.enabled);
+
+            Click("MainControl.ButtonOpenPanelRune");
+            Click("MainControl.ButtonReceiveFreeRune");
+            Assert.Equal(1, new[] { 4, 5, 6, 7 }.Sum(Data.NumberItem));
+            Click("MainControl.ButtonOpenPanelHero");
+            Click("MainControl.ButtonReceiveFreeHeroFragment");
+            Assert.Equal(1, new[] { 109, 110, 111, 112, 113 }.Sum(Data.NumberItem));
+            Click("ShopControl.ButtonOpenShop");
+            Click("ShopControl.ButtonReceiveGold");
+            Assert.InRange(Data.GetGold(), 6000, 6499);
+            Click("ItemShopControl.ButtonOpenPanelItemShop");
+            Click("ItemShopControl.ButtonReceiveFreeFragment");
+            Assert.Equal(1, Data.GetItemBag().lstItems.Count(i => i.idItem >= 9 && i.idItem <= 31));
+            Assert.Equal(new[] { 1, 1, 1, 1, 1, 0 }, Data.GetFreeGift().freeData.Take(6));
+            Run(0.1f);
+            Assert.False(main.btnFreeRune.enabled || main.btnFreeHeroFragment.enabled || main._Shop.receiveFreeGoldButton.enabled
+                         || main._ItemShop.btnFreeFragment.enabled);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void AtTheDailyCapTheHubAndShopsOpenWithTheFreeRewardsHidden()
+        {
+            var main = Hub(() =>
+            {
+                ObscuredPrefs.SetString("ResetTime", Stamp(TimeSpan.Zero));
+                ObscuredPrefs.SetString("FreeGift", "{\"freeData\":[10,5,5,5,5,0,0,0]}");
+                foreach (var key in new[] { "FreeDiamond", "TimeShop", "FreeRune", "FreeFragment", "HeroFragment" })
+                    ObscuredPrefs.SetString(key, Stamp(TimeSpan.FromMinutes(30)));
+            });
+            Click("ShopControl.ButtonOpenShop");
+            Click("ItemShopControl.ButtonOpenPanelItemShop");
+            Click("MainControl.ButtonOpenPanelHero");
+            Click("MainControl.ButtonOpenPanelRune");
+            Run(0.1f);
+            Assert.Empty(Engine.Exceptions);
+            Assert.True(Shown("packageObject[1]"));   // Start ran to its end
+            foreach (var button in new[] { "btnFreeDiamond", "receiveFreeGoldButton", "btnFreeRune", "btnFreeFragment", "btnFreeHeroFragment" })
+                Assert.False(Shown(button), button);
+            Assert.False(Shown("redPointMain[6]") || Shown("redPointMain[7]") || Shown("redPointMain[2]"));
+        }
+
+        [Fact]
+        public void AFreeRewardWhoseWaitEndedHoursAgoIsReady()
+        {
+            var main = Hub(() =>
+            {
+                ObscuredPrefs.SetString("ResetTime", Stamp(TimeSpan.Zero));
+                ObscuredPrefs.SetString("FreeGift", "{\"freeData\":[1,1,1,1,1,0,1,1]}");
+                foreach (var key in new[] { "FreeDiamond", "TimeShop", "FreeRune", "FreeFragment", "HeroFragment", "FreeDialGold", "FreeDialDiamond" })
+                    ObscuredPrefs.SetString(key, Stamp(new TimeSpan(7, 1, 0)));
+            });
+            Assert.Equal("main_ui_receive", main.timeText.text);
+            Assert.True(main.btnFreeDiamond.enabled);
+            Assert.True(Shown("redPointMain[2]") && Shown("redPointMain[5]") && Shown("redPointMain[6]") && Shown("redPointMain[7]"));
+            Click("ShopControl.ButtonOpenShop");
+            Click("MainControl.ButtonOpenPanelRune");
+            Click("MainControl.ButtonOpenPanelHero");
+            Assert.True(main._Shop.receiveFreeGoldButton.enabled && main.btnFreeRune.enabled && main.btnFreeHeroFragment.enabled);
+            Click("LeftFrameControl.ButtonOpenPanelBuyItem");   // the lucky draw's free draws
+            Assert.Equal(("main_ui_free", "main_ui_free"), (main._Left.freeGoldText.text, main._Left.freeDiamondText.text));
+        }
     }
 }

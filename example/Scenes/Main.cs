@@ -87,6 +87,9 @@ namespace ExampleHost
                 "LeftFrameControl.panelShowBuyedItem", "ItemShopControl.panelItemShop", "ItemShopControl.panelSuccess",
                 "TutorialIndex.panelTut2", "TutorialIndex.bgTut", "TutorialIndex.diamlogReceiveRune", "TutorialIndex.arrowTut" })
                 main.Hidden(field);
+            // Red points and reward glows are lit by the code.
+            for (int i = 0; i < 13; i++) main.Hidden("MainControl.redPointMain[" + i + "]");
+            for (int i = 0; i < 5; i++) main.Hidden("MainControl.effectFree[" + i + "]");
 
             main.Setup(() =>
             {
