@@ -335,5 +335,125 @@ namespace GameTests
             Click("LeftFrameControl.ButtonOpenPanelBuyItem");   // the lucky draw's free draws
             Assert.Equal(("main_ui_free", "main_ui_free"), (main._Left.freeGoldText.text, main._Left.freeDiamondText.text));
         }
+
+        const string Pay = "com.starlight.superhero.fight.pay.";
+
+        [Fact]
+        public void ShopRechargeOfferAndPacksEndUnpaidAndRestoreIsForApplesStoreOnly()
+        {
+            var main = Hub();
+            Click("MainControl.ButtonAddDiamond");   // the diamond recharge offer is still on
+            Assert.NotNull(Host.Named("PanelShopDiamond(Clone)"));
+            Click("Dialogs.ButtonBuy");
+            Click("ShopControl.ButtonBuy300Diamond");
+            Click("ShopControl.ButtonBuy20000Gold");
+            Assert.Equal(new[] { Pay + "rechargediamond declined", Pay + "300diamond declined", Pay + "20000coin declined" }, Declined());
+            Assert.Equal((0, 0), (Data.GetGold(), Data.GetDiamond()));
+
+            PayManager.BuySuccess(Pay + "rechargediamond");   // behind the receipt check
+            Run(0.1f);
+            Assert.Null(Host.Named("PanelShopDiamond(Clone)"));
+            Assert.Contains("diamondText: 800", Screen());
+            Click("ShopControl.ButtonCloseDialog");
+            Click("MainControl.ButtonAddDiamond");   // bought once: now the shop opens instead
+            Assert.True(Shown("panelShop"));
+            Click("ShopControl.ButtonRestore");
+            Assert.Contains("RestorePurchases FAIL. Not supported on this platform. Current = Android", Engine.Log);
+        }
+
+        [Theory]
+        [InlineData("60diamond", 0, 60)]
+        [InlineData("800diamond", 0, 800)]
+        [InlineData("66666coin", 133333, 0)]
+        [InlineData("150000coin", 300000, 0)]
+        [InlineData("rechargecoin", 300000, 0)]
+        [InlineData("valuepackage", 150000, 1200)]
+        public void EachPaidPackGrantsItsAmountBehindTheReceiptCheck(string product, int gold, int diamond)
+        {
+            var main = Hub();
+            PayManager.BuySuccess(Pay + product);
+            Assert.Equal((gold, diamond), (Data.GetGold(), Data.GetDiamond()));
+            Assert.Contains("goldText: " + gold, Screen());
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void ItemShopPagesBuyTheirOwnPackageWhichGrantsThatPagesSet()
+        {
+            var main = Hub();
+            Click("ItemShopControl.ButtonOpenPanelItemShop");
+            var names = new[] { "armor_Tornado_name", "armor_Tsunami_name", "armor_Lava_name" };
+            for (int page = 0; page < 3; page++)
+            {
+                if (page > 0) { Click("ItemShopControl.ButtonLeft"); Run(0.6f); }
+                Assert.Contains("nameRightFrameText: " + names[page], Screen());
+                Click("ItemShopControl.ButtonBuyItem");
+                Assert.Equal(page + 1, Declined().Length);   // unpaid
+                PayManager.BuySuccess(Declined()[page].Replace(" declined", ""));
+                Assert.True(Shown("panelSuccess"));
+                Click("ItemShopControl.ButtonClosePanelSuccess");
+            }
+            Assert.Equal(new[] { 32, 33, 34, 35, 44, 45, 46, 47, 52, 53, 54, 55 }, Data.GetItemBag().lstItems.Select(i => i.idItem));
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void TopBarTogglesSoundAndMusicAndGoesBackToTheTitle()
+        {
+            var main = Hub();
+            var audio = AudioManager.Instance;
+            Assert.True(audio.audi.isPlaying);   // the hub's music
+            Click("TopControl.ButtonOpenPanelSetting");
+            Click("TopControl.ButtonAudio");
+            Click("TopControl.ButtonMusic");
+            Assert.False(audio.isAudio || audio.isMusic || audio.audi.isPlaying);
+            Assert.Same(main._Top.audioSprite[1], main._Top.btnAudioImage.sprite);
+            Click("TopControl.ButtonMusic");
+            Assert.True(audio.isMusic && audio.audi.isPlaying);
+            Assert.Same(main._Top.musicSprite[0], main._Top.btnMusicImage.sprite);
+
+            Click("TopControl.ButtonOpenPanelSelectPvP");   // PvP waits for level 16
+            Assert.Contains(("", "pvp_condition_join"), TestSupport.Popups);
+            Click("TopControl.ButtonOpenPanelContest");
+            Assert.NotNull(Host.Named("PanelContest(Clone)").GetComponent<ContestControl>());
+
+            Click("TopControl.ButtonBackToMenu");
+            Run(0.1f);
+            Assert.Equal("LoadingFirst", Scene);
+            Assert.True(AudioManager.Instance == null);   // the title's music takes over
+        }
+
+        [Fact]
+        public void TopBarPromotionsEndUnpaidAndGrantTheirPacksBehindTheCheck()
+        {
+            var main = Hub(() => ObscuredPrefs.SetString("UnlockHero", "{\"hero\":[1,1,0,0,0]}"));
+            Click("TopControl.ButtonOpenPanelPromotionalItem");
+            Click("Dialogs.ButtonBuy");
+            Click("Dialogs.ButtonClose");
+            Run(0.1f);
+            Click("TopControl.ButtonOpenPanelBuyAllHero");
+            Click("Dialogs.ButtonBuy");
+            Assert.Equal(new[] { Pay + "starterpackage declined", Pay + "epicpackage declined" }, Declined());
+
+            PayManager.BuySuccess(Pay + "starterpackage");
+            Run(0.1f);
+            Assert.Equal((15000, 120), (Data.GetGold(), Data.GetDiamond()));
+            Assert.Equal(new[] { 56, 57, 58, 59 }, Data.GetItemBag().lstItems.Select(i => i.idItem));
+            Assert.True(Shown("panelBuyed") && !Shown("packageObject[1]"));
+            Assert.Contains("itemNumberText[0]: x15000", Screen());
+
+            PayManager.BuySuccess(Pay + "runepackage");
+            Assert.Equal(30, Data.NumberItem(7));
+
+            // Every hero: Tsunami, already owned, comes as 30 of its fragments first.
+            PayManager.BuySuccess(Pay + "epicpackage");
+            Assert.True(Shown("panelDialogAllHero"));
+            Assert.Equal(30, Data.NumberItem(110));
+            Click("TopControl.ButtonClosePanelDialogAllHero");
+            Assert.All(Data.GetUnlockHero().hero, h => Assert.Equal(1, h));
+            Assert.Contains("nameDialogUnlockHeroText: main_ui_nameTornado", Screen());
+            Assert.False(Shown("buttonBuyAllHeroObject"));
+            Assert.Empty(Engine.Exceptions);
+        }
     }
 }
