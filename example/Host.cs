@@ -230,9 +230,11 @@ namespace ExampleHost
 
         // ---- what the player does and sees ----
 
-        // The active component of the class (by name), as a Button's onClick reaches it.
+        // The active component of the class (by name), as a Button's onClick reaches it (not through a
+        // disabled Button on its object).
         public static Component Active(string className) =>
-            Engine.Objects.Where(Engine.IsActive).SelectMany(g => Engine.Components(g))
+            Engine.Objects.Where(Engine.IsActive).Where(g => !(g.GetComponent<UnityEngine.UI.Button>() is UnityEngine.UI.Button b) || b.enabled)
+                .SelectMany(g => Engine.Components(g))
                 .FirstOrDefault(c => c.GetType().Name == className && c != null && (!(c is Behaviour b) || b.enabled));
 
         public static T Get<T>() where T : Component => Engine.Objects.SelectMany(g => Engine.Components(g)).OfType<T>().FirstOrDefault(c => c != null);

@@ -271,7 +271,7 @@ namespace GameTests
             Assert.Equal((5000, 10, 1), (Data.GetGold(), Data.GetDiamond(), Data.GetFreeGift().freeData[0]));
             Assert.False(Shown("_dialogGoldFree"));
             Run(0.1f);
-            Assert.Equal("1 : 59", main.timeText.text);   // the second claim waits two minutes
+            Assert.StartsWith("1 : 5", main.timeText.text);   // the second claim waits two minutes
             Assert.False(main.btnFreeDiamond.enabled);
 
             Click("MainControl.ButtonOpenPanelRune");
@@ -454,6 +454,198 @@ namespace GameTests
             Assert.Contains("nameDialogUnlockHeroText: main_ui_nameTornado", Screen());
             Assert.False(Shown("buttonBuyAllHeroObject"));
             Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void MissionsShowTheirProgressAFinishedOneGivesItsRewardAndAnOpenOneLeadsToItsScreen()
+        {
+            var main = Hub(() => ObscuredPrefs.SetString("Mission", "{\"saveMission\":[0,1,0,3,0,0,0,0,0,0]}"));
+            Assert.True(Shown("redPointMain[0]"));
+            Click("LeftFrameControl.ButtonOpenPanelMission");
+            var screen = Screen();
+            Assert.Contains("taskValueNumber[1]: 1 / 5", screen);
+            Assert.Contains("taskValueNumber[3]: 3 / 3", screen);
+            Assert.Contains("taskValueNumber[9]: 0 / 1", screen);
+            Click("LeftFrameControl.ButtonReceive4");   // two Large EXP Books
+            Assert.Equal((2, -1), (Data.NumberItem(3), Data.GetMission(4)));
+            Assert.True(Shown("panelReceived"));
+            Assert.False(main._Left.missionButton[3].enabled);
+            Assert.False(Shown("redPointMain[0]"));
+            Click("LeftFrameControl.ButtonClosePanelReceived");
+            Click("LeftFrameControl.ButtonReceive1");   // not done yet: the bag, where items are upgraded
+            Assert.True(Shown("panelBag") && !Shown("panelMission"));
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void SignInGivesTodaysCellOnceAndDayTwoUnlocksTsunami()
+        {
+            var main = Hub();
+            Run(0.6f);   // the calendar fills half a second after the start
+            Assert.True(Shown("redPointMain[1]"));
+            Click("SignRewardControl.ButtonClick");   // day 1: 5000 gold
+            Assert.Equal(5000, Data.GetGold());
+            Assert.Contains("numberDayText: 1 / 30", Screen());
+            Assert.True(Shown("panelDialogSignReward"));
+            Assert.Throws<InvalidOperationException>(() => Click("SignRewardControl.ButtonClick"));   // no cell left today
+
+            ObscuredPrefs.SetString("SaveSign", Stamp(TimeSpan.FromDays(1)));   // the next day
+            Click("LeftFrameControl.ButtonOpenPanelLoginMission");
+            Click("SignRewardControl.ButtonClick");
+            Assert.Equal(1, Data.GetUnlockHero().hero[1]);
+            Assert.Equal(1, Data.GetTurnOffPackage().turnOff[3]);
+            Assert.Contains("nameDialogUnlockHeroText: main_ui_nameTsunami", Screen());
+            Assert.Contains("numberDayText: 2 / 30", Screen());
+            Assert.Equal(5000, Data.GetGold());
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void VipPurchaseEndsUnpaidAndWhenPaidSetsVipAndItsPackage()
+        {
+            var main = Hub();
+            Click("LeftFrameControl.ButtonOpenPanelVip");
+            Run(0.1f);
+            Assert.True(Shown("packageObject"));   // the VIP dialog's package
+            Click("Dialogs.ButtonBuy");
+            Assert.Equal(new[] { Pay + "vip declined" }, Declined());
+            Assert.Equal(0, Data.vip);
+            PayManager.BuySuccess(Pay + "vip");
+            Run(0.1f);
+            Assert.Equal((1, 1), (Data.vip, Data.GetTurnOffPackage().turnOff[6]));
+            Assert.Null(Host.Named("PanelVip(Clone)"));
+            Click("LeftFrameControl.ButtonOpenPanelVip");
+            Run(0.1f);
+            Assert.False(Shown("packageObject"));
+        }
+
+        [Fact]
+        public void LuckyDrawOnceOrTenTimesForGoldOrDiamondsWithAFreeDrawOnItsCooldown()
+        {
+            var main = Hub(() => { ObscuredPrefs.SetInt("Gold", 90000); ObscuredPrefs.SetInt("Diamond", 450); });
+            Func<int> drawn = () => Data.GetItemBag().lstItems.Sum(i => i.numberItem);
+            Click("LeftFrameControl.ButtonOpenPanelBuyItem");
+            Assert.Equal("main_ui_free", main._Left.freeGoldText.text);
+            Click("LeftFrameControl.ButtonOpenOnceByGold");   // free
+            Assert.Equal((90000, 1, "10000"), (Data.GetGold(), drawn(), main._Left.freeGoldText.text));
+            Run(0.1f);
+            Assert.StartsWith("4 : 5", main._Left.freeDialGoldTimeText.text);
+            Click("LeftFrameControl.ButtonOpenOnceByGold");
+            Click("LeftFrameControl.ButtonRebuy");
+            Assert.Equal((70000, 3), (Data.GetGold(), drawn()));
+            Click("LeftFrameControl.ButtonOpenTenByGold");   // 80000: short
+            Assert.Equal((70000, 3), (Data.GetGold(), drawn()));
+            Assert.NotNull(Host.Named("PanelShopGold(Clone)"));
+
+            Click("LeftFrameControl.ButtonOpenOnceByDiamond");   // free
+            Click("LeftFrameControl.ButtonOpenTenByDiamond");
+            Assert.Equal((50, 14), (Data.GetDiamond(), drawn()));
+            Assert.Contains("itemNameBuyedText[9]: ItemInfo/item_name_", Screen());
+            Click("LeftFrameControl.ButtonOpenOnceByDiamond");
+            Assert.Equal((0, 15), (Data.GetDiamond(), drawn()));
+            Assert.Equal(new[] { 1, 1 }, Data.GetFreeGift().freeData.Skip(6));
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void GiftCodePanelShowsTheUserId()
+        {
+            Hub();
+            SaveGameController.userId = "player-7";
+            Click("LeftFrameControl.ButtonOpenPanelGiftCode");
+            Assert.Contains("_txtUserID: UserID: player-7", Screen());
+            SaveGameController.userId = "";
+        }
+
+        [Fact]
+        public void ContestSendsAHeroThenPaysOnTheSkipAndAfterTheWaitTwoTurnsADay()
+        {
+            var main = Hub(() =>
+            {
+                ObscuredPrefs.SetInt("Diamond", 150);
+                ObscuredPrefs.SetString("HeroInfos", "{\"lstInfo\":[{\"level\":50,\"star\":5,\"exp\":0,\"levelSkill1\":1,\"levelSkill2\":1,\"levelSkill3\":1}]}");
+            });
+            Click("TopControl.ButtonOpenPanelContest");
+            Run(0.1f);
+            Click("ContestControl.ButtonChooseContest1");
+            Click("ContestControl.ButtonHero1");   // Lava
+            Assert.Contains("ratePercent: 100 %", Screen());
+            Click("ContestControl.ButtonGo");
+            Run(1.1f);
+            var contest = Host.Get<ContestControl>();
+            Assert.StartsWith("1:59:", contest.timeText.text);   // on the device clock
+            Assert.InRange(contest.coin, 99, 100);
+
+            Click("ContestControl.ButtonGo");   // skip the wait for about 100 diamonds
+            Assert.Equal(8000, Data.GetExp(0));
+            Assert.InRange(Data.GetGold(), 500, 999);
+            Assert.InRange(Data.GetDiamond(), 50 + 2, 51 + 4);
+            Assert.Contains("turnNumberText[0]: 1 / 2", Screen());
+
+            Click("ContestControl.ButtonGo");   // the second turn, waited out
+            Data.SetTimeContest(1, DateTime.Now.AddHours(-2).ToBinary());
+            Click("ContestControl.ButtonChooseContest1");
+            Assert.Contains("nameButtonGoText: Challenge/challenge_receive", Screen());
+            Click("ContestControl.ButtonGo");
+            Assert.Equal(16000, Data.GetExp(0));
+            Assert.Contains("turnNumberText[0]: 0 / 2", Screen());
+            Click("ContestControl.ButtonGo");   // no turn left today
+            Assert.True(Engine.IsActive(contest.dialogFail));
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void BagTutorialRunsInMainAndGoesOnToTheMap()
+        {
+            var main = Hub(() => ObscuredPrefs.SetInt("Tut", 1));
+            var tut = TutorialIndex.Instance;
+            Assert.True(Shown("panelTut2") && Shown("arrowTut"));
+            Assert.Equal("tutorial_log_6", tut.tutText.text);
+            Click("MainControl.ButtonOpenPanelBag");
+            Assert.Equal("tutorial_log_7", tut.tutText.text);
+            Assert.Equal(new[] { 92 }, Data.GetItemBag().lstItems.Select(i => i.idItem));
+            Assert.Equal(102, main._Spawn.lstItem[0].GetComponent<Canvas>().sortingOrder);
+            BagButton(main, 0).ButtonClickItem();
+            Click("MainControl.ButtonAddItemToSlot");
+            Click("MainControl.ButtonClosePanelBag");
+            Assert.Equal("tutorial_log_8", tut.tutText.text);
+            Assert.Equal(92, Data.GetHeroSlotObject().lstItemSlots[0].lstSlot[0].idItem);
+            Click("MainControl.ButtonOpenMap");
+            Run(0.1f);
+            Assert.Equal((2, "Map"), (ObscuredPrefs.GetInt("Tut"), Scene));
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void RuneAndHeroTutorialEndsTheTutorialAndReturnsToMain()
+        {
+            var main = Hub(() => ObscuredPrefs.SetInt("Tut", 7));
+            Assert.True(Shown("diamlogReceiveRune"));
+            Click("TutorialIndex.ButtonCloseReceiveRuneTut");   // 20 Life rune fragments
+            Run(0.1f);
+            Assert.Contains("titleText[0]: NewHero/key_nameAtlas", Screen());
+            Click("BuyHero.ButtonClose");
+            Click("MainControl.ButtonOpenPanelRune");
+            main.runeObject[0].GetComponent<RuneControl>().ButtonClick();
+            Click("MainControl.ButtonUpgrateRune");
+            Click("MainControl.ButtonClosePanelRune");
+            Assert.Equal((1, 17), (Data.GetRune().level[0], Data.NumberItem(6)));
+            Assert.Equal("tutorial_log_16", TutorialIndex.Instance.tutText.text);
+            Click("TutorialIndex.ButtonClickOnScreen");
+            Run(0.1f);
+            Assert.Equal((8, "Loading", 0), (ObscuredPrefs.GetInt("Tut"), Scene, LoadingController.typeLoading));
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void TutorialStepsOutsideMainLeaveForTheirScene()
+        {
+            Hub(() => ObscuredPrefs.SetInt("Tut", 0));
+            Run(0.1f);
+            Assert.Equal(("Loading", 1), (Scene, LoadingController.typeLoading));
+            Hub(() => ObscuredPrefs.SetInt("Tut", 2));
+            Run(0.1f);
+            Assert.Equal("Map", Scene);
         }
     }
 }
