@@ -255,14 +255,14 @@ namespace ExampleHost
             catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
         }
 
-        // Each active object that shows a Text (or TextMesh), with its text; then the popups shown since last time.
+        // Each active object that shows a Text (or TextMesh) that is not empty, with its text; then the popups shown since last time.
         public static string Screen()
         {
             var lines = new List<string>();
             foreach (var go in Engine.Objects.Where(Engine.IsActive))
                 foreach (var c in Engine.Components(go))
                 {
-                    if (c is UnityEngine.UI.Text t && t.enabled) lines.Add(go.name + ": " + t.text);
+                    if (c is UnityEngine.UI.Text t && t.enabled && t.text != "") lines.Add(go.name + ": " + t.text);
                     else if (c is TextMesh m) lines.Add(go.name + ": " + m.text);
                 }
             foreach (var (title, message) in Popups.Shown.Skip(popupsShown)) lines.Add("Popup: " + title + ": " + message);

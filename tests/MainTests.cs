@@ -483,6 +483,7 @@ namespace GameTests
             var main = Hub();
             Run(0.6f);   // the calendar fills half a second after the start
             Assert.True(Shown("redPointMain[1]"));
+            Click("LeftFrameControl.ButtonOpenPanelLoginMission");
             Click("SignRewardControl.ButtonClick");   // day 1: 5000 gold
             Assert.Equal(5000, Data.GetGold());
             Assert.Contains("numberDayText: 1 / 30", Screen());

@@ -65,8 +65,11 @@ namespace ExampleHost
             }
             for (int i = 0; i < 10; i++)
                 main.With("LeftFrameControl.missionButton[" + i + "]", typeof(Button), typeof(Image));
+            // The thirty sign-in days stand in their panel.
+            main.InactiveObject("panelLoginMission").Wire("LeftFrameControl.panelLoginMission", "panelLoginMission");
             for (int i = 0; i < 30; i++)
-                main.With("LeftFrameControl.loginMissionDay[" + i + "]", typeof(SignRewardControl), typeof(Image), typeof(Button));
+                main.Object("panelLoginMission/loginMissionDay[" + i + "]", typeof(SignRewardControl), typeof(Image), typeof(Button))
+                    .Wire("LeftFrameControl.loginMissionDay[" + i + "]", "loginMissionDay[" + i + "]");
             main.With("MainControl._dialogGoldFree", typeof(WatchVideoDialog), false)
                 .Wire("MainControl.runeIndexObject", "runeObject[0]");
             foreach (var field in new[] { "TutorialIndex.showObjectTut5[6]", "TutorialIndex.showObjectTut8[2]", "TutorialIndex.showObjectTut8[4]" })
@@ -82,7 +85,7 @@ namespace ExampleHost
                 "MainControl.panelRune", "MainControl.panelRunePower", "MainControl.runeUpgrateEffect", "MainControl.panelDialogFree",
                 "ShopControl.panelShop", "ShopControl.dialogObject", "ShopControl.panelDialogUnlockHero",
                 "TopControl.panelBuyed", "TopControl.panelSetting", "TopControl.panelDialogAllHero",
-                "LeftFrameControl.panelMission", "LeftFrameControl.panelReceived", "LeftFrameControl.panelLoginMission",
+                "LeftFrameControl.panelMission", "LeftFrameControl.panelReceived",
                 "LeftFrameControl.panelDialogSignReward", "LeftFrameControl.panelGiftCode", "LeftFrameControl.panelBuyItem",
                 "LeftFrameControl.panelShowBuyedItem", "ItemShopControl.panelItemShop", "ItemShopControl.panelSuccess",
                 "TutorialIndex.panelTut2", "TutorialIndex.bgTut", "TutorialIndex.diamlogReceiveRune", "TutorialIndex.arrowTut" })
