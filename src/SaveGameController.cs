@@ -76,7 +76,7 @@ public class SaveGameController : MonoBehaviour
     {
         if (pause)
         {
-            if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "LoadingFist")
+            if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "LoadingFirst")
             {
                 ObscuredPrefs.SetString("userId", userId);
                 ObscuredPrefs.SetString("userName", userName);
