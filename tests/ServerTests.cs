@@ -52,14 +52,15 @@ namespace GameTests
             using (var server = StartServer())
             {
                 NewDevice(server, "new-user");
-                ObscuredPrefs.SetInt("Gold", 777);
-                ObscuredPrefs.SetString("HeroInfos", "heroes");
+                DataControl.Instance.SetUnlockHero(2);   // a guest's save, as the game writes it
+                var heroes = ObscuredPrefs.GetString("HeroInfos");
+                var unlocked = ObscuredPrefs.GetString("UnlockHero");
                 SignIn(button);
                 Assert.Equal("Loading", Scene);
                 Assert.Equal(isLogin, ObscuredPrefs.GetInt("isLogin"));
                 Assert.Equal("new-user", ObscuredPrefs.GetString("userId"));
-                Assert.Equal("777", server.Users["new-user"]["gold"]);
-                Assert.Equal("heroes", server.Users["new-user"]["HeroInfo"]);
+                Assert.Equal(heroes, server.Users["new-user"]["HeroInfo"]);
+                Assert.Equal(unlocked, server.Users["new-user"]["UnlockHero"]);
                 Assert.Empty(Popups);
                 Assert.Empty(Engine.Exceptions);
             }
