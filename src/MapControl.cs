@@ -737,7 +737,7 @@ public class MapControl : MonoBehaviour
         }
         numberHeroText.text = LocalizationManager.GetTranslation("map_numberHero") + ": " + _SelectHero.lstSelectHero.Count + " / 2";
         // Marks that a hero selection has been made.
-        ObscuredPrefs.SetInt("SaveSelectHero", 1);
+        ObscuredPrefs.SetString("SaveSelectHero", "1");
     }
 
     private void RemoveImageSelected(int id)

@@ -453,7 +453,7 @@ public class TutorialIndex : MonoBehaviour
                 countTut8 = 7;
                 // These resets happen as the last text is shown, before the player clicks to
                 // leave.
-                ObscuredPrefs.SetInt("SaveSelectHero", 0);
+                ObscuredPrefs.SetString("SaveSelectHero", "0");
                 DataControl.Instance.ResetExpHero();
                 break;
         }

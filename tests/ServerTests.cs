@@ -128,6 +128,28 @@ namespace GameTests
             }
         }
 
+        // Slip 9#4: the map's hero pick marks "SaveSelectHero" in the form that the cloud save sends and a
+        // sign-in restores.
+        [Fact]
+        public void HeroPickMarkIsCarriedByTheCloudSaveAndRestored()
+        {
+            using (var server = StartServer())
+            {
+                NewDevice(server, "picker");
+                SignIn("LoginDialog.LoginWithFacebook");
+                Load("Map");
+                Click("MapControl.ButtonOpenpanelSelectHero", "1");
+                Assert.Equal("1", ObscuredPrefs.GetString("SaveSelectHero"));
+                Load("Loading");
+                Run(0.1f);
+                Assert.Equal("1", GetUserData(server, "picker").GetProperty("SaveSelectHero").GetString());
+
+                NewDevice(server, "picker");
+                SignIn("LoginDialog.LoginWithGoogle");
+                Assert.Equal("1", ObscuredPrefs.GetString("SaveSelectHero"));
+            }
+        }
+
         [Fact]
         public void CloudSaveSendsNothingForAGuest()
         {
