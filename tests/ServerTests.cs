@@ -30,9 +30,11 @@ namespace GameTests
             SaveGameController.block = 0;
         }
 
-        static void SignIn(string button)
+        // Signs in from the title; localSave runs once the title is up (after DataControl has checked the save).
+        static void SignIn(string button, Action localSave = null)
         {
             Load("LoadingFirst");
+            localSave?.Invoke();
             Click("LoadingMain.ShowLoginDialog");
             Click(button);
             Run(0.1f);
@@ -52,10 +54,10 @@ namespace GameTests
             using (var server = StartServer())
             {
                 NewDevice(server, "new-user");
-                DataControl.Instance.SetUnlockHero(2);   // a guest's save, as the game writes it
+                SignIn(button, () => DataControl.Instance.SetUnlockHero(2));   // a guest's save, as the game writes it
                 var heroes = ObscuredPrefs.GetString("HeroInfos");
                 var unlocked = ObscuredPrefs.GetString("UnlockHero");
-                SignIn(button);
+                Assert.Contains("[1,0,1,0,0]", unlocked);
                 Assert.Equal("Loading", Scene);
                 Assert.Equal(isLogin, ObscuredPrefs.GetInt("isLogin"));
                 Assert.Equal("new-user", ObscuredPrefs.GetString("userId"));
@@ -73,17 +75,21 @@ namespace GameTests
             {
                 // The first device registers its save.
                 NewDevice(server, "known");
-                foreach (var key in StringKeys) ObscuredPrefs.SetString(key, key + "-first");
-                for (int i = 0; i < IntKeys.Length; i++) ObscuredPrefs.SetInt(IntKeys[i], 100 + i);
-                SignIn("LoginDialog.LoginWithFacebook");
+                SignIn("LoginDialog.LoginWithFacebook", () =>
+                {
+                    foreach (var key in StringKeys) ObscuredPrefs.SetString(key, key + "-first");
+                    for (int i = 0; i < IntKeys.Length; i++) ObscuredPrefs.SetInt(IntKeys[i], 100 + i);
+                });
                 Assert.Equal("Loading", Scene);
                 server.Users["known"]["isBlock"] = "1";
 
                 // Another device, with a save of its own, signs in as the same user.
                 NewDevice(server, "known");
-                foreach (var key in StringKeys) ObscuredPrefs.SetString(key, key + "-second");
-                foreach (var key in IntKeys) ObscuredPrefs.SetInt(key, 9);
-                SignIn("LoginDialog.LoginWithGoogle");
+                SignIn("LoginDialog.LoginWithGoogle", () =>
+                {
+                    foreach (var key in StringKeys) ObscuredPrefs.SetString(key, key + "-second");
+                    foreach (var key in IntKeys) ObscuredPrefs.SetInt(key, 9);
+                });
                 Assert.Equal("Loading", Scene);
                 Assert.Equal(3, ObscuredPrefs.GetInt("isLogin"));
                 foreach (var key in StringKeys) Assert.Equal(key + "-first", ObscuredPrefs.GetString(key));
@@ -136,9 +142,14 @@ namespace GameTests
             using (var server = StartServer())
             {
                 NewDevice(server, "picker");
+                ObscuredPrefs.SetInt("Tut", 8);   // past the tutorial
+                LoadingController.typeLoading = 0;
                 SignIn("LoginDialog.LoginWithFacebook");
-                Load("Map");
-                Click("MapControl.ButtonOpenpanelSelectHero", "1");
+                Run(2.1f);
+                Click("MainControl.ButtonOpenMap");
+                Run(0.1f);
+                Assert.Equal("Map", Scene);
+                Click("MapControl.ButtonLevel1");
                 Assert.Equal("1", ObscuredPrefs.GetString("SaveSelectHero"));
                 Load("Loading");
                 Run(0.1f);
