@@ -1863,9 +1863,9 @@ public class MapControl : MonoBehaviour
         int stageNumber = DataControl.Instance._dataStage.EnemyLevel;
         for (int i = 0; i < DataControl.Instance._dataStage.Stage.Length; i++)
         {
-            for (int j = 0; j < DataControl.Instance._dataStage.Stage[0].EnemyCollection.Length; j++)
+            for (int j = 0; j < DataControl.Instance._dataStage.Stage[i].EnemyCollection.Length; j++)
             {
-                int idEnemy = DataControl.Instance._dataStage.Stage[0].EnemyCollection[j];
+                int idEnemy = DataControl.Instance._dataStage.Stage[i].EnemyCollection[j] - 1;
                 tempGold += EnemyRecipe.Instance.getNpcDropGoldNum(idEnemy, stageNumber) *
                             EnemyRecipe.Instance.getNpcDropGold(idEnemy, stageNumber);
                 tempDiamond += EnemyRecipe.Instance.getNpcDropDiamond(idEnemy, stageNumber);
@@ -1969,9 +1969,9 @@ public class MapControl : MonoBehaviour
             int stageNumber = DataControl.Instance._dataStage.EnemyLevel;
             for (int x = 0; x < DataControl.Instance._dataStage.Stage.Length; x++)
             {
-                for (int y = 0; y < DataControl.Instance._dataStage.Stage[0].EnemyCollection.Length; y++)
+                for (int y = 0; y < DataControl.Instance._dataStage.Stage[x].EnemyCollection.Length; y++)
                 {
-                    int idEnemy = DataControl.Instance._dataStage.Stage[0].EnemyCollection[y];
+                    int idEnemy = DataControl.Instance._dataStage.Stage[x].EnemyCollection[y] - 1;
                     tempGold += EnemyRecipe.Instance.getNpcDropGoldNum(idEnemy, stageNumber) *
                                 EnemyRecipe.Instance.getNpcDropGold(idEnemy, stageNumber);
                     tempDiamond += EnemyRecipe.Instance.getNpcDropDiamond(idEnemy, stageNumber);
@@ -2201,14 +2201,15 @@ public class MapControl : MonoBehaviour
             DateTime.FromBinary(Convert.ToInt64(ObscuredPrefs.GetString("FreeDiamond2")));
         TimeSpan duration = (DateTime.Now - saveTime);
         SaveFreeGift temp = DataControl.Instance.GetFreeGift();
+        if (temp.freeData[5] >= 5) return;
         // timeData and diamondData are indexed by the number of claims so far (0..4). Row 0 holds
         // -1, so the test below passes with no wait.
         minutesFreeDiamond = timeData[temp.freeData[5], 0];
         secondsFreeDiamond = timeData[temp.freeData[5], 1];
 
-        // Only the minutes part of the TimeSpan (0..59) is compared. With row 1 (7, 59), the
-        // button is ready once 8 minutes have passed.
-        if (duration.Minutes >= minutesFreeDiamond + 1)
+        // The whole elapsed time is compared, in minutes. With row 1 (7, 59), the button is ready
+        // once 8 minutes have passed.
+        if (duration.TotalMinutes >= minutesFreeDiamond + 1)
         {
             timeText.text = LocalizationManager.GetTranslation("main_ui_receive");
             btnFreeDiamond.enabled = true;
