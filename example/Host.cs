@@ -53,6 +53,13 @@ namespace ExampleHost
         // Prefabs: by Resources path, and by "Class.field" (or "Class.field[i]"), with the classes they carry.
         public static readonly Dictionary<string, Type[]> PrefabsByPath = new Dictionary<string, Type[]>();
         public static readonly Dictionary<string, Type[]> PrefabsByField = new Dictionary<string, Type[]>();
+        // Code run on a prefab (by path or "Class.field") once it is made: its tag, its inspector numbers.
+        public static readonly Dictionary<string, Action<GameObject>> PrefabSetups = new Dictionary<string, Action<GameObject>>();
+        // "Class.field" (or an array's "Class.field") -> the classes its placeholder carries: a part of the
+        // owner (a hit box, a button), wired like the owner.
+        public static readonly Dictionary<string, Type[]> Parts = new Dictionary<string, Type[]>();
+        // "Class.field" -> a Resources path: one prefab asset a game start, referenced by several scenes.
+        public static readonly Dictionary<string, string> Assets = new Dictionary<string, string>();
         // Prints scene changes and each new scene's screen (the interactive host sets it).
         public static bool Echo;
 
@@ -71,7 +78,7 @@ namespace ExampleHost
         {
             Engine.Reset(prefsFolder);
             Engine.SceneBuilder = Build;
-            Engine.PrefabProvider = path => PrefabsByPath.TryGetValue(path, out var types) ? MakePrefab(Path.GetFileName(path), types) : null;
+            Engine.PrefabProvider = path => PrefabsByPath.TryGetValue(path, out var types) ? MakePrefab(Path.GetFileName(path), types, path) : null;
             popupsShown = 0;
             frames = 0;
             showAfter = -1;
@@ -120,7 +127,7 @@ namespace ExampleHost
         }
 
         // A prefab: an asset object with the classes, its references filled inside it.
-        static GameObject MakePrefab(string name, Type[] types)
+        static GameObject MakePrefab(string name, Type[] types, string key, string alt = null)
         {
             var scene = built;
             using (Engine.AssetScope())
@@ -129,6 +136,7 @@ namespace ExampleHost
                 built = types.Select(t => Engine.AddComponent(go, t)).ToList();
                 foreach (var c in built.ToList()) Fill(c, null, new Dictionary<string, GameObject>());
                 built = scene;
+                if (PrefabSetups.TryGetValue(key, out var setup) || (alt != null && PrefabSetups.TryGetValue(alt, out setup))) setup(go);
                 return go;
             }
         }
@@ -172,10 +180,16 @@ namespace ExampleHost
                 if (go == null) throw new InvalidOperationException("Wire " + key + ": no object " + wire);
                 return type == typeof(GameObject) ? go : (object)(ComponentOf(go, type) ?? Engine.AddComponent(go, type));
             }
+            var shared = Find(Assets, key, alt);
+            if (shared != null)
+            {
+                var asset = (GameObject)Resources.Load(shared);
+                return type == typeof(GameObject) ? asset : (object)ComponentOf(asset, type);
+            }
             var prefab = Find(PrefabsByField, key, alt);
             if (prefab != null && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
             {
-                var asset = MakePrefab(name, prefab);
+                var asset = MakePrefab(name, prefab, key, alt);
                 return type == typeof(GameObject) ? asset : (object)ComponentOf(asset, type);
             }
             if (current != null && !(current is string) && !(current is IList)) { if (IsSerializableClass(type)) FillFields(current, type, owner, def, objects, depth + 1); return current; }
@@ -185,7 +199,15 @@ namespace ExampleHost
                 if (IsGameComponent(type))
                     return built.FirstOrDefault(c => type.IsInstanceOfType(c)) ?? (def == null ? null
                         : (object)Engine.Objects.SelectMany(g => Engine.Components(g)).FirstOrDefault(c => type.IsInstanceOfType(c)));
-                return Placeholder(type, name, owner, def != null && Has(def.hidden, key, alt), def != null && Has(def.labels, key, alt));
+                var placeholder = Placeholder(type, name, owner, def != null && Has(def.hidden, key, alt), def != null && Has(def.labels, key, alt));
+                var go = placeholder as GameObject ?? (placeholder as Component)?.gameObject;
+                foreach (var part in go == null ? Type.EmptyTypes : Find(Parts, key, alt) ?? Find(Parts, key.Split('[')[0], alt.Split('[')[0]) ?? Type.EmptyTypes)
+                {
+                    var c = ComponentOf(go, part) ?? Engine.AddComponent(go, part);
+                    built.Add(c);
+                    Fill(c, def, objects);
+                }
+                return placeholder;
             }
             var element = type.IsArray ? type.GetElementType()
                 : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;

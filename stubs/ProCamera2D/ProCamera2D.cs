@@ -35,6 +35,11 @@ namespace Com.LuisPedroFonseca.ProCamera2D
     public class ProCamera2DRooms : MonoBehaviour
     {
         public List<Room> Rooms = new List<Room>();
-        public void EnterRoom(int roomIndex, bool useTransition = true) => Debug.Log("ProCamera2D: enter room " + roomIndex);
+        int current = -1;
+        // Entering the room the camera is in already changes nothing.
+        public void EnterRoom(int roomIndex, bool useTransition = true)
+        {
+            if (roomIndex != current) Debug.Log("ProCamera2D: enter room " + (current = roomIndex));
+        }
     }
 }

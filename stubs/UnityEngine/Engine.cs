@@ -280,8 +280,9 @@ namespace StandIn
 
             foreach (var mb in Running())
                 if (!mb.started && mb.onState) { mb.started = true; Send(mb, "Start"); }
-            foreach (var mb in Running()) if (mb.onState) Send(mb, "FixedUpdate");
-            foreach (var mb in Running()) if (mb.onState) Send(mb, "Update");
+            // A component made during this frame's Start (or later) gets its Start before its first Update.
+            foreach (var mb in Running()) if (mb.onState && mb.started) Send(mb, "FixedUpdate");
+            foreach (var mb in Running()) if (mb.onState && mb.started) Send(mb, "Update");
 
             foreach (var inv in invokes.Where(i => i.at <= time + 1e-6).ToList())
             {
@@ -295,7 +296,7 @@ namespace StandIn
             foreach (var co in coroutines.ToList())
                 if (!co.done && !(co.wait is WaitForEndOfFrame) && Ready(co)) Step(co);
 
-            foreach (var mb in Running()) if (mb.onState) Send(mb, "LateUpdate");
+            foreach (var mb in Running()) if (mb.onState && mb.started) Send(mb, "LateUpdate");
             DG.Tweening.DOTween.Tick(Time.deltaTime);
 
             foreach (var co in coroutines.ToList())
