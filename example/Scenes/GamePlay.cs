@@ -14,8 +14,8 @@ namespace ExampleHost
 {
     static class GamePlayScene
     {
-        // Hero ids 1..5 (GameManager._hero[id-1]); Lava and Cliff have no class of their own.
-        static readonly Type[] heroes = { typeof(PlayerControl), typeof(Tsunami), typeof(Tornado), typeof(PlayerControl), typeof(Atils) };
+        // Hero ids 1..5 (GameManager._hero[id-1]).
+        static readonly Type[] heroes = { typeof(Lava), typeof(Tsunami), typeof(Tornado), typeof(Cliff), typeof(Atils) };
 
         // No file ties an enemy id to its kind: the ten kinds stand for the ten bosses 25..34 (one a
         // stage), each with the number of attacks its EnemyAttack plays; ids 1..24 are plain EnemyControl.
