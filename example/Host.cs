@@ -58,8 +58,6 @@ namespace ExampleHost
         // "Class.field" (or an array's "Class.field") -> the classes its placeholder carries: a part of the
         // owner (a hit box, a button), wired like the owner.
         public static readonly Dictionary<string, Type[]> Parts = new Dictionary<string, Type[]>();
-        // "Class.field" -> a Resources path: one prefab asset a game start, referenced by several scenes.
-        public static readonly Dictionary<string, string> Assets = new Dictionary<string, string>();
         // Prints scene changes and each new scene's screen (the interactive host sets it).
         public static bool Echo;
 
@@ -179,12 +177,6 @@ namespace ExampleHost
                 var go = objects.TryGetValue(wire, out var o) ? o : Engine.Objects.FirstOrDefault(g => g.name == wire);
                 if (go == null) throw new InvalidOperationException("Wire " + key + ": no object " + wire);
                 return type == typeof(GameObject) ? go : (object)(ComponentOf(go, type) ?? Engine.AddComponent(go, type));
-            }
-            var shared = Find(Assets, key, alt);
-            if (shared != null)
-            {
-                var asset = (GameObject)Resources.Load(shared);
-                return type == typeof(GameObject) ? asset : (object)ComponentOf(asset, type);
             }
             var prefab = Find(PrefabsByField, key, alt);
             if (prefab != null && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))

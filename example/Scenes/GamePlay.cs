@@ -91,10 +91,6 @@ namespace ExampleHost
             Host.Sizes["AudioManager.lavaAudioClip"] = Host.Sizes["AudioManager.atilsAudioClip"] = 8;
             Host.Sizes["AudioManager.tsunamiAudioClip"] = Host.Sizes["AudioManager.tornadoAudioClip"] = Host.Sizes["AudioManager.cliffAudioClip"] = 7;
 
-            // The hero chosen on the Map: one SelectHero prefab that the Map, Main and fight scenes share.
-            Host.Prefab("SelectHero", typeof(SelectHero));
-            Host.Assets["GameManager._SelectHero"] = "SelectHero";
-
             foreach (var text in new[] { "UIGamePlayController.flyHealth", "UIGamePlayController.flyHealthCrit", "UIGamePlayController.healingPrefab",
                 "PlayerControl.flyHealth", "GoldControl.flyDropGold", "DiamondControl.flyDropDiamond", "DropItemControl.flyDropItem" })
                 Host.PrefabField(text, typeof(TextMesh), typeof(MeshRenderer));
@@ -142,13 +138,14 @@ namespace ExampleHost
         }
 
         // As the scene is saved: the level managers other than GameManager wait disabled; GameManager's
-        // hero and enemy slots are empty until it fills them; the camera holds three rooms of 20 units.
+        // hero and enemy slots are empty until it fills them, its heroes are those picked on the Map; the camera holds three rooms of 20 units.
         static void Setup()
         {
             Host.Get<TutorialGameManager>().enabled = false;
             Host.Get<PvPGameManager>().enabled = false;
             var game = Host.Get<GameManager>();
             game._player = game._trooper = null;
+            game._SelectHero = MainScene.SelectHeroAsset;
             game._enemy = new GameObject[34];
             var rooms = Host.Get<CameraControl>()._room.Rooms;
             rooms.Clear();

@@ -49,7 +49,7 @@ namespace ExampleHost
         static void Arrange()
         {
             var m = Host.Get<MapControl>();
-            m._SelectHero = SharedSelectHero;
+            m._SelectHero = MainScene.SelectHeroAsset;
             foreach (var b in m.levelButton) b.gameObject.AddComponent<Image>();
             foreach (var b in m.btnSelectHero) b.AddComponent<Image>();
             m.btnFreeDiamond.gameObject.AddComponent<Image>();
@@ -73,9 +73,6 @@ namespace ExampleHost
             Under(m.dialogNeedLevel, m.levelDialogNeedLevelText);
             Under(m.panelDialogFreeDiamond, m.nameDialogFreeDiamondText, m.numberDialogFreeDiamondText);
         }
-
-        static SelectHero shared;
-        static SelectHero SharedSelectHero { get { if (shared == null) using (Engine.AssetScope()) shared = Engine.NewObject("SelectHero").AddComponent<SelectHero>(); return shared; } }
 
         // Puts each part (a component or object, or an array of them) inside the panel.
         static void Under(GameObject panel, params object[] parts)
