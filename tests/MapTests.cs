@@ -75,7 +75,7 @@ namespace GameTests
             Assert.Equal("Loading", Scene);
             Run(2f);
             Assert.Equal("GamePlay", Scene);
-            Assert.Equal(7, MapControl.Instance.LevelIndex);
+            Assert.Equal(7, Host.Get<GameManager>().LevelIndex);
             Assert.Equal(new[] { 1, 3 }, MainScene.SelectHeroAsset.lstSelectHero);
             Assert.Equal(Json(Stage(7)), Json(Data._dataStage));
         }
@@ -118,13 +118,17 @@ namespace GameTests
             OpenMap(bonus: true);
             Assert.True(Shown("panelMapCounterPart") && !Shown("panelMap"));
             Assert.Contains("numberCounterPartText[0]: 2 / 2", Screen());
-            Click("MapControl.ButtonCounterPart1");
-            Assert.True(Shown("panelSelectHero"));
-            Assert.Equal(61, Map.LevelIndex);
 
-            // Each start of a bonus level spends one of the day's turns (GameManager, as the fight begins).
-            Data.SetCounterPart(0);
-            Data.SetCounterPart(0);
+            // Each start of a bonus level spends one of the day's turns.
+            for (int turn = 0; turn < 2; turn++)
+            {
+                if (turn > 0) OpenMap(bonus: true);
+                Click("MapControl.ButtonCounterPart1");
+                Assert.True(Shown("panelSelectHero"));
+                Click("MapControl.ButtonOpenGamePlay");
+                Run(2.2f);
+                Assert.Equal(61, Host.Get<GameManager>().LevelIndex);
+            }
             OpenMap(bonus: true);
             Assert.Contains("numberCounterPartText[0]: 0 / 2", Screen());
             Click("MapControl.ButtonCounterPart1");

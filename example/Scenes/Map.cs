@@ -40,20 +40,18 @@ namespace ExampleHost
                 ("showObjectTut3", 2), ("showObjectTut6", 2), ("btnLevelObject", 0) })
                 Host.Sizes["MapControl." + field] = size;
             for (int i = 1; i <= 5; i++) Host.Sizes["MapControl.lstImageSweep" + i] = 12;
+            // The buttons whose image the map tints, and the sweep buttons it turns on and off.
+            foreach (var field in new[] { "levelButton", "btnSelectHero", "btnFreeDiamond" }) Host.Parts["MapControl." + field] = new[] { typeof(Image) };
+            Host.Parts["MapControl.buttonSweepObject"] = new[] { typeof(Button) };
             // Item sprites by item id - 1 (ids up to 120).
             Host.Sizes["SpriteControl.itemSprites"] = 120;
         }
 
-        // What the scene's objects carry beside the fields: the buttons' images, the star marks under
-        // each level button, the sweep buttons; each text inside the panel that shows it.
+        // The star marks under each level button, and each text inside the panel that shows it.
         static void Arrange()
         {
             var m = Host.Get<MapControl>();
             m._SelectHero = MainScene.SelectHeroAsset;
-            foreach (var b in m.levelButton) b.gameObject.AddComponent<Image>();
-            foreach (var b in m.btnSelectHero) b.AddComponent<Image>();
-            m.btnFreeDiamond.gameObject.AddComponent<Image>();
-            foreach (var b in m.buttonSweepObject) b.AddComponent<Button>();
             foreach (var s in m.starLevelObject)
                 for (int i = 0; i < 3; i++) Engine.NewObject("star" + i, s, false);
             for (int i = 0; i < 5; i++)
