@@ -68,7 +68,8 @@ namespace GameTests
             Assert.Equal(new[] { 1, 3 }, Map._SelectHero.lstSelectHero);
             Assert.Contains("numberHeroText: map_numberHero: 2 / 2", Screen());
 
-            var drops = ListItem.Instance.lstItem.ToList();
+            var list = ListItem.Instance;
+            var drops = list.lstItem.ToList();
             Click("MapControl.ButtonOpenGamePlay");
             Assert.Equal(1, LoadingController.typeLoading);
             Run(0.1f);
@@ -78,6 +79,10 @@ namespace GameTests
             Assert.Equal(7, Host.Get<GameManager>().LevelIndex);
             Assert.Equal(new[] { 1, 3 }, MainScene.SelectHeroAsset.lstSelectHero);
             Assert.Equal(Json(Stage(7)), Json(Data._dataStage));
+            // The drops rolled on the map reach the fight: the enemies carry them, the rest wait their wave.
+            Assert.Same(list, ListItem.Instance);
+            var carried = Host.Get<UIGamePlayController>().lstEnemy.Select(e => e.GetComponent<EnemyControl>().idItem).Where(id => id != 0);
+            Assert.Equal(drops.OrderBy(id => id), list.lstItem.Concat(carried).OrderBy(id => id));
         }
 
         [Fact]
