@@ -55,8 +55,7 @@ public class DiamondControl : MonoBehaviour {
 			GameManager.Instance.countDiamond+=enemyDropDiamond;
 			AudioManager.Instance.PlayAudioDiamond();
 			if (TutorialIndex.Instance.isTut) {
-				// Assigns rather than adds, so the tutorial keeps only the last pickup's amount.
-				TutorialGameManager.Instance.countDiamond=enemyDropDiamond;
+				TutorialGameManager.Instance.countDiamond+=enemyDropDiamond;
 			}
 		}
 	}

@@ -56,8 +56,7 @@ public class GoldControl : MonoBehaviour {
 			GameManager.Instance.countGold+=enemyDropGold;
 			AudioManager.Instance.PlayAudioCoin();
 			if (TutorialIndex.Instance.isTut) {
-				// Overwrites rather than adds, matching DiamondControl.
-				TutorialGameManager.Instance.countGold=enemyDropGold;
+				TutorialGameManager.Instance.countGold+=enemyDropGold;
 			}
 		}
 	}

@@ -2463,7 +2463,7 @@ public class UIGamePlayController : MonoBehaviour
                 _TutGame.SpawnEnemyTut4Wave1();
                 nameHeroText[0].text = "Tornado";
                 lvPlayerText.gameObject.SetActive(false);
-                DelayShowAI();
+                StartCoroutine(DelayShowAI());
                 healthHeroObject[0].SetActive(true);
                 break;
             case 5:
