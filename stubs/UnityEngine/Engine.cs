@@ -279,8 +279,10 @@ namespace StandIn
             time += Time.deltaTime;
             Time.time = (float)time;
 
-            foreach (var mb in Running())
-                if (!mb.started && mb.onState) { mb.started = true; Send(mb, "Start"); }
+            // A component made during a Start gets its Start in the same pass, before any Update (as Unity does).
+            for (var fresh = Running().Where(mb => !mb.started && mb.onState).ToList(); fresh.Count > 0;
+                 fresh = Running().Where(mb => !mb.started && mb.onState).ToList())
+                foreach (var mb in fresh) if (!mb.started && mb.onState) { mb.started = true; Send(mb, "Start"); }
             // A component made during this frame's Start (or later) gets its Start before its first Update.
             foreach (var mb in Running()) if (mb.onState && mb.started) Send(mb, "FixedUpdate");
             foreach (var mb in Running()) if (mb.onState && mb.started) Send(mb, "Update");
