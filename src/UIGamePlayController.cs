@@ -1931,7 +1931,8 @@ public class UIGamePlayController : MonoBehaviour
         string zz = SaveGameController.userId;
         // The competitor's rank comes from the first entry of lstPvP, which is used as an index
         // into listCompetitor. lstPvP must hold at least one entry before a PvP match ends.
-        int comperitRankTemp = DataControl.Instance._getEnemy_PvP_Mode.listCompetitor[DataControl.Instance.lstPvP[0]].rankMode1;
+        Competitor comperit = DataControl.Instance._getEnemy_PvP_Mode.listCompetitor[DataControl.Instance.lstPvP[0]];
+        int comperitRankTemp = typeMode == 0 ? comperit.rankMode1 : comperit.rankMode2;
         StartCoroutine(SendResult(typeMode, zz, comperitRankTemp, victory));
     }
 
