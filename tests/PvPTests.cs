@@ -28,6 +28,8 @@ namespace GameTests
 
         static DataControl Data => DataControl.Instance;
         static bool Said(string term) => TestSupport.Popups.Any(p => p.Message == term);
+        // A field of either mode's class (the two hold the same fields).
+        static T Field<T>(Component panel, string name) => (T)panel.GetType().GetField(name).GetValue(panel);
         static T[] All<T>() => Engine.Objects.Where(Engine.IsActive).SelectMany(Engine.Components).OfType<T>().Where(c => c != null).ToArray();
 
         // The player (past the tutorials, at the given level, logged in as Me) arrives in Main from
@@ -75,13 +77,19 @@ namespace GameTests
             Run(0.2f);
         }
 
-        // The player is already in the mode (registered by the stand-in at the given rank) and opens it.
-        void Arena(int mode, int myRank1, int myRank2, Action set = null)
+        // The player is in the mode already (registered in the stand-in, heroes 0 and 1 unlocked and
+        // picked) and opens it, with the rival ranked as given.
+        void Arena(int mode, int myRank1, int myRank2, int rivalRank1 = 1, int rivalRank2 = 1, Action<PvPPlayer> me = null, Action<PvPPlayer> rival = null)
         {
-            Hub(16, () => { Data.SetUnlockHero(1); set?.Invoke(); });
-            Register(Me, "Me", "DE", myRank1, myRank2, Data.GetPvP_Mode());
+            Hub(16, () => Data.SetUnlockHero(1));
+            var theRival = Rival(rivalRank1, rivalRank2);
+            rival?.Invoke(theRival);
+            var mine = Register(Me, "Me", "DE", myRank1, myRank2, Pick(0, 100, 0, 1, 100, 110));
+            me?.Invoke(mine);
             Enter(mode);
         }
+
+        static string Panel(int mode) => mode == 1 ? "PvPSelectEnemy_Mode_1" : "PvPSelectEnemy_Mode_2";
 
         // ---- 1. entry ----
 
@@ -147,6 +155,259 @@ namespace GameTests
             Enter(1);
             Assert.True(Said("pvp_block"));
             Assert.Empty(All<PvPSelectEnemy_Mode_1>());
+        }
+
+        // ---- 2. opponents ----
+
+        [Theory]
+        [InlineData(1, "rankUserText[0]: 5", "powerUserText[0]: 999", "myPowerText: 100")]
+        [InlineData(2, "rankUserText[0]: 1", "powerUserText[1]: 600", "myPowerText: 100 & 110")]
+        public void OpponentsShowRankPowerAndFlagAndEachFightSpendsEnergyAndRefreshesThem(int mode, string rank, string power, string mine)
+        {
+            Arena(mode, 6, 2, rivalRank1: 5);
+            var screen = Screen();
+            Assert.Contains("nameUserText[0]: Rival", screen);
+            Assert.Contains(rank, screen);
+            Assert.Contains(power, screen);
+            Assert.Contains(mine, screen);
+            Assert.Contains("myEnergyText: 5/5", screen);
+            Assert.Contains("GET /Flags/FR.png", requests.ToString());
+            Assert.NotNull(Host.Named("flag" + (mode == 1 ? "" : "Image") + "[0]").GetComponent<UnityEngine.UI.Image>().sprite);
+            Assert.Equal(new[] { 0 }, Data.lstPvP);                       // the first opponent is picked
+
+            // A newcomer joins: the same list until a fight asks for a fresh one.
+            Register("pvp-third", "Third", "IT", 7, 3, Pick(1, 50, 2, 4, 50, 60));
+            Click(Panel(mode) + ".ButtonClose");
+            Enter(mode);
+            Assert.DoesNotContain("Third", Screen());
+
+            Click(Panel(mode) + ".ButtonStartGame");
+            Run(0.2f);
+            Assert.Equal(4, server.Players[Me].Energy);
+            Assert.Equal(("Loading", mode, 1), (Scene, Data.isPvP, LoadingController.typeLoading));
+            Data.isPvP = 0;
+            Load("Main");
+            Enter(mode);
+            screen = Screen();
+            Assert.Contains("nameUserText[1]: Third", screen);
+            Assert.Contains("myEnergyText: 4/5", screen);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Theory]
+        [InlineData(1)]
+        [InlineData(2)]
+        public void AFightNeedsEnergyAndARefillCostsFiftyDiamonds(int mode)
+        {
+            Arena(mode, 2, 2, me: p => p.Energy = 0);
+            Click(Panel(mode) + ".ButtonStartGame");
+            Assert.True(Said("pvp_you_have_to_energy"));
+
+            ObscuredPrefs.SetInt("Diamond", 49);
+            Click(Panel(mode) + ".ButtonOpenDialogBuyEnergy");
+            Click(Panel(mode) + ".ButtonYesInBuyEnergy");
+            Run(0.2f);
+            Assert.True(Said("pvp_not_enough_diamond"));
+            Assert.Equal(0, server.Players[Me].Energy);
+
+            ObscuredPrefs.SetInt("Diamond", 60);
+            Click(Panel(mode) + ".ButtonYesInBuyEnergy");
+            Run(0.2f);
+            Assert.True(Said("pvp_buy_energy_is_success"));
+            Assert.Equal(5, server.Players[Me].Energy);
+            Assert.Equal(10, Data.GetDiamond());
+            Assert.Contains("myEnergyText: 5/5", Screen());
+            Click(Panel(mode) + ".ButtonStartGame");
+            Run(0.2f);
+            Assert.Equal("Loading", Scene);
+        }
+
+        // ---- 3. formation ----
+
+        [Theory]
+        [InlineData(1, "PvPSelectHero_Mode_1.ButtonHero2", new[] { 1 })]
+        [InlineData(2, "PvPSelectHero_Mode_2.ButtonHero3", new[] { 1, 2 })]
+        public void TheFormationIsPickedAmongUnlockedHeroesAndSavedToTheServer(int mode, string button, int[] picked)
+        {
+            Arena(mode, 2, 2);
+            Data.SetUnlockHero(2);
+            Click(Panel(mode) + ".ButtonOpenSelectHero");
+            Run(0.1f);
+            var screen = Screen();
+            var power = (int)HeroRecipe.Instance.getFightValue(HeroRecipe.Instance.SumValueIndexHero(1)[1], HeroRecipe.Instance.SumValueIndexHero(1)[2],
+                HeroRecipe.Instance.SumValueIndexHero(1)[0], HeroRecipe.Instance.SumValueIndexHero(1)[3], 3);
+            Assert.Contains("powerText[1]: pvp_btn_power: " + power, screen);
+            var heroes = mode == 1 ? (Component)Host.Get<PvPSelectHero_Mode_1>() : Host.Get<PvPSelectHero_Mode_2>();
+            Assert.False(Engine.IsActive(Field<UnityEngine.UI.Text[]>(heroes, "powerText")[3].gameObject));   // locked: its price shows
+            Assert.True(Engine.IsActive(Field<GameObject[]>(heroes, "priceHeroObject")[3]));
+
+            Click(button);
+            Click((mode == 1 ? "PvPSelectHero_Mode_1" : "PvPSelectHero_Mode_2") + ".ButtonClose");
+            Run(0.2f);
+            var saved = JsonUtility.FromJson<PvPData>(server.Players[Me].PvPData);
+            Assert.Equal(picked, mode == 1 ? new[] { saved.heroIDPickMode1 } : saved.heroIDPickMode2);
+            Assert.True(Said("pvp_success"));
+            Assert.Contains("myPowerText: " + (mode == 1 ? power.ToString() : power + " & "), Screen());
+        }
+
+        // ---- 4. the fight ----
+
+        // Runs frames until the condition holds (at most the given seconds).
+        static bool Within(float seconds, Func<bool> condition)
+        {
+            for (float t = 0; t < seconds && !condition(); t += Engine.FrameStep) Run(Engine.FrameStep);
+            return condition();
+        }
+
+        // The attacker's hit box touches each target (Unity's trigger message), then its skeleton raises
+        // the "DamageScale" event: the hit lands 0.1 s later.
+        static void Hit(Component attacker, GameObject redBox, IEnumerable<GameObject> targets)
+        {
+            foreach (var target in targets.ToList())
+                Engine.Send(redBox.GetComponent<PlayerRedBox>(), "OnTriggerEnter2D", target.GetComponent<Collider2D>());
+            SpineClock.RaiseEvent(attacker.GetComponent<Spine.Unity.SkeletonAnimation>().state, "DamageScale", 0, "1");
+            Run(0.15f);
+        }
+
+        [Theory]
+        [InlineData(1, true)]
+        [InlineData(2, false)]
+        public void TheRivalBuiltFromItsUploadFightsByItselfAndTheResultGoesToTheServer(int mode, bool win)
+        {
+            // The rival is 5th in 1 vs 1 and 1st in 2 vs 2, the player 6th and 2nd; the rival uploaded
+            // heroes of level 2, a rune of level 2 and 100 health on each hero's first slot.
+            Arena(mode, 6, 2, rivalRank1: 5, rivalRank2: 1, rival: r =>
+            {
+                var slots = Data.GetHeroSlotObject();
+                foreach (var hero in slots.lstItemSlots) hero.lstSlot[0].healthItem = 100;
+                var info = Data.GetObjectHeroInfo();
+                foreach (var hero in info.lstInfo) hero.level = 2;
+                var runes = Data.GetRune();
+                runes.level[0] = 2;
+                (r.ItemData, r.SkillData, r.RuneData) = (JsonUtility.ToJson(slots), JsonUtility.ToJson(info), JsonUtility.ToJson(runes));
+            });
+            Click(Panel(mode) + ".ButtonStartGame");
+            Run(2.5f);
+            Assert.Equal("GamePlay", Scene);
+            var ui = Host.Get<UIGamePlayController>();
+            Assert.Equal((mode, 0), (ui.isPvP, Data.isPvP));
+            var rivals = All<PvPPlayerControl>();
+            var heroes = All<PlayerControl>();
+            Assert.Equal(mode == 1 ? new[] { 3 } : new[] { 2, 4 }, rivals.Select(r => r.Index));
+            Assert.Equal(mode == 1 ? new[] { 1 } : new[] { 1, 2 }, heroes.Select(h => h.Index));
+            foreach (var r in rivals)
+                Assert.Equal((int)HeroRecipe.Instance.getNakedHP(r.Index - 1, 2, 0) + 100 + HeroRecipe.Instance.RuneHPValue(2), r.maxHealthPlayer);
+
+            // It walks up to the player's hero and attacks by itself.
+            var rival = rivals[0];
+            float from = rival.transform.position.x;
+            Assert.True(Within(10, () => rival.isAttacking));
+            Assert.True(rival.transform.position.x < from - 1);
+            Assert.False(Host.Get<PvPGameManager>().isWin);
+
+            if (win)
+                for (int i = 0; i < 300 && ui.lstEnemy.Count > 0; i++) Hit(heroes[0], heroes[0].redBox, ui.lstEnemy);
+            else
+                for (int i = 0; i < 300 && ui.lstTrooper.Count > 0; i++) Hit(rival, rival.redBox, ui.lstTrooper);
+            Run(3.5f);
+            Assert.True(Shown(win ? "panelWin" : "panelGameOver"));
+            Assert.True(Shown(win ? "buttonWinObject[3]" : "buttonLoseObject[2]"));
+            var battle = server.Battles.Single();
+            Assert.Equal((mode - 1, win ? 1 : 0, Me, RivalId), (battle.Mode, battle.Victory, battle.Attacker.UserID, battle.Defender.UserID));
+            Assert.Equal(win ? new[] { 5, 2 } : new[] { 6, 2 }, server.Players[Me].Rank);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        // ---- 5. leaderboards ----
+
+        [Theory]
+        [InlineData(1)]
+        [InlineData(2)]
+        public void TheLeaderboardListsPlayersInRankOrderWithTheTopThreeInYellowAndTheOwnPlace(int mode)
+        {
+            Arena(mode, 4, 4, rivalRank1: 2, rivalRank2: 2);
+            Register("pvp-first", "First", "IT", 1, 1, Pick(1, 11, 1, 2, 11, 12));
+            Register("pvp-third", "Third", "ES", 3, 3, Pick(2, 33, 2, 3, 33, 34));
+            Click(Panel(mode) + ".ButtonLeaderboard");
+            Run(0.2f);
+            string[] names;
+            Color[] colors;
+            if (mode == 1)
+            {
+                var rows = All<TopRank>();
+                names = rows.Select(r => r.nameText.text).ToArray();
+                colors = rows.Select(r => r.nameText.color).ToArray();
+                Assert.Equal(new[] { "11", "999", "33", "100" }, rows.Select(r => r.powerText.text));
+            }
+            else
+            {
+                var rows = All<TopRankMode2>();
+                names = rows.Select(r => r.nameText.text).ToArray();
+                colors = rows.Select(r => r.nameText.color).ToArray();
+                Assert.Equal(new[] { "11", "12", "500", "600" }, rows.Take(2).SelectMany(r => r.powerText.Select(t => t.text)));
+            }
+            Assert.Equal(new[] { "First", "Rival", "Third", "Me" }, names);
+            Assert.Equal(3, colors.Count(c => c.Equals(Color.yellow)));
+            Assert.NotEqual(Color.yellow, colors[3]);
+            Assert.Contains("rankText: 4", Screen());
+            Assert.Contains("GET /Flags/ES.png", requests.ToString());
+        }
+
+        // ---- 6. history ----
+
+        [Theory]
+        [InlineData(1, "pvp_btn_power: 999", "pvp_btn_power: 100")]
+        [InlineData(2, "pvp_history_power_2: 600", "pvp_history_power_2: 110")]
+        public void TheHistoryShowsEachBattleWithBothSidesAndItsResult(int mode, string rivalPower, string myPower)
+        {
+            Arena(mode, 2, 2);
+            BattleSide Side(string id, int rank) { var p = server.Players[id]; return new BattleSide { UserID = id, UserName = p.UserName, Country = p.Country, SkillData = p.SkillData, PvPData = p.PvPData, Rank = rank }; }
+            server.Battles.Add(new Battle { Id = 1, Mode = mode - 1, Victory = 1, Attacker = Side(Me, 2), Defender = Side(RivalId, 1) });
+            server.Battles.Add(new Battle { Id = 2, Mode = mode - 1, Victory = 1, Attacker = Side(RivalId, 2), Defender = Side(Me, 1) });
+            server.Battles.Add(new Battle { Id = 3, Mode = 2 - mode, Victory = 1, Attacker = Side(Me, 2), Defender = Side(RivalId, 1) });
+            Click(Panel(mode) + ".ButtonHistory");
+            Run(0.2f);
+
+            // Newest first: the rival attacked and won (the rival on the left), then the player won.
+            var rows = Engine.Objects.Where(Engine.IsActive).SelectMany(Engine.Components)
+                .Where(c => c is FrameHistory || c is FrameHistoryMode2).ToArray();
+            Assert.Equal(2, rows.Length);
+            string[] Texts(Component row, string name) => Field<UnityEngine.UI.Text[]>(row, name).Select(t => t.text).ToArray();
+            Assert.Equal(new[] { "Rival", "pvp_you" }, Texts(rows[0], "userNameText"));
+            Assert.Equal(new[] { "pvp_you", "Rival" }, Texts(rows[1], "userNameText"));
+            Assert.All(rows, row => Assert.Contains(rivalPower, Texts(row, "powerText")));
+            Assert.All(rows, row => Assert.Contains(myPower, Texts(row, "powerText")));
+            // The result picture: [0] lost, [1] won.
+            Assert.Same(Field<Sprite[]>(rows[0], "sprResult")[0], Field<UnityEngine.UI.Image>(rows[0], "resultImage").sprite);
+            Assert.Same(Field<Sprite[]>(rows[1], "sprResult")[1], Field<UnityEngine.UI.Image>(rows[1], "resultImage").sprite);
+            Assert.Contains("GET /Flags/FR.png", requests.ToString());
+        }
+
+        // ---- 7. rank rewards ----
+
+        [Theory]
+        [InlineData(1, "PvPReward_Mode_1", 200)]
+        [InlineData(2, "PvPReward_Mode_2", 250)]
+        public void TheRankRewardIsClaimedOnceAndRefusedWhenTheServerSaysNo(int mode, string panel, int diamonds)
+        {
+            Arena(mode, 2, 2);
+            Click(Panel(mode) + ".ButtonReward");
+            Run(0.1f);
+            Assert.Contains("myRankText: 2", Screen());
+            Assert.Contains("myRewardNumberText: " + diamonds, Screen());
+            Click(panel + ".ButtonReceive");
+            Run(0.2f);
+            Assert.Equal(diamonds, Data.GetDiamond());
+            Assert.True(Shown("panelDialogFree"));
+            Assert.Equal(GameServer.Today, server.Players[Me].RewardClaimed[mode - 1]);
+
+            Click(Panel(mode) + ".ButtonReward");
+            Run(0.1f);
+            Click(panel + ".ButtonReceive");
+            Run(0.2f);
+            Assert.True(Said("pvp_reward_fail"));
+            Assert.Equal(diamonds, Data.GetDiamond());
+            Assert.Empty(All<PvPReward_Mode_1>().Concat<Component>(All<PvPReward_Mode_2>()));
         }
     }
 }

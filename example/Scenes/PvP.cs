@@ -1,12 +1,19 @@
 // The PvP part of the Main scene: the panels that TopControl and the PvP files load by Resources path
 // (Dialogs/PvP/...), their rows, and the array sizes their fixed indices need; and the PvP part of
 // the GamePlay scene: the heroes and opponents that PvPGameManager instantiates by hero id.
+using System;
 using System.Runtime.CompilerServices;
+using Spine.Unity;
+using UnityEngine;
 
 namespace ExampleHost
 {
     static class PvPScene
     {
+        // By hero id 0..4 (Index 1..5): the player's heroes (as in GameManager._hero) and the opponent's.
+        static readonly Type[] heroes = { typeof(Lava), typeof(Tsunami), typeof(Tornado), typeof(Cliff), typeof(Atils) };
+        static readonly Type[] rivals = { typeof(Lava_PvP), typeof(Tsunami_PvP), typeof(Tornado_PvP), typeof(Cliff_PvP), typeof(Atlas_PvP) };
+
         [ModuleInitializer]
         internal static void Register()
         {
@@ -45,6 +52,31 @@ namespace ExampleHost
             // Reward icons: gold, diamond.
             Host.Sizes["PvPReward_Mode_1.sprIcon"] = 2;
             Host.Sizes["PvPReward_Mode_2.sprIcon"] = 2;
+
+            // GamePlay (PvPGameManager stands on the scene, disabled until UIGamePlayController.LoadPvP):
+            // each side's heroes by hero id; an opponent is an "Enemy" to the player's hit boxes, and its
+            // own hit boxes look for the player's heroes.
+            for (int i = 0; i < heroes.Length; i++)
+            {
+                int index = i + 1;
+                Host.PrefabField("PvPGameManager.heroPrefabs[" + i + "]", heroes[i], typeof(SkeletonAnimation), typeof(BoxCollider2D));
+                Host.PrefabSetups["PvPGameManager.heroPrefabs[" + i + "]"] = go => go.GetComponent<PlayerControl>().Index = index;
+                Host.PrefabField("PvPGameManager.enemyPrefabs[" + i + "]", rivals[i], typeof(SkeletonAnimation), typeof(BoxCollider2D));
+                Host.PrefabSetups["PvPGameManager.enemyPrefabs[" + i + "]"] = go =>
+                {
+                    go.tag = "Enemy";
+                    var rival = go.GetComponent<PvPPlayerControl>();
+                    rival.Index = index;
+                    rival.redBox.GetComponent<PlayerRedBox>().isEnemyPvP = true;
+                    rival.beHitBox.GetComponent<PlayerHitTypeBox>().isEnemyPvP = true;
+                };
+            }
+            Host.Parts["PvPPlayerControl.redBox"] = new[] { typeof(BoxCollider2D), typeof(PlayerRedBox) };
+            Host.Parts["PvPPlayerControl.beHitBox"] = new[] { typeof(BoxCollider2D), typeof(PlayerHitTypeBox) };
+            Host.PrefabField("PvPPlayerControl.flyHealth", typeof(TextMesh), typeof(MeshRenderer));
+            // The end buttons: the win screen shows [3], the lose screen [2].
+            Host.Sizes["PvPGameManager.buttonWinObject"] = 4;
+            Host.Sizes["PvPGameManager.buttonLoseObject"] = 3;
         }
     }
 }
