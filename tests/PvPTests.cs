@@ -37,6 +37,7 @@ namespace GameTests
         void Hub(int level = 16, Action set = null)
         {
             Fresh();
+            server?.Dispose();
             server = StartServer();
             server.Log = requests;
             ObscuredPrefs.SetString("userId", Me);
@@ -103,8 +104,11 @@ namespace GameTests
 
             Hub();
             Rival();
-            Enter(1);
+            Click("TopControl.ButtonOpenPanelSelectPvP");
             var entry = Host.Get<PvPManager>();
+            Assert.False(Engine.IsActive(entry.panelRegister));
+            Click("PvPManager.Button1vs1");
+            Run(0.2f);
             Assert.True(Engine.IsActive(entry.panelRegister));
             entry.nameFieldText.text = " a b ";
             Click("PvPManager.ButtonRegister");
@@ -145,6 +149,20 @@ namespace GameTests
             Assert.Single(All<PvPSelectEnemy_Mode_2>());
         }
 
+        [Theory]
+        [InlineData(1)]
+        [InlineData(2)]
+        public void APlayerOfOneModeJoinsTheOtherWhenItOpensIt(int mode)
+        {
+            Hub(16, () => Data.SetUnlockHero(1));
+            Rival();
+            Register(Me, "Me", "DE", mode == 1 ? 0 : 3, mode == 1 ? 3 : 0, Pick(0, 100, 0, 1, 100, 110));
+            Enter(mode);
+            Run(0.3f);
+            Assert.Equal(mode == 1 ? new[] { 2, 3 } : new[] { 3, 2 }, server.Players[Me].Rank);
+            Assert.Contains("nameUserText[0]: Rival", Screen());
+        }
+
         [Fact]
         public void ABlockedPlayerIsRefused()
         {
@@ -172,7 +190,8 @@ namespace GameTests
             Assert.Contains(mine, screen);
             Assert.Contains("myEnergyText: 5/5", screen);
             Assert.Contains("GET /Flags/FR.png", requests.ToString());
-            Assert.NotNull(Host.Named("flag" + (mode == 1 ? "" : "Image") + "[0]").GetComponent<UnityEngine.UI.Image>().sprite);
+            var flag = Host.Named("flag" + (mode == 1 ? "" : "Image") + "[0]");
+            Assert.True(Engine.IsActive(flag) && flag.GetComponent<UnityEngine.UI.Image>().sprite != null);
             Assert.Equal(new[] { 0 }, Data.lstPvP);                       // the first opponent is picked
 
             // A newcomer joins: the same list until a fight asks for a fresh one.
@@ -234,8 +253,8 @@ namespace GameTests
             Click(Panel(mode) + ".ButtonOpenSelectHero");
             Run(0.1f);
             var screen = Screen();
-            var power = (int)HeroRecipe.Instance.getFightValue(HeroRecipe.Instance.SumValueIndexHero(1)[1], HeroRecipe.Instance.SumValueIndexHero(1)[2],
-                HeroRecipe.Instance.SumValueIndexHero(1)[0], HeroRecipe.Instance.SumValueIndexHero(1)[3], 3);
+            var stats = HeroRecipe.Instance.SumValueIndexHero(1);
+            var power = (int)HeroRecipe.Instance.getFightValue(stats[1], stats[2], stats[0], stats[3], 3);   // three skills at level 1
             Assert.Contains("powerText[1]: pvp_btn_power: " + power, screen);
             var heroes = mode == 1 ? (Component)Host.Get<PvPSelectHero_Mode_1>() : Host.Get<PvPSelectHero_Mode_2>();
             Assert.False(Engine.IsActive(Field<UnityEngine.UI.Text[]>(heroes, "powerText")[3].gameObject));   // locked: its price shows
@@ -312,6 +331,7 @@ namespace GameTests
             Run(3.5f);
             Assert.True(Shown(win ? "panelWin" : "panelGameOver"));
             Assert.True(Shown(win ? "buttonWinObject[3]" : "buttonLoseObject[2]"));
+            // ChangeRank names the rival by its rank in the fight's mode (issue 9 #5: mode 2 sent the mode-1 rank).
             var battle = server.Battles.Single();
             Assert.Equal((mode - 1, win ? 1 : 0, Me, RivalId), (battle.Mode, battle.Victory, battle.Attacker.UserID, battle.Defender.UserID));
             Assert.Equal(win ? new[] { 5, 2 } : new[] { 6, 2 }, server.Players[Me].Rank);
@@ -395,6 +415,7 @@ namespace GameTests
             Run(0.1f);
             Assert.Contains("myRankText: 2", Screen());
             Assert.Contains("myRewardNumberText: " + diamonds, Screen());
+            Assert.True(Shown("buttonReceiveReward"));
             Click(panel + ".ButtonReceive");
             Run(0.2f);
             Assert.Equal(diamonds, Data.GetDiamond());

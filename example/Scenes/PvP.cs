@@ -29,6 +29,23 @@ namespace ExampleHost
             Host.Prefab("Dialogs/PvP/PanelHistory_Mode_2", typeof(PvPHistory_Mode_2));
             Host.Prefab("Dialogs/PvP/PanelReward_Mode_1", typeof(PvPReward_Mode_1));
             Host.Prefab("Dialogs/PvP/PanelReward_Mode_2", typeof(PvPReward_Mode_2));
+            // As the panels are saved: the register form, the loading overlays, the energy dialog, the
+            // flags (until downloaded) and the claim button wait hidden.
+            Host.PrefabSetups["Dialogs/PvP/PanelSelectPvP"] = go => Hide(go.GetComponent<PvPManager>().panelRegister, go.GetComponent<PvPManager>().loadingObject);
+            Host.PrefabSetups["Dialogs/PvP/PanelSelectEnemy_PvP_Mode_1"] = go =>
+            {
+                var panel = go.GetComponent<PvPSelectEnemy_Mode_1>();
+                Hide(panel.loadingTemp, panel.dialogBuyEnergy);
+                foreach (var flag in panel.flag) Hide(flag.gameObject);
+            };
+            Host.PrefabSetups["Dialogs/PvP/PanelSelectEnemy_PvP_Mode_2"] = go =>
+            {
+                var panel = go.GetComponent<PvPSelectEnemy_Mode_2>();
+                Hide(panel.loadingTemp, panel.dialogBuyEnergy);
+                foreach (var flag in panel.flagImage) Hide(flag.gameObject);
+            };
+            Host.PrefabSetups["Dialogs/PvP/PanelReward_Mode_1"] = go => Hide(go.GetComponent<PvPReward_Mode_1>().buttonReceiveReward);
+            Host.PrefabSetups["Dialogs/PvP/PanelReward_Mode_2"] = go => Hide(go.GetComponent<PvPReward_Mode_2>().buttonReceiveReward);
             // The rows.
             Host.PrefabField("PvPLeaderboard_Mode_1.topRankPrefabs", typeof(TopRank));
             Host.PrefabField("PvPLeaderbroad_Mode_2.topRankPrefabs", typeof(TopRankMode2));
@@ -77,6 +94,11 @@ namespace ExampleHost
             // The end buttons: the win screen shows [3], the lose screen [2].
             Host.Sizes["PvPGameManager.buttonWinObject"] = 4;
             Host.Sizes["PvPGameManager.buttonLoseObject"] = 3;
+        }
+
+        static void Hide(params GameObject[] objects)
+        {
+            foreach (var go in objects) go.SetActive(false);
         }
     }
 }
