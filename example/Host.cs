@@ -253,7 +253,8 @@ namespace ExampleHost
 
         public static GameObject Named(string name) => Engine.Objects.FirstOrDefault(g => g.name == name);
 
-        // Calls a public method on the active component of the class, with an optional argument.
+        // Calls a public method on the active component of the class, with an optional argument (a Vector2
+        // as "x,y", e.g. a joystick's direction).
         public static void Click(string classMethod, string arg = null)
         {
             int dot = classMethod.LastIndexOf('.');
@@ -262,7 +263,9 @@ namespace ExampleHost
             var method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                 .FirstOrDefault(m => m.Name == classMethod.Substring(dot + 1) && m.GetParameters().Length == (arg == null ? 0 : 1))
                 ?? throw new InvalidOperationException("No public " + classMethod + (arg == null ? "()" : "(arg)"));
-            var args = arg == null ? null : new[] { Convert.ChangeType(arg, method.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
+            var type = method.GetParameters().FirstOrDefault()?.ParameterType;
+            var xy = type == typeof(Vector2) ? arg.Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray() : null;
+            var args = arg == null ? null : new[] { xy != null ? new Vector2(xy[0], xy[1]) : Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture) };
             try { method.Invoke(target, args); }
             catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
         }

@@ -55,19 +55,18 @@ namespace ExampleHost
                 .Wire("UIGamePlayController.chatText", "chatText").Wire("UIGamePlayController.bgTut", "bgTut")
                 .Wire("UIGamePlayController.tutText", "tutText")
                 .Setup(Setup);
-            foreach (var hidden in new[] { "panelPause", "btnWatchVideo", "btnChange", "recivedParent", "btnRestartWinObject", "loadingTemp",
-                "panelRedLose", "arrowTut", "timeChangeText", "coolDownChangeImage", "healthHeroObject[1]" })
+            // What shows when asked; the marks and buttons among them show their names.
+            foreach (var hidden in new[] { "recivedParent", "loadingTemp", "panelRedLose", "arrowTut", "timeChangeText", "coolDownChangeImage",
+                "healthHeroObject[1]", "coolDownImage[0]", "coolDownImage[1]", "coolDownImage[2]", "timeText[0]", "timeText[1]", "timeText[2]" })
                 scene.Hidden("UIGamePlayController." + hidden);
-            for (int i = 0; i < 3; i++)
-                scene.Hidden("UIGamePlayController.starWin[" + i + "]").Hidden("UIGamePlayController.coolDownImage[" + i + "]")
-                    .Hidden("UIGamePlayController.timeText[" + i + "]");
+            foreach (var shown in new[] { "UIGamePlayController.panelPause", "UIGamePlayController.btnWatchVideo", "UIGamePlayController.btnChange",
+                "UIGamePlayController.btnRestartWinObject", "UIGamePlayController.starWin[0]", "UIGamePlayController.starWin[1]",
+                "UIGamePlayController.starWin[2]", "UIGamePlayController.btnOkAndNextLevelObject[0]", "UIGamePlayController.btnOkAndNextLevelObject[1]",
+                "UIGamePlayController.btnOkAndRestartLoseObject[0]", "UIGamePlayController.btnOkAndRestartLoseObject[1]",
+                "GameManager.nextWaveObj", "GameManager.bossWaringObject", "CameraControl.redScreen", "CameraControl.blackScreen", "CameraControl.whiteScreen" })
+                scene.Hidden(shown).Label(shown);
             for (int i = 0; i < 5; i++)
                 scene.Hidden("UIGamePlayController.x2VipObject[" + i + "]").Hidden("UIGamePlayController.loseX2VipObject[" + i + "]");
-            for (int i = 0; i < 2; i++)
-                scene.Hidden("UIGamePlayController.btnOkAndNextLevelObject[" + i + "]").Hidden("UIGamePlayController.btnOkAndRestartLoseObject[" + i + "]");
-            foreach (var hidden in new[] { "GameManager.nextWaveObj", "GameManager.bossWaringObject", "CameraControl.redScreen",
-                "CameraControl.blackScreen", "CameraControl.whiteScreen" })
-                scene.Hidden(hidden);
 
             // What the HUD's code takes from its objects.
             Host.Parts["UIGamePlayController.btnSkillObject"] = new[] { typeof(Button) };
@@ -105,7 +104,11 @@ namespace ExampleHost
             {
                 int index = i + 1;
                 Host.PrefabField("GameManager._hero[" + i + "]", heroes[i], typeof(SkeletonAnimation), typeof(BoxCollider2D));
-                Host.PrefabSetups["GameManager._hero[" + i + "]"] = go => go.GetComponent<PlayerControl>().Index = index;
+                Host.PrefabSetups["GameManager._hero[" + i + "]"] = go =>
+                {
+                    go.name = go.GetComponent<PlayerControl>().GetType().Name;
+                    go.GetComponent<PlayerControl>().Index = index;
+                };
             }
             Host.Parts["PlayerControl.redBox"] = new[] { typeof(BoxCollider2D), typeof(PlayerRedBox) };
             Host.Parts["PlayerControl.beHitBox"] = new[] { typeof(BoxCollider2D), typeof(PlayerHitTypeBox) };
@@ -138,7 +141,8 @@ namespace ExampleHost
         }
 
         // As the scene is saved: the level managers other than GameManager wait disabled; GameManager's
-        // hero and enemy slots are empty until it fills them, its heroes are those picked on the Map; the camera holds three rooms of 20 units.
+        // hero and enemy slots are empty until it fills them, its heroes are those picked on the Map;
+        // the camera holds three rooms of 20 units.
         static void Setup()
         {
             Host.Get<TutorialGameManager>().enabled = false;
