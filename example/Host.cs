@@ -58,8 +58,6 @@ namespace ExampleHost
         // "Class.field" (or an array's "Class.field") -> the classes its placeholder carries: a part of the
         // owner (a hit box, a button), wired like the owner.
         public static readonly Dictionary<string, Type[]> Parts = new Dictionary<string, Type[]>();
-        // "Class.field" -> a Resources path: one prefab asset a game start, referenced by several scenes.
-        public static readonly Dictionary<string, string> Assets = new Dictionary<string, string>();
         // Prints scene changes and each new scene's screen (the interactive host sets it).
         public static bool Echo;
 
@@ -180,12 +178,6 @@ namespace ExampleHost
                 if (go == null) throw new InvalidOperationException("Wire " + key + ": no object " + wire);
                 return type == typeof(GameObject) ? go : (object)(ComponentOf(go, type) ?? Engine.AddComponent(go, type));
             }
-            var shared = Find(Assets, key, alt);
-            if (shared != null)
-            {
-                var asset = (GameObject)Resources.Load(shared);
-                return type == typeof(GameObject) ? asset : (object)ComponentOf(asset, type);
-            }
             var prefab = Find(PrefabsByField, key, alt);
             if (prefab != null && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
             {
@@ -261,7 +253,8 @@ namespace ExampleHost
 
         public static GameObject Named(string name) => Engine.Objects.FirstOrDefault(g => g.name == name);
 
-        // Calls a public method on the active component of the class, with an optional argument.
+        // Calls a public method on the active component of the class, with an optional argument (a Vector2
+        // as "x,y", e.g. a joystick's direction).
         public static void Click(string classMethod, string arg = null)
         {
             int dot = classMethod.LastIndexOf('.');
@@ -270,7 +263,9 @@ namespace ExampleHost
             var method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                 .FirstOrDefault(m => m.Name == classMethod.Substring(dot + 1) && m.GetParameters().Length == (arg == null ? 0 : 1))
                 ?? throw new InvalidOperationException("No public " + classMethod + (arg == null ? "()" : "(arg)"));
-            var args = arg == null ? null : new[] { Convert.ChangeType(arg, method.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
+            var type = method.GetParameters().FirstOrDefault()?.ParameterType;
+            var xy = type == typeof(Vector2) ? arg.Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray() : null;
+            var args = arg == null ? null : new[] { xy != null ? new Vector2(xy[0], xy[1]) : Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture) };
             try { method.Invoke(target, args); }
             catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
         }
