@@ -96,6 +96,8 @@ namespace GameTests
             Click("UIGamePlayController.ButtonPause");
             Assert.Equal(0, Time.timeScale);
             Assert.True(Shown("panelPause"));
+            Click("UIGamePlayController.ButtonMusic");
+            Assert.False(AudioManager.Instance.isMusic);
             Click("UIGamePlayController.ButtonClose");
             Assert.Equal(1, Time.timeScale);
 
@@ -187,17 +189,27 @@ namespace GameTests
             Assert.False(Shown("timeText[0]"));
 
             // The companion walks up and attacks or casts by itself.
-            RunUntil(() => atlas.GetComponent<SkeletonAnimation>().AnimationName is "pugong_01" or "jineng1" or "jineng2" or "jineng3");
+            RunUntil(() => atlas.GetComponent<SkeletonAnimation>().AnimationName is string a && (a.StartsWith("pugong") || a.StartsWith("jineng")));
 
-            // Each blow of the Devil's box kills a hero: Tornado first, then Atlas, who took over.
-            RunUntil(() => devil.redBox.enabled);
-            Engine.Send(devil.redBox.GetComponent<EnemyRedBox>(), "OnTriggerEnter2D", tornado.GetComponent<Collider2D>());
-            Assert.Equal("siwang_01", skeleton.AnimationName);
+            // The switch button hands control to the companion and waits 30 s.
+            Assert.True(Shown("btnChange"));
+            Click("UIGamePlayController.ChangeHero");
+            Assert.Equal(("Trooper", "Player"), (tornado.tag, atlas.tag));
             Assert.Same(atlas, ui._Player);
-            Assert.Equal("Player", atlas.tag);
-            Assert.False(Shown("panelGameOver"));
+            Assert.Same(atlas, ui.btnAttackObject.GetComponent<ButtonAttack>()._Player);
+            Assert.False(ui.btnChange.GetComponent<UnityEngine.UI.Button>().enabled);
+            Assert.Contains("timeChangeText: 30", Screen());
+
+            // Each blow of the Devil's box kills a hero: Atlas first, then Tornado, who takes over.
             RunUntil(() => devil.redBox.enabled);
             Engine.Send(devil.redBox.GetComponent<EnemyRedBox>(), "OnTriggerEnter2D", atlas.GetComponent<Collider2D>());
+            Assert.Equal("siwang_01", atlas.GetComponent<SkeletonAnimation>().AnimationName);
+            Assert.Same(tornado, ui._Player);
+            Assert.Equal("Player", tornado.tag);
+            Assert.False(Shown("btnChange"));
+            Assert.False(Shown("panelGameOver"));
+            RunUntil(() => devil.redBox.enabled);
+            Engine.Send(devil.redBox.GetComponent<EnemyRedBox>(), "OnTriggerEnter2D", tornado.GetComponent<Collider2D>());
             Run(2.1f);
             Assert.True(Shown("panelGameOver"));
             Assert.True(Shown("btnOkAndRestartLoseObject[1]"));
