@@ -10,20 +10,15 @@ public class BulletControl : MonoBehaviour
     public float speed = 8f;
 
     Vector2 dir;
-    /// <summary>
-    /// Kept for the record only: PlayerControl.SetHealth reads the damage from the owner's
-    /// EnemyControl.
-    /// </summary>
-    float damage;
     GameObject owner;
 
     /// <summary>
-    /// dir is (-1, 0) or (1, 0) by the shooter's facing.
+    /// dir is (-1, 0) or (1, 0) by the shooter's facing. The damage is the owner's: the hit goes
+    /// through its EnemyControl, whose damageEnemy PlayerControl.SetHealth reads.
     /// </summary>
     public void SetDir(Vector2 dir, float damage, GameObject owner)
     {
         this.dir = dir;
-        this.damage = damage;
         this.owner = owner;
     }
 
