@@ -503,7 +503,7 @@ public partial class MainControl : MonoBehaviour
 						//Remove item
 						_Data.SetStar(heroIndex);
 						_Data.SetItem(0, numberItemInUpgrateStar[0], 0, idItemToUpdate1 );
-						_Data.SetItem(0, numberItemInUpgrateStar[1], 0, idItemToUpdate2 );
+						_Data.SetItem(0, numberItemInUpgrateStar[1], 0, idItemToUpdate2 - (idItemToUpdate1 < idItemToUpdate2 && _Data.NumberItem(HeroFragment[heroIndex]) == 0 ? 1 : 0));
 						AudioManager.Instance.PlayAudioLevelUpMain();
 					}
 					else

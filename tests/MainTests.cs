@@ -103,11 +103,12 @@ namespace GameTests
         public void StarUpgradeSpendsFragmentsStonesAndGoldThenShowsTheNewStats()
         {
             var main = Hub(() => ObscuredPrefs.SetInt("Gold", 32000));
-            Data.SetItem(109, 30, 0, 0);
+            Data.SetItem(109, 25, 0, 0);
             Data.SetItem(114, 10, 0, 0);
+            Data.SetItem(3, 3, 0, 0);
             Click("MainControl.ButtonOpenPanelBag");
             Click("MainControl.ButtonOpenPanelHeroStar");
-            Assert.Contains("nameAndNumberItemUpgrateStar1[1]: <color=green>30</color>/5", Screen());
+            Assert.Contains("nameAndNumberItemUpgrateStar1[1]: <color=green>25</color>/5", Screen());
             Assert.Contains("priceUpgrateStarText: 4000", Screen());
 
             Click("MainControl.ButtonUpgrateStar");
@@ -117,9 +118,9 @@ namespace GameTests
             Assert.True(Shown("panelIndexUpgrateStar"));
             Click("MainControl.ButtonClosePanelIndexUpgrateStar");
 
-            Click("MainControl.ButtonUpgrateStar");   // star 2: 20 fragments, 5 stones, 8000 gold
+            Click("MainControl.ButtonUpgrateStar");   // star 2: the last 20 fragments, 5 stones, 8000 gold
             Run(2.3f);
-            Assert.Equal((2, 5, 5, 20000), (Data.GetStar(0), Data.NumberItem(109), Data.NumberItem(114), Data.GetGold()));
+            Assert.Equal((2, 0, 5, 3, 20000), (Data.GetStar(0), Data.NumberItem(109), Data.NumberItem(114), Data.NumberItem(3), Data.GetGold()));
             Click("MainControl.ButtonClosePanelIndexUpgrateStar");
             Click("MainControl.ButtonUpgrateStar");   // star 3 needs 40 fragments
             Assert.True(Shown("panelMissingItem"));
