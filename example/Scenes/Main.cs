@@ -65,6 +65,9 @@ namespace ExampleHost
             }
             for (int i = 0; i < 10; i++)
                 main.With("LeftFrameControl.missionButton[" + i + "]", typeof(Button), typeof(Image));
+            // The shop's price labels, each showing its product's store price.
+            var products = new[] { "60diamond", "300diamond", "800diamond", "20000coin", "66666coin", "150000coin" };
+            foreach (var product in products) main.Object("price" + product, typeof(Text), typeof(InappLocalPrice));
             // The thirty sign-in days stand in their panel.
             main.InactiveObject("panelLoginMission").Wire("LeftFrameControl.panelLoginMission", "panelLoginMission");
             for (int i = 0; i < 30; i++)
@@ -107,6 +110,8 @@ namespace ExampleHost
                     main.slotBagObject[i].GetComponent<ItemSlotControl>().IDSlot = i;
                     main.slotInfoSkillImage[i].GetComponent<ItemSlotControl>().IDSlot = i;
                 }
+                foreach (var product in products)
+                    Host.Named("price" + product).GetComponent<InappLocalPrice>().id = "com.starlight.superhero.fight.pay." + product;
                 var left = Host.Get<LeftFrameControl>();
                 for (int i = 0; i < 30; i++) left.loginMissionDay[i].GetComponent<SignRewardControl>().idDay = i + 1;
             });
