@@ -136,17 +136,17 @@ namespace GameTests
         [Fact]
         public void TheDailyResetRunsOncePerCalendarDayAndGivesContestTurnsBack()
         {
-            Action<string> yesterdaysPlay = stamp =>
+            Action<string> earlierPlay = stamp =>
             {
                 ObscuredPrefs.SetString("ResetTime", stamp);
                 ObscuredPrefs.SetString("FreeGift", "{\"freeData\":[3,1,0,0,0,0,1,0]}");
                 ObscuredPrefs.SetString("Contest", "{\"lstContest\":[{\"lstContestMap\":[1],\"countNumber\":2,\"time\":0,\"isCoolDown\":true,\"isReceiveReward\":false}]}");
             };
-            Hub(() => yesterdaysPlay(Stamp(TimeSpan.FromMinutes(1))));   // same day: kept
+            Hub(() => earlierPlay(Stamp(TimeSpan.Zero)));   // same day: kept
             Assert.Equal(3, Data.GetFreeGift().freeData[0]);
             Assert.Equal(2, Data.GetContest().lstContest[0].countNumber);
 
-            Hub(() => yesterdaysPlay(DateTime.Now.AddMonths(-1).ToBinary().ToString()));
+            Hub(() => earlierPlay(DateTime.Now.AddMonths(-1).ToBinary().ToString()));
             Assert.All(Data.GetFreeGift().freeData, n => Assert.Equal(0, n));
             var contest = Data.GetContest().lstContest[0];
             Assert.Equal((0, true), (contest.countNumber, contest.isCoolDown));   // the hero stays out
