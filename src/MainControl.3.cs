@@ -377,6 +377,8 @@ public partial class MainControl : MonoBehaviour
 			int idItemToUpdate1 = 0, idItemToUpdate2 = 0;
 			int gold = _Data.GetGold();
 			int priceUpgate = 0;
+			// The bag's buttons are shown afresh, so that the scan below finds the items' positions.
+			GetItemsShowToBag();
 			// Prices and stone choice here must equal the values shown by ShowItemInUpgrade, or
 			// the shown cost differs from the cost charged.
 			switch (star)

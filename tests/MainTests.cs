@@ -103,11 +103,11 @@ namespace GameTests
         public void StarUpgradeSpendsFragmentsStonesAndGoldThenShowsTheNewStats()
         {
             var main = Hub(() => ObscuredPrefs.SetInt("Gold", 32000));
+            Data.SetItem(3, 3, 0, 0);
             Data.SetItem(109, 25, 0, 0);
             Data.SetItem(114, 10, 0, 0);
-            Data.SetItem(3, 3, 0, 0);
-            Click("MainControl.ButtonOpenPanelBag");
-            Click("MainControl.ButtonOpenPanelHeroStar");
+            Data.SetItem(6, 4, 0, 0);
+            Click("MainControl.ButtonOpenPanelHero");   // straight from the hub, the bag never shown
             Assert.Contains("nameAndNumberItemUpgrateStar1[1]: <color=green>25</color>/5", Screen());
             Assert.Contains("priceUpgrateStarText: 4000", Screen());
 
@@ -120,7 +120,7 @@ namespace GameTests
 
             Click("MainControl.ButtonUpgrateStar");   // star 2: the last 20 fragments, 5 stones, 8000 gold
             Run(2.3f);
-            Assert.Equal((2, 0, 5, 3, 20000), (Data.GetStar(0), Data.NumberItem(109), Data.NumberItem(114), Data.NumberItem(3), Data.GetGold()));
+            Assert.Equal((2, 0, 5, 3, 4, 20000), (Data.GetStar(0), Data.NumberItem(109), Data.NumberItem(114), Data.NumberItem(3), Data.NumberItem(6), Data.GetGold()));
             Click("MainControl.ButtonClosePanelIndexUpgrateStar");
             Click("MainControl.ButtonUpgrateStar");   // star 3 needs 40 fragments
             Assert.True(Shown("panelMissingItem"));
