@@ -412,6 +412,10 @@ namespace GameTests
             Click("TopControl.ButtonMusic");
             Assert.True(audio.isMusic && audio.audi.isPlaying);
             Assert.Same(main._Top.musicSprite[0], main._Top.btnMusicImage.sprite);
+            Click("TopControl.ButtonMusic");
+            Load("Main");   // back in the hub the music stays off
+            Assert.Same(audio, AudioManager.Instance);
+            Assert.False(audio.isMusic || audio.audi.isPlaying);
 
             Click("TopControl.ButtonOpenPanelSelectPvP");   // PvP waits for level 16
             Assert.Contains(("", "pvp_condition_join"), TestSupport.Popups);

@@ -3,6 +3,7 @@
 // grid, the tutorial, the sounds (AudioManager lives here: FirstAudio destroys one carried into the
 // title scene), the dialogs Main loads by path, and the array sizes its fixed indices need.
 using System;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using StandIn;
 using UnityEngine;
@@ -99,10 +100,11 @@ namespace ExampleHost
 
             main.Setup(() =>
             {
-                var audio = Host.Get<AudioManager>();
+                // Sound and music on, on this scene's AudioManager (a kept one keeps the player's choice).
+                var audio = Engine.Objects.SelectMany(g => Engine.Components(g)).OfType<AudioManager>().Last();
                 audio.isAudio = audio.isMusic = true;
-                Host.Get<MainControl>()._SelectHero = SelectHeroAsset;
                 var main = Host.Get<MainControl>();
+                main._SelectHero = SelectHeroAsset;
                 for (int i = 0; i < 5; i++) main.lstImageScroll[i].gameObject.tag = "ScrollHero" + (i + 1);
                 for (int i = 0; i < 4; i++)
                 {
