@@ -17,9 +17,10 @@ namespace ExampleHost
         // Hero ids 1..5 (GameManager._hero[id-1]).
         static readonly Type[] heroes = { typeof(Lava), typeof(Tsunami), typeof(Tornado), typeof(Cliff), typeof(Atils) };
 
-        // No file ties an enemy id to its kind: the ten kinds stand for the ten bosses 25..34 (one a
-        // stage), each with the number of attacks its EnemyAttack plays; ids 1..24 are plain EnemyControl.
-        static readonly (Type kind, int attacks)[] bosses =
+        // No file ties an enemy id to its kind, and a plain EnemyControl never plays an attack: ids 1..24
+        // take the ten kinds in turn, and the ten bosses 25..34 one each, each with the number of attacks its
+        // EnemyAttack plays.
+        static readonly (Type kind, int attacks)[] kinds =
         {
             (typeof(Archer), 2), (typeof(Cannon), 2), (typeof(Clown), 3), (typeof(Crab), 2), (typeof(Devil), 3),
             (typeof(Long), 3), (typeof(Samurai), 3), (typeof(Succubus), 3), (typeof(TangLang), 3), (typeof(XiNiu), 3),
@@ -117,7 +118,7 @@ namespace ExampleHost
             // edge collider.
             for (int id = 1; id <= 34; id++)
             {
-                var (kind, attacks) = id >= 25 ? bosses[id - 25] : (typeof(EnemyControl), 1);
+                var (kind, attacks) = kinds[(id >= 25 ? id - 25 : id - 1) % kinds.Length];
                 int enemyId = id;
                 Host.Prefab("Enemy/Enemy_" + id, kind, id == 4 || id == 6 ? typeof(EdgeCollider2D) : typeof(BoxCollider2D));
                 Host.PrefabSetups["Enemy/Enemy_" + id] = go =>
@@ -130,7 +131,7 @@ namespace ExampleHost
                     if (enemy is Cannon cannon) cannon.posX = new[] { 1.5f, 2f };
                 };
             }
-            foreach (var (kind, _) in bosses)
+            foreach (var (kind, _) in kinds)
             {
                 Host.Parts[kind.Name + ".redBox"] = new[] { typeof(BoxCollider2D), typeof(EnemyRedBox) };
                 Host.Parts[kind.Name + ".hitTypeBox"] = new[] { typeof(BoxCollider2D), typeof(EnemyHitTypeBox) };
