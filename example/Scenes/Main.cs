@@ -66,6 +66,11 @@ namespace ExampleHost
             }
             for (int i = 0; i < 10; i++)
                 main.With("LeftFrameControl.missionButton[" + i + "]", typeof(Button), typeof(Image));
+            // One object that several classes point at: the buy-all-heroes button and the dialogs' parent.
+            main.Object("buttonBuyAllHeroObject").Wire("MainControl.buttonBuyAllHeroObject", "buttonBuyAllHeroObject")
+                .Wire("TopControl.buttonBuyAllHeroObject", "buttonBuyAllHeroObject");
+            main.Object("parentTop").Wire("ShopControl.parentTop", "parentTop").Wire("TopControl.parentTop", "parentTop")
+                .Wire("LeftFrameControl.parentTop", "parentTop");
             // The shop's price labels, each showing its product's store price.
             var products = new[] { "60diamond", "300diamond", "800diamond", "20000coin", "66666coin", "150000coin" };
             foreach (var product in products) main.Object("price" + product, typeof(Text), typeof(InappLocalPrice));
