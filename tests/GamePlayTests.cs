@@ -64,13 +64,6 @@ namespace GameTests
             return carried;
         }
 
-        // Waits, at most some seconds, until the condition holds.
-        static void RunUntil(System.Func<bool> condition, float seconds = 6)
-        {
-            for (float t = 0; t < seconds && !condition(); t += 0.02f) Run(0.02f);
-            Assert.True(condition());
-        }
-
         static StageData OneWave(int enemyLevel, params int[] enemies) =>
             new StageData { Map = 1, EnemyLevel = enemyLevel, Stage = new[] { new Stage { EnemyCollection = enemies } } };
 

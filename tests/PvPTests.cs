@@ -271,13 +271,6 @@ namespace GameTests
 
         // ---- 4. the fight ----
 
-        // Runs frames until the condition holds (at most the given seconds).
-        static bool Within(float seconds, Func<bool> condition)
-        {
-            for (float t = 0; t < seconds && !condition(); t += Engine.FrameStep) Run(Engine.FrameStep);
-            return condition();
-        }
-
         // The attacker's hit box touches each target (Unity's trigger message), then its skeleton raises
         // the "DamageScale" event: the hit lands 0.1 s later.
         static void Hit(Component attacker, GameObject redBox, IEnumerable<GameObject> targets)
@@ -320,7 +313,7 @@ namespace GameTests
             // It walks up to the player's hero and attacks by itself.
             var rival = rivals[0];
             float from = rival.transform.position.x;
-            Assert.True(Within(10, () => rival.isAttacking));
+            RunUntil(() => rival.isAttacking, 10);
             Assert.True(rival.transform.position.x < from - 1);
             Assert.False(Host.Get<PvPGameManager>().isWin);
 

@@ -36,6 +36,13 @@ namespace GameTests
         }
 
         public static void Run(float seconds) => Host.Wait(seconds);
+
+        // Runs frames until the condition holds, at most some seconds, and asserts that it does.
+        public static void RunUntil(Func<bool> condition, float seconds = 6)
+        {
+            for (float t = 0; t < seconds && !condition(); t += Engine.FrameStep) Run(Engine.FrameStep);
+            Assert.True(condition());
+        }
         public static void Click(string classMethod, string arg = null) => Host.Click(classMethod, arg);
         public static string Screen() => Host.Screen();
         public static string Scene => Engine.ActiveScene;
