@@ -244,33 +244,103 @@ namespace ExampleHost
 
         // ---- what the player does and sees ----
 
-        // The active component of the class (by name), as a Button's onClick reaches it (not through a
-        // disabled Button on its object).
-        public static Component Active(string className) =>
-            Engine.Objects.Where(Engine.IsActive).Where(g => !(g.GetComponent<UnityEngine.UI.Button>() is UnityEngine.UI.Button b) || b.enabled)
+        // The like objects on the screen, in order, as `list` numbers them: the active components of the
+        // class (by its name or a class it derives from) as a Button's onClick reaches them (not through a
+        // disabled Button on its object); else the active objects of that name (an array's "name[i]" too).
+        public static List<Object> Like(string name)
+        {
+            var active = Engine.Objects.Where(Engine.IsActive).ToList();
+            var components = active.Where(g => !(g.GetComponent<UnityEngine.UI.Button>() is UnityEngine.UI.Button b) || b.enabled)
                 .SelectMany(g => Engine.Components(g))
-                .FirstOrDefault(c => c.GetType().Name == className && c != null && (!(c is Behaviour b) || b.enabled));
+                .Where(c => c != null && IsA(c.GetType(), name) && (!(c is Behaviour b) || b.enabled)).Cast<Object>().ToList();
+            return components.Count > 0 ? components
+                : active.Where(g => g.name == name || g.name.StartsWith(name + "[")).Cast<Object>().ToList();
+        }
+
+        static bool IsA(Type type, string name)
+        {
+            for (var t = type; t != null; t = t.BaseType) if (t.Name == name) return true;
+            return false;
+        }
+
+        // "Name" or "Name#N" names the first or the N-th of Like(Name); each ".field" after it steps to the
+        // object that field holds (e.g. EnemyControl#2.redBox, PlayerControl.beHitBox).
+        public static Object Resolve(string target)
+        {
+            var steps = target.Split('.');
+            var head = steps[0].Split('#');
+            var like = Like(head[0]);
+            int n = head.Length > 1 ? int.Parse(head[1]) : 1;
+            if (n < 1 || n > like.Count) throw new InvalidOperationException("No active " + steps[0] + " on the screen (" + like.Count + " " + head[0] + ")");
+            var current = like[n - 1];
+            foreach (var field in steps.Skip(1))
+            {
+                var (holder, info) = Candidates(current).Select(c => (c, FieldOf(c.GetType(), field))).FirstOrDefault(x => x.Item2 != null);
+                if (info == null) throw new InvalidOperationException("No field " + field + " on " + ObjectOf(current).name);
+                current = info.GetValue(holder) as Object ?? throw new InvalidOperationException(field + " holds no object");
+            }
+            return current;
+        }
+
+        static FieldInfo FieldOf(Type type, string name)
+        {
+            for (var t = type; t != null; t = t.BaseType)
+                if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return f;
+            return null;
+        }
+
+        // The component named, then the other components of its object (or an object's components).
+        static IEnumerable<Component> Candidates(Object target) =>
+            (target is Component c ? new[] { c } : Enumerable.Empty<Component>()).Concat(Engine.Components(ObjectOf(target)).Where(x => x != null));
+
+        static GameObject ObjectOf(Object target) => target as GameObject ?? ((Component)target).gameObject;
 
         public static T Get<T>() where T : Component => Engine.Objects.SelectMany(g => Engine.Components(g)).OfType<T>().FirstOrDefault(c => c != null);
 
         public static GameObject Named(string name) => Engine.Objects.FirstOrDefault(g => g.name == name);
 
-        // Calls a public method on the active component of the class, with an optional argument (a Vector2
-        // as "x,y", e.g. a joystick's direction).
-        public static void Click(string classMethod, string arg = null)
+        // The numbered list of Like(name): each one's object, class and parent.
+        public static string List(string name) => string.Concat(Like(name).Select((o, i) => "#" + (i + 1) + " " + ObjectOf(o).name
+            + (o is Component c ? " " + c.GetType().Name : "") + (ObjectOf(o).transform.parent is Transform p ? " (in " + p.gameObject.name + ")" : "") + Environment.NewLine));
+
+        // Calls a public method on the named component (or on its object's), with an optional argument (a
+        // Vector2 as "x,y", e.g. a joystick's direction).
+        public static void Click(string targetMethod, string arg = null)
         {
-            int dot = classMethod.LastIndexOf('.');
-            var className = classMethod.Substring(0, dot);
-            var target = Active(className) ?? throw new InvalidOperationException("No active " + className + " on the screen");
-            var method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                .FirstOrDefault(m => m.Name == classMethod.Substring(dot + 1) && m.GetParameters().Length == (arg == null ? 0 : 1))
-                ?? throw new InvalidOperationException("No public " + classMethod + (arg == null ? "()" : "(arg)"));
+            int dot = targetMethod.LastIndexOf('.');
+            var name = targetMethod.Substring(dot + 1);
+            var (target, method) = Candidates(Resolve(targetMethod.Substring(0, dot)))
+                .Select(c => (c, c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == (arg == null ? 0 : 1))))
+                .FirstOrDefault(x => x.Item2 != null);
+            if (method == null) throw new InvalidOperationException("No public " + targetMethod + (arg == null ? "()" : "(arg)"));
             var type = method.GetParameters().FirstOrDefault()?.ParameterType;
             var xy = type == typeof(Vector2) ? arg.Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray() : null;
             var args = arg == null ? null : new[] { xy != null ? new Vector2(xy[0], xy[1]) : Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture) };
             try { method.Invoke(target, args); }
             catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
         }
+
+        // A skeleton's animation event (as its timeline raises it), on the named object's skeleton.
+        public static void Event(string target, string name, int intValue = 0, string stringValue = null)
+        {
+            var go = ObjectOf(Resolve(target));
+            var state = go.GetComponent<Spine.Unity.SkeletonAnimation>()?.state ?? go.GetComponent<Spine.Unity.SkeletonGraphic>()?.AnimationState
+                ?? throw new InvalidOperationException("No skeleton on " + go.name);
+            SpineClock.RaiseEvent(state, name, intValue, stringValue);
+        }
+
+        // A trigger contact: each script on the first object gets OnTriggerEnter2D with the second one's collider.
+        public static void Trigger(string target, string other)
+        {
+            var go = ObjectOf(Resolve(target));
+            var with = ObjectOf(Resolve(other));
+            var collider = with.GetComponent<Collider2D>() ?? throw new InvalidOperationException("No collider on " + with.name);
+            foreach (var mb in Engine.Components(go).OfType<MonoBehaviour>().ToList()) Engine.Send(mb, "OnTriggerEnter2D", collider);
+        }
+
+        // A touch going down on a UI object (EasyTouch's On_TouchDown).
+        public static void TouchDown(string target) => Touch.Down(ObjectOf(Resolve(target)));
 
         // Each active object that shows a Text (or TextMesh) that is not empty, with its text; then the popups shown since last time.
         public static string Screen()

@@ -279,10 +279,10 @@ namespace StandIn
             time += Time.deltaTime;
             Time.time = (float)time;
 
-            // A component made during a Start gets its Start in the same pass, before any Update (as Unity does).
-            for (var fresh = Running().Where(mb => !mb.started && mb.onState).ToList(); fresh.Count > 0;
-                 fresh = Running().Where(mb => !mb.started && mb.onState).ToList())
-                foreach (var mb in fresh) if (!mb.started && mb.onState) { mb.started = true; Send(mb, "Start"); }
+            // A component made during a Start gets its Start in the same pass, before any Update (as Unity does);
+            // one whose object is already to be destroyed (e.g. in its own Awake) gets none.
+            for (var fresh = Running().Where(Unstarted).ToList(); fresh.Count > 0; fresh = Running().Where(Unstarted).ToList())
+                foreach (var mb in fresh) if (Unstarted(mb)) { mb.started = true; Send(mb, "Start"); }
             // A component made during this frame's Start (or later) gets its Start before its first Update.
             foreach (var mb in Running()) if (mb.onState && mb.started) Send(mb, "FixedUpdate");
             foreach (var mb in Running()) if (mb.onState && mb.started) Send(mb, "Update");
@@ -307,6 +307,8 @@ namespace StandIn
             coroutines.RemoveAll(c => c.done);
             EndOfFrame();
         }
+
+        static bool Unstarted(MonoBehaviour mb) => !mb.started && mb.onState && !destroyQueue.Contains(mb) && !destroyQueue.Contains(mb.go);
 
         public static void Run(float seconds)
         {
