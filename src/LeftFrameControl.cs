@@ -913,9 +913,8 @@ public class LeftFrameControl : MonoBehaviour
             minuteFreeDialDiamond = freeDialDiamondTime[1, 1];
             secondFreeDialDiamond = freeDialDiamondTime[1, 2];
 
-            // After the free draw is used, the label shows this value, which is not the 50 charged
-            // by the paid path above.
-            freeDiamondText.text = "40";
+            // After the free draw is used, the label goes back to the paid price.
+            freeDiamondText.text = "50";
         }
     }
 

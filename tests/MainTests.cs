@@ -544,6 +544,7 @@ namespace GameTests
             Assert.NotNull(Host.Named("PanelShopGold(Clone)"));
 
             Click("LeftFrameControl.ButtonOpenOnceByDiamond");   // free
+            Assert.Equal("50", main._Left.freeDiamondText.text);
             Click("LeftFrameControl.ButtonOpenTenByDiamond");
             Assert.Equal((50, 14), (Data.GetDiamond(), drawn()));
             Assert.Contains("itemNameBuyedText[9]: ItemInfo/item_name_", Screen());
