@@ -778,8 +778,7 @@ public class ContestControl : MonoBehaviour
         nameButtonGoText.text = LocalizationManager.GetTranslation("Challenge/challenge_out_turn");
         timeBarImage.fillAmount = 0;
         waiting[idContest - 1].SetActive(false);
-        // This chained assignment also overwrites the Go button label with the close text.
-        unlockContestText[idContest - 1].text = nameButtonGoText.text = LocalizationManager.GetTranslation("Challenge/challenge_close");
+        unlockContestText[idContest - 1].text = LocalizationManager.GetTranslation("Challenge/challenge_close");
         unlockContest[idContest - 1].SetActive(true);
     }
 

@@ -596,6 +596,8 @@ namespace GameTests
             Click("ContestControl.ButtonGo");
             Assert.Equal(16000, Data.GetExp(0));
             Assert.Contains("turnNumberText[0]: 0 / 2", Screen());
+            Assert.Contains("nameButtonGoText: Challenge/challenge_out_turn", Screen());
+            Assert.Contains("unlockContestText[0]: Challenge/challenge_close", Screen());
             Click("ContestControl.ButtonGo");   // no turn left today
             Assert.True(Engine.IsActive(contest.dialogFail));
             Assert.Empty(Engine.Exceptions);
