@@ -1383,8 +1383,7 @@ public class PlayerControl : MonoBehaviour
                 _Game.countExp += (int)exp;
                 if (TutorialIndex.Instance.isTut)
                 {
-                    // The tutorial counter holds only the latest gain, not a running total.
-                    _TutGame.countExp = (int)exp;
+                    _TutGame.countExp += (int)exp;
                 }
             }
             else if (_UIGame.lstTrooper.Count == 2)

@@ -320,6 +320,7 @@ namespace GameTests
             var screen = Screen();
             Assert.Contains("goldText: " + gold, screen);
             Assert.Contains("diamondText: " + diamonds, screen);
+            Assert.Contains("expText: " + game.countExp, screen);   // every kill's, as the game's own count
             Assert.Equal(tutGame.LevelIndex + 1, ObscuredPrefs.GetInt("LevelGamePlay"));
 
             Click("UIGamePlayController.ButtonHome");
