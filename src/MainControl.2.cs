@@ -162,6 +162,7 @@ public partial class MainControl : MonoBehaviour
         }
 
         ShowItemInUpgrade();
+        ChangeHeroSkillImage(heroIndex);
         ChangeTopHeroImage();
         ShowStar();
         ShowUnlock();

@@ -25,6 +25,7 @@ public partial class MainControl : MonoBehaviour
 				nameSkillText[0].text = LocalizationManager.GetTranslation("skill_Nava_1");
 				nameSkillText[1].text = LocalizationManager.GetTranslation("skill_Nava_2");
 				nameSkillText[2].text = LocalizationManager.GetTranslation("skill_Nava_3");
+				heroDescriptionText.text = LocalizationManager.GetTranslation("des_Lava");
 				break;
 			case 1:
 				btnHeroSkill[0].GetComponent<Image>().sprite = sprSkill[3];

@@ -523,6 +523,7 @@ public partial class MainControl : MonoBehaviour {
         }
         panelHero.SetActive(true);
         ShowItemInUpgrade();
+        ChangeHeroSkillImage(heroIndex);
         ChangeTopHeroImage();
         ShowStar();
         ShowUnlock();

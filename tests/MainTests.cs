@@ -66,10 +66,11 @@ namespace GameTests
             Assert.True(Shown("panelHero"));
             Assert.Contains("nameHeroFrameUnlockedText: main_ui_nameLava", Screen());
             Assert.Contains("nameSkillText[0]: skill_Nava_1", Screen());
-            Click("MainControl.ButtonHeroRightArrow");
-            Run(1);
+            Assert.Contains("heroDescriptionText: des_Lava", Screen());
+            Click("MainControl.ButtonClickTopHero2");
             var screen = Screen();
             Assert.Contains("nameHeroFrameNotUnlockText: main_ui_nameTsunami", screen);
+            Assert.Contains("heroDescriptionText: des_Tsunami", screen);
             Click("MainControl.ButtonCheckHeroSkill2");
             Assert.True(Shown("panelCheckHeroSkill"));
             Click("MainControl.ButtonCloseCheckHeroSkill");
