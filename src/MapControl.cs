@@ -803,8 +803,8 @@ public class MapControl : MonoBehaviour
 
     private void RandomDropItem(int _level)
     {
-        // Results are appended to ListItem.Instance.lstItem and this method never clears the list.
-        // SweepX5 clears it before each reroll.
+        // The list is cleared first, so ListItem.Instance.lstItem holds only this level's drops.
+        ListItem.Instance.lstItem.Clear();
         if (DataControl.Instance._dataStageDrop.Drop[_level - 1].Library.Length != 0)
         {
             
@@ -1886,6 +1886,7 @@ public class MapControl : MonoBehaviour
         DataControl.Instance.SetSweep(levelNow);
         SaveSweep saveSweep = DataControl.Instance.GetSweep();
         numberTimesText.text = LocalizationManager.GetTranslation("map_numberSweep") + ": " + (5 - saveSweep.sweep[levelNow - 1]) + " / 5";
+        RandomDropItem(levelNow);
     }
 
     private void SweepX5()
@@ -1990,7 +1991,7 @@ public class MapControl : MonoBehaviour
             SaveSweep saveSweep2 = DataControl.Instance.GetSweep();
             numberTimesText.text = LocalizationManager.GetTranslation("map_numberSweep") + ": " + (5 - saveSweep2.sweep[levelNow - 1]) + " / 5";
             // Each run clears and rerolls the drop list, so every run pays out its own random
-            // drops. The first run uses the list rolled when the panel opened.
+            // drops. The first run uses the list rolled when the panel opened or by the last sweep.
             ListItem.Instance.lstItem.Clear();
             RandomDropItem(levelNow);
             AudioManager.Instance.PlayAudioWow();

@@ -171,9 +171,12 @@ namespace GameTests
             ObscuredPrefs.SetInt("LevelGamePlay", 2);
             Data.SetStarGamePlay(1, 3);
             OpenMap();
+            while (!ListItem.Instance.lstItem.Contains(9)) Click("MapControl.ButtonLevel2");   // 9 drops on level 2 only
             Click("MapControl.ButtonLevel1");
             Assert.True(Map.buttonSweepObject.All(b => b.GetComponent<UnityEngine.UI.Button>().enabled));
             Assert.Contains("numberTimesText: map_numberSweep: 5 / 5", Screen());
+            Assert.DoesNotContain(9, ListItem.Instance.lstItem);
+            ListItem.Instance.lstItem.Add(9);   // marks this list, to be paid once
             var drops = ListItem.Instance.lstItem.ToList();
 
             Click("MapControl.ButtonSweepX1");
@@ -183,6 +186,7 @@ namespace GameTests
             Assert.Equal(60, Data.GetExp(0));
             Assert.Equal(int.Parse(Map.goldSweepText[0].text), Data.GetGold());
             foreach (var id in drops.Distinct()) Assert.Equal(drops.Count(d => d == id), Data.NumberItem(id));
+            Assert.DoesNotContain(9, ListItem.Instance.lstItem);   // the next sweep rolls its own
             Assert.Contains("numberTimesText: map_numberSweep: 4 / 5", Screen());
 
             Click("MapControl.ButtonSweepX5");
