@@ -66,10 +66,11 @@ namespace GameTests
             Assert.True(Shown("panelHero"));
             Assert.Contains("nameHeroFrameUnlockedText: main_ui_nameLava", Screen());
             Assert.Contains("nameSkillText[0]: skill_Nava_1", Screen());
-            Click("MainControl.ButtonHeroRightArrow");
-            Run(1);
+            Assert.Contains("heroDescriptionText: des_Lava", Screen());
+            Click("MainControl.ButtonClickTopHero2");
             var screen = Screen();
             Assert.Contains("nameHeroFrameNotUnlockText: main_ui_nameTsunami", screen);
+            Assert.Contains("heroDescriptionText: des_Tsunami", screen);
             Click("MainControl.ButtonCheckHeroSkill2");
             Assert.True(Shown("panelCheckHeroSkill"));
             Click("MainControl.ButtonCloseCheckHeroSkill");
@@ -544,6 +545,7 @@ namespace GameTests
             Assert.NotNull(Host.Named("PanelShopGold(Clone)"));
 
             Click("LeftFrameControl.ButtonOpenOnceByDiamond");   // free
+            Assert.Equal("50", main._Left.freeDiamondText.text);
             Click("LeftFrameControl.ButtonOpenTenByDiamond");
             Assert.Equal((50, 14), (Data.GetDiamond(), drawn()));
             Assert.Contains("itemNameBuyedText[9]: ItemInfo/item_name_", Screen());
@@ -595,6 +597,8 @@ namespace GameTests
             Click("ContestControl.ButtonGo");
             Assert.Equal(16000, Data.GetExp(0));
             Assert.Contains("turnNumberText[0]: 0 / 2", Screen());
+            Assert.Contains("nameButtonGoText: Challenge/challenge_out_turn", Screen());
+            Assert.Contains("unlockContestText[0]: Challenge/challenge_close", Screen());
             Click("ContestControl.ButtonGo");   // no turn left today
             Assert.True(Engine.IsActive(contest.dialogFail));
             Assert.Empty(Engine.Exceptions);
