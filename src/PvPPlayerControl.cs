@@ -216,6 +216,8 @@ public class PvPPlayerControl : MonoBehaviour {
         // and rune.
         critPlayer += crit;
         healthNow = maxHealthPlayer;
+        // The starting health is the cap for healing.
+        maxHealthCheck = healthNow;
     }
 
     //Tinh Dame 
@@ -248,9 +250,11 @@ public class PvPPlayerControl : MonoBehaviour {
                 _skillData = 17;
                 break;
         }
-        int levelSkill1 = DataControl.Instance._heroInfo.lstInfo[Index - 1].levelSkill1;
-        int levelSkill2 = DataControl.Instance._heroInfo.lstInfo[Index - 1].levelSkill2;
-        int levelSkill3 = DataControl.Instance._heroInfo.lstInfo[Index - 1].levelSkill3;
+        // The skill levels are the competitor's own, from its uploaded skill data.
+        HeroInfo heroInfo = JsonUtility.FromJson<HeroInfo>(DataControl.Instance._getEnemy_PvP_Mode.listCompetitor[posInList].skillData);
+        int levelSkill1 = heroInfo.lstInfo[Index - 1].levelSkill1;
+        int levelSkill2 = heroInfo.lstInfo[Index - 1].levelSkill2;
+        int levelSkill3 = heroInfo.lstInfo[Index - 1].levelSkill3;
         SetDameData(levelSkill1, levelSkill2, levelSkill3, _skillDistance, _skillData);
     }
 
@@ -832,10 +836,9 @@ public class PvPPlayerControl : MonoBehaviour {
                 if (_UIGame.lstEnemySetDamageScale_PvP[i] != null && _UIGame.lstEnemySetDamageScale_PvP[i].GetComponent<PlayerControl>() != null)
                 {
                     float[] dameSkillAndBasic = new float[2];
-                    // Random.Range with int arguments returns 0 to 999. Armor is ignored only when
-                    // the draw equals xuyenGiap exactly, so values outside that range never
-                    // trigger it.
-                    if (Random.Range(0, 1000) == (int)xuyenGiap)
+                    // Random.Range with int arguments returns 0 to 999. Armor is ignored when the
+                    // draw is below xuyenGiap, a per-mille chance that grows with the stat.
+                    if (Random.Range(0, 1000) < xuyenGiap)
                     {
                         dameSkillAndBasic = HeroRecipe.Instance.GameDamageCalculationFormula(DamageNow, DamageBasic, critPlayer, 0, damageScaleValue);
                     }
@@ -900,16 +903,17 @@ public class PvPPlayerControl : MonoBehaviour {
     {
       
         float enemyArmor = enemy.GetComponent<PlayerControl>().armorPlayer;
-        //Tinh damage bi danh trung 
-        float enemyDame = enemy.GetComponent<PlayerControl>().DamageBasic;
         // The dodge chance comes from neTranh through the same curve, so 250 dodge gives a 20%
         // miss. Only on a miss does the "miss" popup play, and health stays untouched.
         if (Random.Range(0f, 1f) > ReturnBlockDamage(neTranh))
         {
-            // Damage taken is recomputed from the attacker's DamageBasic against this hero's own
-            // armor, with crit and scale both fixed at 1.
-            float[] getDamage = HeroRecipe.Instance.GameDamageCalculationFormula(enemyDame, enemyDame, 1, armorPlayer, 1);
             SpawnBeHitEffect(this.transform.position);
+            // The running bar tween is finished first, so the fill read below is the settled one
+            // and two fills never animate against each other.
+            if (healthBarTween != null)
+            {
+                healthBarTween.Complete();
+            }
             // The max health is re-derived from current health and the bar fill. For example, 300
             // health at fill 0.6 gives 500, so the bar and the number stay proportional.
             maxHealthPlayer = healthNow / healthBarImage.fillAmount;
@@ -923,7 +927,9 @@ public class PvPPlayerControl : MonoBehaviour {
             // The flat reduction is the curve fraction times the stat itself. For example, 250
             // gives 0.2 * 250 = 50 points removed from each hit.
             int _boQuaSatThuong = (int)(ReturnBlockDamage(boQuaSatThuong) * boQuaSatThuong);
-            int setDam = (int)(getDamage[0] - _boQuaSatThuong);
+            // The passed damage already holds the attacker's skill, crit and scale against this
+            // hero's armor.
+            int setDam = (int)(damageEnemy - _boQuaSatThuong);
             // Every landed hit takes at least 1 health, even when the reduction exceeds the
             // damage.
             if (setDam <= 0)
@@ -931,12 +937,6 @@ public class PvPPlayerControl : MonoBehaviour {
                 setDam = 1;
             }
             healthNow -= setDam;
-            // The running bar tween is finished before a new one starts, so two fills never
-            // animate against each other.
-            if (healthBarTween != null)
-            {
-                healthBarTween.Complete();
-            }
             healthBarTween = healthBarImage.DOFillAmount(healthNow / maxHealthPlayer, 0.5f);
             float rdPos = Random.Range(-0.5f, 0.5f);
             GameObject temp = Instantiate(flyHealth, new Vector2(transform.position.x + rdPos, transform.position.y + 2f), Quaternion.identity);
@@ -979,25 +979,23 @@ public class PvPPlayerControl : MonoBehaviour {
     public void SetHealthPD(float damageEnemy, GameObject enemy, int isCrit)
     {
         float enemyArmor = enemy.GetComponent<PlayerControl>().armorPlayer;
-		float enemyDame = enemy.GetComponent<PlayerControl>().DamageBasic;
         // The dodge roll here is a flat one: a draw of 0 to 999 at or below neTranh is a miss.
         // This path applies boQuaSatThuong as a flat amount and reflects nothing.
         if (Random.Range(0, 1000) > (int)neTranh)
         {
-			float[] getDamage = HeroRecipe.Instance.GameDamageCalculationFormula(enemyDame, enemyDame, 1, armorPlayer, 1);
             SpawnBeHitEffect(this.transform.position);
+            if (healthBarTween != null)
+            {
+                healthBarTween.Complete();
+            }
             maxHealthPlayer = healthNow / healthBarImage.fillAmount;
             // The reduction is subtracted directly, not scaled by the curve as in SetHealth.
-            int setDam = (int)(getDamage[0] - boQuaSatThuong); //Bo qua sat thuong
+            int setDam = (int)(damageEnemy - boQuaSatThuong); //Bo qua sat thuong
             if (setDam <= 0)
             {
                 setDam = 1;
             }
             healthNow -= setDam;
-            if (healthBarTween != null)
-            {
-                healthBarTween.Complete();
-            }
             healthBarTween = healthBarImage.DOFillAmount(healthNow / maxHealthPlayer, 0.5f);
             float rdPos = Random.Range(-0.5f, 0.5f);
             GameObject temp = Instantiate(flyHealth, new Vector2(transform.position.x + rdPos, transform.position.y + 2f), Quaternion.identity);
@@ -1183,7 +1181,7 @@ public class PvPPlayerControl : MonoBehaviour {
 				{
 					healthBarTween.Complete();
 				}
-				healthBarImage.DOFillAmount(healthNow / maxHealthCheck, 0.5f);
+				healthBarTween = healthBarImage.DOFillAmount(healthNow / maxHealthCheck, 0.5f);
 			}
 			else
 			{

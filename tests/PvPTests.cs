@@ -273,11 +273,11 @@ namespace GameTests
 
         // The attacker's hit box touches each target (Unity's trigger message), then its skeleton raises
         // the "DamageScale" event: the hit lands 0.1 s later.
-        static void Hit(Component attacker, GameObject redBox, IEnumerable<GameObject> targets)
+        static void Hit(Component attacker, GameObject redBox, IEnumerable<GameObject> targets, string scale = "1")
         {
             foreach (var target in targets.ToList())
                 Engine.Send(redBox.GetComponent<PlayerRedBox>(), "OnTriggerEnter2D", target.GetComponent<Collider2D>());
-            SpineClock.RaiseEvent(attacker.GetComponent<Spine.Unity.SkeletonAnimation>().state, "DamageScale", 0, "1");
+            SpineClock.RaiseEvent(attacker.GetComponent<Spine.Unity.SkeletonAnimation>().state, "DamageScale", 0, scale);
             Run(0.15f);
         }
 
@@ -328,6 +328,35 @@ namespace GameTests
             var battle = server.Battles.Single();
             Assert.Equal((mode - 1, win ? 1 : 0, Me, RivalId), (battle.Mode, battle.Victory, battle.Attacker.UserID, battle.Defender.UserID));
             Assert.Equal(win ? new[] { 5, 2 } : new[] { 6, 2 }, server.Players[Me].Rank);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        // The rival uploaded skill levels of 5 and a regeneration of 100000 on its hero's first slot.
+        [Fact]
+        public void TheRivalUsesItsOwnSkillLevelsHealsKeepsItsMaxHealthAndTakesTheBlowsDamage()
+        {
+            Arena(1, 6, 2, rivalRank1: 5, rival: r =>
+            {
+                var slots = Data.GetHeroSlotObject();
+                (slots.lstItemSlots[2].lstSlot[0].randomName1, slots.lstItemSlots[2].lstSlot[0].randomProperty1) = ("1", 100000);
+                var info = Data.GetObjectHeroInfo();
+                foreach (var hero in info.lstInfo) hero.levelSkill1 = hero.levelSkill2 = hero.levelSkill3 = 5;
+                (r.ItemData, r.SkillData) = (JsonUtility.ToJson(slots), JsonUtility.ToJson(info));
+            });
+            Click(Panel(1) + ".ButtonStartGame");
+            Run(2.5f);
+            var ui = Host.Get<UIGamePlayController>();
+            var rival = All<PvPPlayerControl>().Single();
+            var hero = All<PlayerControl>().Single();
+            Assert.Equal(HeroRecipe.Instance.getSkillDamage(3, rival.damagePlayer, 5), rival.DamageSkill[2]);
+
+            float max = rival.maxHealthPlayer;
+            Hit(hero, hero.redBox, ui.lstEnemy);
+            Assert.Equal(max, rival.healthNow);                  // healed back at once
+            Hit(hero, hero.redBox, ui.lstEnemy);                 // while the heal's bar still fills
+            Assert.InRange(rival.maxHealthPlayer, max - 0.01f, max + 0.01f);
+            Hit(hero, hero.redBox, ui.lstEnemy, "1000");         // a blow of a thousand times the damage
+            Assert.Empty(ui.lstEnemy);
             Assert.Empty(Engine.Exceptions);
         }
 
