@@ -136,7 +136,7 @@ public class LoginDialog : MonoBehaviour
     IEnumerator UserLogin(string userID, int type)
     {
         this._dialogLoading.SetActive(true);
-        string url = "http://game-server.example/SaveDataUser.php?GetUserData&userID=" + userID;
+        string url = "http://game-server.example/SaveDataUser.php?GetUserData&userID=" + WWW.EscapeURL(userID);
 
         WWW w = new WWW(url);
         yield return w;

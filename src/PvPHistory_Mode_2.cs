@@ -43,7 +43,7 @@ public class PvPHistory_Mode_2 : MonoBehaviour
 
     IEnumerator GetHistory(int type, string userID)
     {
-        string uri = "http://pvp-server.example/PVPMode.php?GetPVPHistory=" + type + "&userID=" + userID;
+        string uri = "http://pvp-server.example/PVPMode.php?GetPVPHistory=" + type + "&userID=" + WWW.EscapeURL(userID);
         WWW w = new WWW(uri);
         yield return w;
 

@@ -161,7 +161,7 @@ public class PvPManager : MonoBehaviour {
     IEnumerator GetUser(string userID)
     {
         string url = "http://pvp-server.example/PVPMode.php?" + "GetUser" + "&" +
-                     "userID=" + userID;
+                     "userID=" + WWW.EscapeURL(userID);
 
         WWW w = new WWW(url);
 

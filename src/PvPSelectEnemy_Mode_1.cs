@@ -66,7 +66,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 	IEnumerator GetEnemy(string _userId, int type, int isRefresh)
 	{
-		string linkNewPlayer = "http://game-server.example/PVPMode.php?GetCompetitor=" + type + "&userID=" + _userId + "&isRefresh=" + isRefresh;
+		string linkNewPlayer = "http://game-server.example/PVPMode.php?GetCompetitor=" + type + "&userID=" + WWW.EscapeURL(_userId) + "&isRefresh=" + isRefresh;
 
 		var w = new WWW(linkNewPlayer);
 		yield return w;
@@ -364,7 +364,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 	IEnumerator SubEnergy(string userID)
 	{
-		string linkCreate = "http://game-server.example/PVPMode.php?DecreaseEnergy&userID=" + userID;
+		string linkCreate = "http://game-server.example/PVPMode.php?DecreaseEnergy&userID=" + WWW.EscapeURL(userID);
 
 		WWWForm form = new WWWForm();
 		var w = new WWW(linkCreate);
@@ -549,7 +549,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 	IEnumerator GetUser(string userID)
 	{
-		string linkCreate = "http://game-server.example/PVPMode.php?GetUser&userID=" + userID;
+		string linkCreate = "http://game-server.example/PVPMode.php?GetUser&userID=" + WWW.EscapeURL(userID);
 
 		WWW w = new WWW(linkCreate);
 		yield return w;

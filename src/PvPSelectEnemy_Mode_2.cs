@@ -73,7 +73,7 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour {
     }
 
     private IEnumerator GetEnemy(string _userId, int type, int isRefresh) {
-        string strUrl = "http://game-server.example/PVPMode.php?GetCompetitor=" + type + "&userID=" + _userId + "&isRefresh=" + isRefresh;
+        string strUrl = "http://game-server.example/PVPMode.php?GetCompetitor=" + type + "&userID=" + WWW.EscapeURL(_userId) + "&isRefresh=" + isRefresh;
         WWW w = new WWW(strUrl);
         yield return w;
         if (w.error != null) {
@@ -303,7 +303,7 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour {
     }
 
     IEnumerator SubEnergy(string userID) {
-        string url = "http://game-server.example/PVPMode.php?DecreaseEnergy" + "&userID=" + userID;
+        string url = "http://game-server.example/PVPMode.php?DecreaseEnergy" + "&userID=" + WWW.EscapeURL(userID);
 
         WWWForm form = new WWWForm();
         WWW w = new WWW(url);
@@ -489,7 +489,7 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour {
     }
 
     IEnumerator GetUser(string userID) {
-        string url = "http://game-server.example/PVPMode.php?GetUser" + "&userID=" + userID;
+        string url = "http://game-server.example/PVPMode.php?GetUser" + "&userID=" + WWW.EscapeURL(userID);
         WWW w = new WWW(url);
         yield return w;
         if (w.error != null) {

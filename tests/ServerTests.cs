@@ -68,23 +68,26 @@ namespace GameTests
             }
         }
 
-        [Fact]
-        public void KnownUserSignInRestoresEachSavedKeyThenLoads()
+        // A user id with a plus sign reaches the server as it is (escaped in the query).
+        [Theory]
+        [InlineData("known")]
+        [InlineData("known+1")]
+        public void KnownUserSignInRestoresEachSavedKeyThenLoads(string user)
         {
             using (var server = StartServer())
             {
                 // The first device registers its save.
-                NewDevice(server, "known");
+                NewDevice(server, user);
                 SignIn("LoginDialog.LoginWithFacebook", () =>
                 {
                     foreach (var key in StringKeys) ObscuredPrefs.SetString(key, key + "-first");
                     for (int i = 0; i < IntKeys.Length; i++) ObscuredPrefs.SetInt(IntKeys[i], 100 + i);
                 });
                 Assert.Equal("Loading", Scene);
-                server.Users["known"]["isBlock"] = "1";
+                server.Users[user]["isBlock"] = "1";
 
                 // Another device, with a save of its own, signs in as the same user.
-                NewDevice(server, "known");
+                NewDevice(server, user);
                 SignIn("LoginDialog.LoginWithGoogle", () =>
                 {
                     foreach (var key in StringKeys) ObscuredPrefs.SetString(key, key + "-second");
