@@ -222,6 +222,7 @@ public class LoginDialog : MonoBehaviour
                 ObscuredPrefs.SetString("UnlockHero", data.UnlockHero);
                 ObscuredPrefs.SetString("CounterPart", data.CounterPart);
                 ObscuredPrefs.SetString("Sweep", data.SaveSweep);
+                ObscuredPrefs.SetString("FreeGift", data.SaveFreeGift);
                 ObscuredPrefs.SetInt("Gold", data.Gold);
                 ObscuredPrefs.SetInt("Diamond", data.Diamond);
                 ObscuredPrefs.SetString("TurnOff", data.TurnOffPackage);

@@ -474,6 +474,8 @@ public class PvPManager : MonoBehaviour {
 
         if (w.error != null)
         {
+            Debug.Log(w.error);
+            DataControl.Instance.CreateDialog(I2.Loc.LocalizationManager.GetTranslation("pvp_cannot_load_data"));
             Destroy(gameObject);
             yield break;
         }

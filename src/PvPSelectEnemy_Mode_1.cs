@@ -240,6 +240,8 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		yield return w;
 		if (w.error != null)
 		{
+			Debug.Log(w.error);
+			DataControl.Instance.CreateDialog(I2.Loc.LocalizationManager.GetTranslation("pvp_cannot_load_data"));
 			Destroy(gameObject);
 		}
 		else
@@ -439,6 +441,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 			if (int.Parse(w.text) == 1)
 			{	
 				DataControl.Instance.SubDiamond(50, _Main.diamondText);
+				DataControl.Instance.AddDiamond(0, diamondText);
 				DataControl.Instance.getUserPvP.energy = 5;
 				myEnergyText.text = DataControl.Instance.getUserPvP.energy + "/5";
 				DataControl.Instance.CreateDialog(I2.Loc.LocalizationManager.GetTranslation("pvp_buy_energy_is_success"));

@@ -440,6 +440,8 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour {
         WWW w = new WWW(strUrl);
         yield return w;
         if (w.error != null) {
+            Debug.Log(w.error);
+            DataControl.Instance.CreateDialog(LocalizationManager.GetTranslation("pvp_cannot_load_data"));
             Destroy(this.gameObject);
         }
         else {
