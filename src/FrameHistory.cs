@@ -158,9 +158,16 @@ public class FrameHistory : MonoBehaviour
         string url = "http://flags.example/Flags/" + countryCode.ToUpper() + ".png";
         WWW www = new WWW(url);
         yield return www;
+        // A failed download, or a code with no image, leaves the flag hidden.
+        if (www.error != null)
+        {
+            www.Dispose();
+            yield break;
+        }
         Texture2D tx = www.texture;
+        www.Dispose();
         // Pivot (0,0) anchors the sprite at its bottom-left corner.
-        flagImage.sprite = Sprite.Create(www.texture, new Rect(0, 0, tx.width, tx.height), new Vector2(0, 0));
+        flagImage.sprite = Sprite.Create(tx, new Rect(0, 0, tx.width, tx.height), new Vector2(0, 0));
         // The flag object becomes visible only after its sprite is assigned.
         flagImage.gameObject.SetActive(true);
     }

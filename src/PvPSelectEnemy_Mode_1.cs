@@ -545,8 +545,15 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		WWW www = new WWW(URL);
 		yield return www;
 
+		// A failed download, or a code with no image, leaves the flag hidden.
+		if (www.error != null)
+		{
+			www.Dispose();
+			yield break;
+		}
 		Texture2D FlagImage = www.texture;
-		flagImage.sprite = Sprite.Create(www.texture, new Rect(0, 0, FlagImage.width, FlagImage.height), new Vector2(0, 0));
+		www.Dispose();
+		flagImage.sprite = Sprite.Create(FlagImage, new Rect(0, 0, FlagImage.width, FlagImage.height), new Vector2(0, 0));
 		flagImage.gameObject.SetActive(true);
 	}
 

@@ -485,8 +485,14 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour {
         string url = "http://game-server.example/Flags/" + countryCode.ToUpper() + ".png";
         WWW www = new WWW(url);
         yield return www;
+        // A failed download, or a code with no image, leaves the flag hidden.
+        if (www.error != null) {
+            www.Dispose();
+            yield break;
+        }
         Texture2D texture = www.texture;
-        flagImage.sprite = Sprite.Create(www.texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
+        www.Dispose();
+        flagImage.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
         flagImage.gameObject.SetActive(true);
     }
 

@@ -17,7 +17,7 @@ namespace UnityEngine
         public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
     }
 
-    public sealed class WWW
+    public sealed class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
         readonly Task task;
@@ -74,5 +74,8 @@ namespace UnityEngine
         }
 
         public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
+
+        // Nothing native is held here; the reply is read in full when it comes.
+        public void Dispose() { }
     }
 }
