@@ -243,6 +243,7 @@ public class LoginDialog : MonoBehaviour
 
             }
         }
+        w.Dispose();
         this._dialogLoading.SetActive(false);
     }
 
@@ -364,6 +365,7 @@ public class LoginDialog : MonoBehaviour
             Debug.Log(w.text.ToString());
         }
 
+        w.Dispose();
         this._dialogLoading.SetActive(false);
     }
     #region get data

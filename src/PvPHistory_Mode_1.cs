@@ -133,6 +133,7 @@ public class PvPHistory_Mode_1 : MonoBehaviour
                 ShowUI();
             }
         }      
+        w.Dispose();
     }
 
     public void ButtonClose()

@@ -129,6 +129,7 @@ public class PvPHistory_Mode_2 : MonoBehaviour
                 ShowUI();
             }
         }
+        w.Dispose();
     }
 
     public void ButtonClose()

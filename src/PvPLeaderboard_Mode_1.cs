@@ -72,6 +72,7 @@ public class PvPLeaderboard_Mode_1 : MonoBehaviour
             _topRankMode1 = JsonUtility.FromJson<TopRank_Mode1>(w.text);
             ShowUIRank();
         }
+        w.Dispose();
     }
 
     public void ButtonClose()

@@ -76,6 +76,7 @@ public class PvPLeaderbroad_Mode_2 : MonoBehaviour
             _topRankMode = JsonUtility.FromJson<TopRank_Mode1>(w.text);
             ShowUIRank();
         }
+        w.Dispose();
     }
 
     public void ButtonClose()

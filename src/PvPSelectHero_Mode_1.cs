@@ -193,6 +193,7 @@ public class PvPSelectHero_Mode_1 : MonoBehaviour
                 Destroy(gameObject);
             }
         }
+        w1.Dispose();
     }
 
     IEnumerator GetUser(string userID)
@@ -234,6 +235,7 @@ public class PvPSelectHero_Mode_1 : MonoBehaviour
                 DataControl.Instance.CreateDialog(I2.Loc.LocalizationManager.GetTranslation("pvp_success"));
             }
         }
+        w1.Dispose();
     }
 
 

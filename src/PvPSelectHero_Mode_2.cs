@@ -206,6 +206,7 @@ public class PvPSelectHero_Mode_2 : MonoBehaviour
                 Destroy(gameObject);
             }
         }
+        w1.Dispose();
     }
 
     public void ButtonClose()
@@ -253,5 +254,6 @@ public class PvPSelectHero_Mode_2 : MonoBehaviour
                 DataControl.Instance.CreateDialog(I2.Loc.LocalizationManager.GetTranslation("pvp_success"));
             }
         }
+        w1.Dispose();
     }
 }
