@@ -136,7 +136,7 @@ public class LoginDialog : MonoBehaviour
     IEnumerator UserLogin(string userID, int type)
     {
         this._dialogLoading.SetActive(true);
-        string url = "http://game-server.example/SaveDataUser.php?GetUserData&userID=" + userID;
+        string url = "http://game-server.example/SaveDataUser.php?GetUserData&userID=" + WWW.EscapeURL(userID);
 
         WWW w = new WWW(url);
         yield return w;
@@ -222,6 +222,7 @@ public class LoginDialog : MonoBehaviour
                 ObscuredPrefs.SetString("UnlockHero", data.UnlockHero);
                 ObscuredPrefs.SetString("CounterPart", data.CounterPart);
                 ObscuredPrefs.SetString("Sweep", data.SaveSweep);
+                ObscuredPrefs.SetString("FreeGift", data.SaveFreeGift);
                 ObscuredPrefs.SetInt("Gold", data.Gold);
                 ObscuredPrefs.SetInt("Diamond", data.Diamond);
                 ObscuredPrefs.SetString("TurnOff", data.TurnOffPackage);
@@ -242,6 +243,7 @@ public class LoginDialog : MonoBehaviour
 
             }
         }
+        w.Dispose();
         this._dialogLoading.SetActive(false);
     }
 
@@ -363,6 +365,7 @@ public class LoginDialog : MonoBehaviour
             Debug.Log(w.text.ToString());
         }
 
+        w.Dispose();
         this._dialogLoading.SetActive(false);
     }
     #region get data

@@ -161,7 +161,7 @@ public class PvPManager : MonoBehaviour {
     IEnumerator GetUser(string userID)
     {
         string url = "http://pvp-server.example/PVPMode.php?" + "GetUser" + "&" +
-                     "userID=" + userID;
+                     "userID=" + WWW.EscapeURL(userID);
 
         WWW w = new WWW(url);
 
@@ -474,6 +474,8 @@ public class PvPManager : MonoBehaviour {
 
         if (w.error != null)
         {
+            Debug.Log(w.error);
+            DataControl.Instance.CreateDialog(I2.Loc.LocalizationManager.GetTranslation("pvp_cannot_load_data"));
             Destroy(gameObject);
             yield break;
         }

@@ -66,7 +66,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 	IEnumerator GetEnemy(string _userId, int type, int isRefresh)
 	{
-		string linkNewPlayer = "http://game-server.example/PVPMode.php?GetCompetitor=" + type + "&userID=" + _userId + "&isRefresh=" + isRefresh;
+		string linkNewPlayer = "http://game-server.example/PVPMode.php?GetCompetitor=" + type + "&userID=" + WWW.EscapeURL(_userId) + "&isRefresh=" + isRefresh;
 
 		var w = new WWW(linkNewPlayer);
 		yield return w;
@@ -240,6 +240,8 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		yield return w;
 		if (w.error != null)
 		{
+			Debug.Log(w.error);
+			DataControl.Instance.CreateDialog(I2.Loc.LocalizationManager.GetTranslation("pvp_cannot_load_data"));
 			Destroy(gameObject);
 		}
 		else
@@ -364,7 +366,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 	IEnumerator SubEnergy(string userID)
 	{
-		string linkCreate = "http://game-server.example/PVPMode.php?DecreaseEnergy&userID=" + userID;
+		string linkCreate = "http://game-server.example/PVPMode.php?DecreaseEnergy&userID=" + WWW.EscapeURL(userID);
 
 		WWWForm form = new WWWForm();
 		var w = new WWW(linkCreate);
@@ -439,6 +441,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 			if (int.Parse(w.text) == 1)
 			{	
 				DataControl.Instance.SubDiamond(50, _Main.diamondText);
+				DataControl.Instance.AddDiamond(0, diamondText);
 				DataControl.Instance.getUserPvP.energy = 5;
 				myEnergyText.text = DataControl.Instance.getUserPvP.energy + "/5";
 				DataControl.Instance.CreateDialog(I2.Loc.LocalizationManager.GetTranslation("pvp_buy_energy_is_success"));
@@ -542,14 +545,21 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		WWW www = new WWW(URL);
 		yield return www;
 
+		// A failed download, or a code with no image, leaves the flag hidden.
+		if (www.error != null)
+		{
+			www.Dispose();
+			yield break;
+		}
 		Texture2D FlagImage = www.texture;
-		flagImage.sprite = Sprite.Create(www.texture, new Rect(0, 0, FlagImage.width, FlagImage.height), new Vector2(0, 0));
+		www.Dispose();
+		flagImage.sprite = Sprite.Create(FlagImage, new Rect(0, 0, FlagImage.width, FlagImage.height), new Vector2(0, 0));
 		flagImage.gameObject.SetActive(true);
 	}
 
 	IEnumerator GetUser(string userID)
 	{
-		string linkCreate = "http://game-server.example/PVPMode.php?GetUser&userID=" + userID;
+		string linkCreate = "http://game-server.example/PVPMode.php?GetUser&userID=" + WWW.EscapeURL(userID);
 
 		WWW w = new WWW(linkCreate);
 		yield return w;

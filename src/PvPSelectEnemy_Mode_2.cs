@@ -73,7 +73,7 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour {
     }
 
     private IEnumerator GetEnemy(string _userId, int type, int isRefresh) {
-        string strUrl = "http://game-server.example/PVPMode.php?GetCompetitor=" + type + "&userID=" + _userId + "&isRefresh=" + isRefresh;
+        string strUrl = "http://game-server.example/PVPMode.php?GetCompetitor=" + type + "&userID=" + WWW.EscapeURL(_userId) + "&isRefresh=" + isRefresh;
         WWW w = new WWW(strUrl);
         yield return w;
         if (w.error != null) {
@@ -303,7 +303,7 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour {
     }
 
     IEnumerator SubEnergy(string userID) {
-        string url = "http://game-server.example/PVPMode.php?DecreaseEnergy" + "&userID=" + userID;
+        string url = "http://game-server.example/PVPMode.php?DecreaseEnergy" + "&userID=" + WWW.EscapeURL(userID);
 
         WWWForm form = new WWWForm();
         WWW w = new WWW(url);
@@ -440,6 +440,8 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour {
         WWW w = new WWW(strUrl);
         yield return w;
         if (w.error != null) {
+            Debug.Log(w.error);
+            DataControl.Instance.CreateDialog(LocalizationManager.GetTranslation("pvp_cannot_load_data"));
             Destroy(this.gameObject);
         }
         else {
@@ -483,13 +485,19 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour {
         string url = "http://game-server.example/Flags/" + countryCode.ToUpper() + ".png";
         WWW www = new WWW(url);
         yield return www;
+        // A failed download, or a code with no image, leaves the flag hidden.
+        if (www.error != null) {
+            www.Dispose();
+            yield break;
+        }
         Texture2D texture = www.texture;
-        flagImage.sprite = Sprite.Create(www.texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
+        www.Dispose();
+        flagImage.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
         flagImage.gameObject.SetActive(true);
     }
 
     IEnumerator GetUser(string userID) {
-        string url = "http://game-server.example/PVPMode.php?GetUser" + "&userID=" + userID;
+        string url = "http://game-server.example/PVPMode.php?GetUser" + "&userID=" + WWW.EscapeURL(userID);
         WWW w = new WWW(url);
         yield return w;
         if (w.error != null) {
