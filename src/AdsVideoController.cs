@@ -125,7 +125,7 @@ public class AdsVideoController : MonoBehaviour
 
             if (ad != null)
             {
-                ad.Show(AdFinished);
+                ad.Show(AdCallbackhandler);
             }
         }
         else
@@ -160,8 +160,8 @@ public class AdsVideoController : MonoBehaviour
     }
 
     /// <summary>
-    /// Unity Ads completion for ShowRewardedVideo. It shows the gift popup and grants the reward
-    /// for any ShowResult; AdCallbackhandler is the variant that grants only on Finished.
+    /// A Unity Ads completion that shows the gift popup and grants the reward for any ShowResult;
+    /// ShowRewardedVideo uses AdCallbackhandler, which grants only on Finished.
     /// </summary>
     public static void AdFinished(ShowResult result)
     {
@@ -248,7 +248,8 @@ public class AdsVideoController : MonoBehaviour
     }
 
     /// <summary>
-    /// Grants only on Finished. Skipped only logs, and Failed does nothing.
+    /// Unity Ads completion for ShowRewardedVideo. Grants only on Finished. Skipped only logs, and
+    /// Failed does nothing.
     /// </summary>
     public static void AdCallbackhandler(ShowResult result)
     {
