@@ -407,11 +407,12 @@ public class ItemShopControl : MonoBehaviour
     {
         DateTime time = DateTime.FromBinary(Convert.ToInt64(ObscuredPrefs.GetString("FreeFragment")));
         TimeSpan timeSpan = DateTime.Now - time;
-        double minutes = minutesFreeFragment - timeSpan.Minutes;
+        double minutes = minutesFreeFragment - (int)timeSpan.TotalMinutes;
         double seconds = secondsFreeFragment - timeSpan.Seconds;
         if (minutes < 0)
         {
             minutes = 0;
+            seconds = 0;
         }
         else if (seconds < 0)
         {

@@ -1029,14 +1029,15 @@ public class LeftFrameControl : MonoBehaviour
     {
         DateTime DateLongTime = DateTime.FromBinary(Convert.ToInt64(ObscuredPrefs.GetString("FreeDialGold")));
         TimeSpan diff = DateTime.Now - DateLongTime;
-        // The remaining time is worked out per component from the table values. Only the first
-        // negative component is set to zero on each call.
-        double Minute = minuteFreeDialGold - diff.Minutes;
+        // The remaining time is worked out from the whole minutes elapsed and the seconds part.
+        // Minutes below zero mean the wait is over, so the seconds are cleared with them.
+        double Minute = minuteFreeDialGold - (int)diff.TotalMinutes;
         double Second = secondFreeDialGold - diff.Seconds;
 
         if (Minute < 0)
         {
             Minute = 0;
+            Second = 0;
         }
         else if (Second < 0)
         {
@@ -1111,15 +1112,17 @@ public class LeftFrameControl : MonoBehaviour
 
         DateTime DateLongTime = DateTime.FromBinary(Convert.ToInt64(ObscuredPrefs.GetString("FreeDialDiamond")));
         TimeSpan diff = DateTime.Now - DateLongTime;
-        double Hour = hourFreeDialDiamond - diff.Hours;
+        double Hour = hourFreeDialDiamond - (int)diff.TotalHours;
         double Minute = minuteFreeDialDiamond - diff.Minutes;
         double Second = secondFreeDialDiamond - diff.Seconds;
 
-        // As in the gold countdown, at most one component is set to zero on each call, checked in
-        // the order hour, minute, second.
+        // Hours below zero mean the wait is over and clear every part; otherwise at most one of
+        // minute and second is set to zero.
         if (Hour < 0)
         {
             Hour = 0;
+            Minute = 0;
+            Second = 0;
         }
         else if (Minute < 0)
         {

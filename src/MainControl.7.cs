@@ -273,16 +273,16 @@ public partial class MainControl : MonoBehaviour
     {
         System.DateTime time = System.DateTime.FromBinary(System.Convert.ToInt64(ObscuredPrefs.GetString("FreeDiamond")));
         System.TimeSpan timeInterval = System.DateTime.Now - time;
-        // Minutes and seconds are subtracted separately; with a 4:59 wait and 2:10 elapsed the
-        // display shows "2 : 49".
-        double minutes = minutesFreeDiamond - timeInterval.Minutes;
+        // The whole minutes elapsed and the seconds part are subtracted; with a 4:59 wait and 2:10
+        // elapsed the display shows "2 : 49".
+        double minutes = minutesFreeDiamond - (int)timeInterval.TotalMinutes;
         double seconds = secondsFreeDiamond - timeInterval.Seconds;
 
-        // Seconds are clamped only when minutes have not gone below zero, so the shown seconds can
-        // be negative once minutes reach zero.
+        // Minutes below zero mean the wait is over, so the seconds are cleared with them.
         if (minutes < 0)
         {
             minutes = 0;
+            seconds = 0;
         }
         else if (seconds < 0)
         {
@@ -401,12 +401,13 @@ public partial class MainControl : MonoBehaviour
     {
         System.DateTime time = System.DateTime.FromBinary(System.Convert.ToInt64(ObscuredPrefs.GetString("FreeRune")));
         System.TimeSpan timeInterval = System.DateTime.Now - time;
-        double minutes = minutesFreeRune - timeInterval.Minutes;
+        double minutes = minutesFreeRune - (int)timeInterval.TotalMinutes;
         double seconds = secondsFreeRune - timeInterval.Seconds;
 
         if (minutes < 0)
         {
             minutes = 0;
+            seconds = 0;
         }
         else if (seconds < 0)
         {
@@ -494,12 +495,13 @@ public partial class MainControl : MonoBehaviour
     {
         System.DateTime time = System.DateTime.FromBinary(System.Convert.ToInt64(ObscuredPrefs.GetString("HeroFragment")));
         System.TimeSpan timeInterval = System.DateTime.Now - time;
-        double minutes = minutesFreeHeroFragment - timeInterval.Minutes;
+        double minutes = minutesFreeHeroFragment - (int)timeInterval.TotalMinutes;
         double seconds = secondsFreeHeroFragment - timeInterval.Seconds;
 
         if (minutes < 0)
         {
             minutes = 0;
+            seconds = 0;
         }
         else if (seconds < 0)
         {

@@ -393,15 +393,16 @@ public class ShopControl : MonoBehaviour {
         DateTime oldDate = DateTime.FromBinary(Convert.ToInt64(ObscuredPrefs.GetString("TimeShop")));
         TimeSpan difference = DateTime.Now - oldDate;
 
-        // Subtracts the Minutes and Seconds components separately. Example: tier 1 (7, 59) after 3
+        // Subtracts the whole minutes elapsed and the seconds part. Example: tier 1 (7, 59) after 3
         // min 20 s shows 4 : 39.
-        double timeM = mintunesFreeGold - difference.Minutes;
+        double timeM = mintunesFreeGold - (int)difference.TotalMinutes;
         double timeS = secondFreeGold - difference.Seconds;
-        // When minutes run out the seconds are left as they are; seconds are clamped only while
-        // minutes remain.
+        // When minutes run out the wait is over and the seconds are cleared too; otherwise seconds
+        // are clamped at zero.
         if (timeM < 0)
         {
             timeM = 0;
+            timeS = 0;
         }
         else if (timeS < 0)
         {

@@ -292,6 +292,13 @@ namespace GameTests
             Run(0.1f);
             Assert.False(main.btnFreeRune.enabled || main.btnFreeHeroFragment.enabled || main._Shop.receiveFreeGoldButton.enabled
                          || main._ItemShop.btnFreeFragment.enabled);
+
+            // An hour later, the countdowns still running: every wait has ended.
+            foreach (var key in new[] { "FreeDiamond", "TimeShop", "FreeRune", "FreeFragment", "HeroFragment" })
+                ObscuredPrefs.SetString(key, Stamp(TimeSpan.FromMinutes(60.5)));
+            Run(0.1f);
+            Assert.True(main.btnFreeDiamond.enabled && main.btnFreeRune.enabled && main.btnFreeHeroFragment.enabled
+                        && main._Shop.receiveFreeGoldButton.enabled && main._ItemShop.btnFreeFragment.enabled);
             Assert.Empty(Engine.Exceptions);
         }
 
@@ -552,6 +559,12 @@ namespace GameTests
             Click("LeftFrameControl.ButtonOpenOnceByDiamond");
             Assert.Equal((0, 15), (Data.GetDiamond(), drawn()));
             Assert.Equal(new[] { 1, 1 }, Data.GetFreeGift().freeData.Skip(6));
+
+            // Hours later, the countdowns still running: both free draws are back.
+            ObscuredPrefs.SetString("FreeDialGold", Stamp(TimeSpan.FromMinutes(60.5)));
+            ObscuredPrefs.SetString("FreeDialDiamond", Stamp(new TimeSpan(6, 10, 30)));
+            Run(0.1f);
+            Assert.Equal(("main_ui_free", "main_ui_free"), (main._Left.freeGoldText.text, main._Left.freeDiamondText.text));
             Assert.Empty(Engine.Exceptions);
         }
 
