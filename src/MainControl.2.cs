@@ -337,6 +337,8 @@ public partial class MainControl : MonoBehaviour
     public void ButtonCheckHeroSkill1()
     {
         isScrollHero = true;
+        if (checkSkill != null)
+            StopCoroutine(checkSkill);
 
         panelCheckHeroSkill.SetActive(true);
 
@@ -355,6 +357,8 @@ public partial class MainControl : MonoBehaviour
     public void ButtonCheckHeroSkill2()
     {
         isScrollHero = true;
+        if (checkSkill != null)
+            StopCoroutine(checkSkill);
 
         panelCheckHeroSkill.SetActive(true);
 
@@ -370,6 +374,8 @@ public partial class MainControl : MonoBehaviour
     public void ButtonCheckHeroSkill3()
     {
         isScrollHero = true;
+        if (checkSkill != null)
+            StopCoroutine(checkSkill);
 
         panelCheckHeroSkill.SetActive(true);
 
@@ -385,15 +391,16 @@ public partial class MainControl : MonoBehaviour
     /// <summary>
     /// When a skill finishes, the idle animation plays. The same skill is then replayed after 3 s.
     /// Since that replay completes too, the preview keeps cycling until ButtonCloseCheckHeroSkill
-    /// stops the coroutine.
+    /// or another skill's button stops the coroutine.
     /// </summary>
     void OnCompleteAnimCheckSkillHero(Spine.TrackEntry entry)
     {
         checkHeroSkillAnim.state.SetAnimation(0, "daiji", false);
 
-        // Only the latest coroutine is kept in checkSkill, so closing the panel stops just that
-        // one.
-        checkSkill = StartCoroutine(LoopAnimCheckSkill(entry.Animation.Name));
+        // Only a skill's end schedules a replay (the idle one only plays idle again), so the one
+        // replay waiting is the one kept in checkSkill.
+        if (entry.Animation.Name != "daiji")
+            checkSkill = StartCoroutine(LoopAnimCheckSkill(entry.Animation.Name));
     }
 
     IEnumerator LoopAnimCheckSkill(string name)

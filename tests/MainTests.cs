@@ -71,8 +71,14 @@ namespace GameTests
             var screen = Screen();
             Assert.Contains("nameHeroFrameNotUnlockText: main_ui_nameTsunami", screen);
             Assert.Contains("heroDescriptionText: des_Tsunami", screen);
+            Click("MainControl.ButtonCheckHeroSkill1");
+            Run(3.5f);   // its replay is waiting
             Click("MainControl.ButtonCheckHeroSkill2");
             Assert.True(Shown("panelCheckHeroSkill"));
+            Run(0.7f);
+            Assert.Equal("jineng2", main.checkHeroSkillAnim.AnimationName);   // not the first skill's replay
+            Run(3.5f);
+            Assert.Equal("jineng2", main.checkHeroSkillAnim.AnimationName);   // its own replay
             Click("MainControl.ButtonCloseCheckHeroSkill");
 
             // Tsunami for 150000 gold.
