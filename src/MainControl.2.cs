@@ -746,12 +746,12 @@ public partial class MainControl : MonoBehaviour
 
         lst[0].transform.DOLocalMoveX(-200, durationScrollHero, false);
         lst[0].transform.DOScale(0.75f, durationScrollHero);
-        lst[0].GetComponent<Canvas>().sortingOrder = 23;
+        lst[0].GetComponent<Canvas>().sortingOrder = 22;
         lst[0].gameObject.SetActive(true);
 
         lst[1].transform.DOLocalMoveX(0, durationScrollHero, false);
         lst[1].transform.DOScale(1, durationScrollHero);
-        lst[1].GetComponent<Canvas>().sortingOrder = 22;
+        lst[1].GetComponent<Canvas>().sortingOrder = 23;
 
         lst[2].gameObject.SetActive(true);
         lst[2].transform.DOLocalMoveX(200, durationScrollHero, false);

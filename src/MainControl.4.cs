@@ -689,7 +689,9 @@ public partial class MainControl : MonoBehaviour {
             }
             heroImageUpgrateSlotImage.sprite = heroUpgrateSlotSprite[heroIndex];
             panelShowPowerUpgrateSlot.SetActive(true);
-            StartCoroutine(HidePowerUpgrateSlot());
+            if (hidePowerUpgrateSlot != null)
+                StopCoroutine(hidePowerUpgrateSlot);
+            hidePowerUpgrateSlot = StartCoroutine(HidePowerUpgrateSlot());
 
             AudioManager.Instance.PlayAudioUpgrateItem();
         }

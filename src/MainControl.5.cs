@@ -661,9 +661,10 @@ public partial class MainControl : MonoBehaviour
 
         powerArrowImage.sprite = upArrow;
 
-        // Each call starts its own two-second timer. After quick repeated upgrades, the earliest
-        // timer hides the panel while later ones are still pending.
-        StartCoroutine(HidePowerUpgrateSlot());
+        // Each call restarts the two-second timer, so the panel stays for the latest gain.
+        if (hidePowerUpgrateSlot != null)
+            StopCoroutine(hidePowerUpgrateSlot);
+        hidePowerUpgrateSlot = StartCoroutine(HidePowerUpgrateSlot());
     }
 
     private IEnumerator HidePowerUpgrateSlot()

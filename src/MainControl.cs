@@ -45,6 +45,7 @@ public partial class MainControl : MonoBehaviour {
     public GameObject panelCheckHeroSkill;
     public SkeletonAnimation checkHeroSkillAnim;
     Coroutine checkSkill;
+    Coroutine hidePowerUpgrateSlot;
     public GameObject[] chooseHeroBgObj;
     public GameObject[] btnHeroSkill;
     public Text[] nameSkillText;
