@@ -14,10 +14,11 @@ public class FirstAudio : MonoBehaviour {
 			ObscuredPrefs.SetInt("musicLanguage",rdInt);
 		}
 		if (ObscuredPrefs.GetInt("musicLanguage")==0) {
-			audi.PlayOneShot(music);
+			audi.clip=music;
 		}else {
-			audi.PlayOneShot(musicEn);
+			audi.clip=musicEn;
 		}
+		audi.Play();
 
 		// Removes any AudioManager carried over from an earlier scene.
 		_AudioManager=FindObjectOfType<AudioManager>();

@@ -119,11 +119,15 @@ public class ItemBagControl : MonoBehaviour
 
     public void OpenNumberItem()
     {
-        // The label is only switched on here, never off, so counts of 0 or 1 leave it as it was.
+        // The label shows only counts above 1.
         if (numberItem > 1)
         {
             numberItemText.gameObject.SetActive(true);
             numberItemText.text = numberItem.ToString();
+        }
+        else
+        {
+            numberItemText.gameObject.SetActive(false);
         }
     }
 

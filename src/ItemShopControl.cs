@@ -446,6 +446,7 @@ public class ItemShopControl : MonoBehaviour
         if (data.freeData[3] >= 5)
         {
             btnFreeFragment.gameObject.SetActive(false);
+            isCoolDown = false;
         }
         else
         {

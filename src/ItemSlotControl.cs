@@ -85,11 +85,11 @@ public class ItemSlotControl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Taps on a slot whose idItem is 0 do nothing.
+	/// Taps on an empty slot (idItem 0 or below) do nothing.
 	/// </summary>
 	public void ButtonClickItem()
 	{
-		if (this.idItem != 0)
+		if (this.idItem > 0)
 		{
 			// Stored before the panel opens so MainControl knows which slot object the panel
 			// belongs to.
