@@ -71,8 +71,14 @@ namespace GameTests
             var screen = Screen();
             Assert.Contains("nameHeroFrameNotUnlockText: main_ui_nameTsunami", screen);
             Assert.Contains("heroDescriptionText: des_Tsunami", screen);
+            Click("MainControl.ButtonCheckHeroSkill1");
+            Run(3.5f);   // its replay is waiting
             Click("MainControl.ButtonCheckHeroSkill2");
             Assert.True(Shown("panelCheckHeroSkill"));
+            Run(0.7f);
+            Assert.Equal("jineng2", main.checkHeroSkillAnim.AnimationName);   // not the first skill's replay
+            Run(3.5f);
+            Assert.Equal("jineng2", main.checkHeroSkillAnim.AnimationName);   // its own replay
             Click("MainControl.ButtonCloseCheckHeroSkill");
 
             // Tsunami for 150000 gold.
@@ -292,6 +298,13 @@ namespace GameTests
             Run(0.1f);
             Assert.False(main.btnFreeRune.enabled || main.btnFreeHeroFragment.enabled || main._Shop.receiveFreeGoldButton.enabled
                          || main._ItemShop.btnFreeFragment.enabled);
+
+            // An hour later, the countdowns still running: every wait has ended.
+            foreach (var key in new[] { "FreeDiamond", "TimeShop", "FreeRune", "FreeFragment", "HeroFragment" })
+                ObscuredPrefs.SetString(key, Stamp(TimeSpan.FromMinutes(60.5)));
+            Run(0.1f);
+            Assert.True(main.btnFreeDiamond.enabled && main.btnFreeRune.enabled && main.btnFreeHeroFragment.enabled
+                        && main._Shop.receiveFreeGoldButton.enabled && main._ItemShop.btnFreeFragment.enabled);
             Assert.Empty(Engine.Exceptions);
         }
 
@@ -552,6 +565,12 @@ namespace GameTests
             Click("LeftFrameControl.ButtonOpenOnceByDiamond");
             Assert.Equal((0, 15), (Data.GetDiamond(), drawn()));
             Assert.Equal(new[] { 1, 1 }, Data.GetFreeGift().freeData.Skip(6));
+
+            // Hours later, the countdowns still running: both free draws are back.
+            ObscuredPrefs.SetString("FreeDialGold", Stamp(TimeSpan.FromMinutes(60.5)));
+            ObscuredPrefs.SetString("FreeDialDiamond", Stamp(new TimeSpan(6, 10, 30)));
+            Run(0.1f);
+            Assert.Equal(("main_ui_free", "main_ui_free"), (main._Left.freeGoldText.text, main._Left.freeDiamondText.text));
             Assert.Empty(Engine.Exceptions);
         }
 
