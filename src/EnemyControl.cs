@@ -524,13 +524,8 @@ public class EnemyControl : MonoBehaviour
         damagePlayer = Mathf.Round(damagePlayer);
         if (!isDie)
         {
-            // Max HP is recovered from the current bar fill, e.g. 300 HP at fill 0.5 gives 600;
-            // this relies on the bar starting at 1 and staying in step with healthNow.
-            maxHealthEnemy = healthNow / healthBarImage.fillAmount;
-            healthNow -= damagePlayer;
-            _Game.curHpEnemy = healthNow;
-            // Finishing the old tweens first snaps the bars to their last target so a new hit
-            // starts from a settled fill.
+            // Finishing the old tweens first snaps the bars to their last target so max HP and
+            // the new hit start from a settled fill.
             if (hpBar1tween != null)
             {
                 hpBar1tween.Complete();
@@ -539,6 +534,11 @@ public class EnemyControl : MonoBehaviour
             {
                 hpbar2tween.Complete();
             }
+            // Max HP is recovered from the current bar fill, e.g. 300 HP at fill 0.5 gives 600;
+            // this relies on the bar starting at 1 and staying in step with healthNow.
+            maxHealthEnemy = healthNow / healthBarImage.fillAmount;
+            healthNow -= damagePlayer;
+            _Game.curHpEnemy = healthNow;
             hpBar1tween = healthBarImage.DOFillAmount(healthNow / maxHealthEnemy, 0.5f);
             hpbar2tween = healthEffectImage.DOFillAmount(healthNow / maxHealthEnemy, 1f);
             // isCrit == 1 takes the plain number; every other value takes the crit prefab and

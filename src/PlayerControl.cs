@@ -964,7 +964,7 @@ public class PlayerControl : MonoBehaviour
                 if (_UIGame.lstEnemy.Contains(_UIGame.lstEnemySetDamageScale[i]))
                 {
                     float[] arr = new float[2];
-                    if (UnityEngine.Random.Range(0, 1000) == xuyenGiap)
+                    if (UnityEngine.Random.Range(0, 1000) < xuyenGiap)
                     {
                         arr = HeroRecipe.Instance.GameDamageCalculationFormula(DamageNow, DamageBasic, critPlayer, 0, damageScaleValue);
                     }
@@ -1080,6 +1080,13 @@ public class PlayerControl : MonoBehaviour
 
             SpawnBeHitEffect(transform.position);
 
+            // The running bar tween is finished first so the full health below and the new tween
+            // read a settled fill value.
+            if (healthBarTween != null)
+            {
+                healthBarTween.Complete();
+            }
+
             // Recovers the full health from the bar instead of storing it. For example, 300 health
             // at a fill of 0.5 gives 600. This has to run before healthNow is reduced, or the
             // ratio would be off.
@@ -1124,13 +1131,6 @@ public class PlayerControl : MonoBehaviour
             }
 
             healthNow -= health;
-
-            // The running bar tween is finished first so the new tween starts from a settled fill
-            // value.
-            if (healthBarTween != null)
-            {
-                healthBarTween.Complete();
-            }
 
             healthBarTween = healthBarImage.DOFillAmount(healthNow / maxHealthPlayer, 0.5f);
 
@@ -1441,7 +1441,7 @@ public class PlayerControl : MonoBehaviour
                         {
                             healthBarTween.Complete();
                         }
-                        healthBarImage.DOFillAmount(healthNow / maxHealthCheck, 0.5f);
+                        healthBarTween = healthBarImage.DOFillAmount(healthNow / maxHealthCheck, 0.5f);
                     }
                     else
                     {

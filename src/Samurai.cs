@@ -41,8 +41,7 @@ public class Samurai : EnemyControl
            
             isAttacking = false;
             isSetDistanceAttack = false;
-            // If AnimComplete runs before DelayAttack finishes, the coroutine turns the box back
-            // on afterward.
+            // DelayAttack turns the box back on only while attack3 still plays.
             redBox.enabled = false;
         }
     }
@@ -87,8 +86,10 @@ public class Samurai : EnemyControl
     IEnumerator DelayAttack()
     {
         yield return new WaitForSeconds(0.9333f);
-        redBox.enabled = true;
+        if (anim.AnimationName == attack3)
+            redBox.enabled = true;
         yield return new WaitForSeconds(0.2333f);
-        redBox.enabled = true;
+        if (anim.AnimationName == attack3)
+            redBox.enabled = true;
     }
 }

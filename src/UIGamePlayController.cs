@@ -1276,6 +1276,10 @@ public class UIGamePlayController : MonoBehaviour
             hero1.GetComponent<PlayerControl>().isPlayer = false;
         }
 
+        // Both running health tweens are killed first, as in PlayerDie, so neither keeps moving
+        // the bar that now belongs to the other hero.
+        hero1.GetComponent<PlayerControl>().healthBarTween.Kill();
+        hero2.GetComponent<PlayerControl>().healthBarTween.Kill();
         // The outgoing hero's health, exp and level now write into the trooper slot. The fill
         // amounts are set at once from current/max, so the bars are right before that hero's next
         // update.

@@ -178,6 +178,11 @@ namespace GameTests
             float blow = tornado.DamageBasic * tornado.DamageBasic / (tornado.DamageBasic + devil.armorEnemy);
             Assert.InRange(hp - devil.healthNow, (int)(0.9f * blow), 2.2f * blow + 1);
             Assert.Contains(": " + (hp - devil.healthNow), Screen());
+            // Armour piercing is a per-mille chance from the stat: at 1000 every blow ignores the armour.
+            tornado.xuyenGiap = 1000;
+            hp = devil.healthNow;
+            Strike(tornado, "1", devil);
+            Assert.InRange(hp - devil.healthNow, (int)(0.9f * tornado.DamageBasic), 2.2f * tornado.DamageBasic + 1);
             RunUntil(() => ui.btnSkillObject[0].GetComponent<UnityEngine.UI.Button>().enabled, 20);
             Assert.False(Shown("timeText[0]"));
 
@@ -355,6 +360,57 @@ namespace GameTests
             Assert.True(tornado.healthNow < hp);
             float reflect = 500f * 500f / (500f + devil.armorEnemy);
             Assert.InRange(devilHp - devil.healthNow, (int)(0.9f * reflect), 2.2f * reflect + 1);
+        }
+
+        [Fact]
+        public void SecondHitsMidTweenOrASwitchKeepTheHealthBarsTrueAndTheSamuraisBoxEndsWithItsThirdSwing()
+        {
+            // One wave: a Samurai (id 7) and the Archer (id 25) at enemy level 4.
+            var ui = FightFrom(1, new[] { 3, 5 }, OneWave(4, 7, 25));
+            var tornado = Hero(ui, 3);
+            var atlas = Hero(ui, 5);
+            RunUntil(() => ui.lstEnemy.Count == 2, 8);
+            Run(0.02f);
+            var samurai = Enemies(ui).OfType<Samurai>().Single();
+            var archer = Enemies(ui).OfType<Archer>().Single();
+
+            // Two blows of about a sixth of the Samurai's health each, the second mid-tween.
+            float samuraiMax = samurai.healthNow;
+            string scale = (samuraiMax / 6 * (tornado.DamageBasic + samurai.armorEnemy) / (tornado.DamageBasic * tornado.DamageBasic)).ToString(System.Globalization.CultureInfo.InvariantCulture);
+            Strike(tornado, scale, samurai);
+            Strike(tornado, scale, samurai);
+            Run(1.1f);
+            Assert.Equal(samurai.healthNow / samuraiMax, samurai.healthBarImage.fillAmount, 3);
+
+            // The third swing's late box switches come after the swing has ended: the box stays off.
+            RunUntil(() => samurai.anim.AnimationName == "gongji3", 90);
+            RunUntil(() => !samurai.isAttacking);
+            Run(0.2f);
+            Assert.False(samurai.redBox.enabled);
+
+            // Two shots land on the hero 0.1 s apart, while the bar still slides from the first.
+            RunUntil(() => archer.isAttacking);
+            void Shot(PlayerControl hero)
+            {
+                SpineClock.RaiseEvent(archer.anim.state, "EnemyBullet");
+                Engine.Send(Engine.Objects.SelectMany(Engine.Components).OfType<BulletControl>().Last(), "OnTriggerEnter2D", hero.GetComponent<Collider2D>());
+            }
+            float heroMax = tornado.healthNow, atlasMax = atlas.healthNow;
+            Shot(tornado);
+            Run(0.1f);
+            Shot(tornado);
+            Run(0.6f);
+            Assert.Equal(tornado.healthNow / heroMax, tornado.healthBarImage.fillAmount, 3);
+
+            // A switch right after a shot: each bar shows its own hero once the tweens would be over.
+            Shot(atlas);
+            Run(0.6f);
+            Shot(tornado);
+            Click("UIGamePlayController.ChangeHero");
+            Run(0.6f);
+            Assert.Equal(atlas.healthNow / atlasMax, ui.healBarPlayer.fillAmount, 3);
+            Assert.Equal(tornado.healthNow / heroMax, ui.healthBarTrooper.fillAmount, 3);
+            Assert.Empty(Engine.Exceptions);
         }
 
         [Fact]
