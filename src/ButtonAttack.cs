@@ -16,13 +16,12 @@ public class ButtonAttack : MonoBehaviour
 
     private void OnEnable()
     {
-        // Subscribed on enable but only removed on destroy, so disabling and re-enabling adds a
-        // second handler.
+        // Subscribed on enable and removed on disable, so re-enabling keeps a single handler.
         EasyTouch.On_TouchDown +=
             On_TouchDown; // Subscribe to the event when the touch begins on a GUI or a GameObject.
     }
 
-    private void OnDestroy()
+    private void OnDisable()
     {
         EasyTouch.On_TouchDown -= On_TouchDown;
     }

@@ -74,7 +74,7 @@ public class Tornado : PlayerControl
         }
     }
 
-    public override void OnEvent(TrackEntry entry, Event e)
+    public override void OnEvent(TrackEntry entry, Spine.Event e)
     {
         base.OnEvent(entry, e);
     }

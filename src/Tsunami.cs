@@ -73,7 +73,7 @@ public class Tsunami : PlayerControl
         }
     }
 
-    public override void OnEvent(TrackEntry entry, Event e)
+    public override void OnEvent(TrackEntry entry, Spine.Event e)
     {
         base.OnEvent(entry, e);
     }
