@@ -585,7 +585,7 @@ public class GameManager : MonoBehaviour
                                 }
                             }
                         }
-                        else
+                        else if (!isSpawn)
                         {
                             {
                                 nextWaveObj.SetActive(true);
@@ -684,7 +684,7 @@ public class GameManager : MonoBehaviour
                                 }
                             }
                         }
-                        else
+                        else if (!isSpawn)
                         {
                             {
                                 nextWaveObj.SetActive(true);
@@ -797,7 +797,7 @@ public class GameManager : MonoBehaviour
                                 }
                             }
                         }
-                        else
+                        else if (!isSpawn)
                         {
                             {
                                 nextWaveObj.SetActive(true);
@@ -825,10 +825,8 @@ public class GameManager : MonoBehaviour
 
             if (currentIndexWave == 5)
             {
-                if (_UIGame.lstEnemy.Count == 0)
+                if (_UIGame.lstEnemy.Count == 0 && _player != null)
                 {
-                    // Unlike the earlier branches, this one has no null check on _player before
-                    // reading its position.
                     if (_player.transform.position.x >= maxPosRoom)
                     {
                         _Camera.SetRoom(2);
@@ -854,7 +852,7 @@ public class GameManager : MonoBehaviour
                             }
                         }
                     }
-                    else
+                    else if (!isSpawn)
                     {
                         {
                             nextWaveObj.SetActive(true);
