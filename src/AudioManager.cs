@@ -264,15 +264,18 @@ public class AudioManager : MonoBehaviour
     }
     public void PlayAudioStar1()
     {
-        audi.PlayOneShot(star[0]);
+        if (isAudio)
+            audi.PlayOneShot(star[0]);
     }
     public void PlayAudioStar2()
     {
-        audi.PlayOneShot(star[1]);
+        if (isAudio)
+            audi.PlayOneShot(star[1]);
     }
     public void PlayAudioStar3()
     {
-        audi.PlayOneShot(star[2]);
+        if (isAudio)
+            audi.PlayOneShot(star[2]);
     }
     public void PlayAudioWin()
     {

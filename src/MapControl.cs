@@ -223,7 +223,7 @@ public class MapControl : MonoBehaviour
     /// </summary>
     private void ReturnStageIndex(int _MaxLevel)
     {
-        if (MaxLevel <= 5)
+        if (_MaxLevel <= 5)
         {
             stageIndex = 1;
         }

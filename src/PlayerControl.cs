@@ -1358,7 +1358,9 @@ public class PlayerControl : MonoBehaviour
 
             DataControl.Instance.SetExp(Index - 1, (int)expNow);
             DataControl.Instance.SetLevel(Index - 1);
-            levelText.text = DataControl.Instance.GetLevel(Index - 1).ToString();
+            lv = DataControl.Instance.GetLevel(Index - 1);
+            maxExpLevelUp = HeroRecipe.Instance.getMaxExpValue(Index - 1, lv);
+            levelText.text = lv.ToString();
 
             GameObject temp = Instantiate(levelUpPrefab, transform.position, Quaternion.identity) as GameObject;
 

@@ -1170,21 +1170,23 @@ public class UIGamePlayController : MonoBehaviour
             {
                 healthHeroObject[1].SetActive(true);
                 btnChange.SetActive(true);
-                // Head slot 0 always shows the hero tagged "Player", whichever list position that
-                // hero holds.
+                // Head and name slot 0 always show the hero tagged "Player", whichever list
+                // position that hero holds.
                 if (lstTrooper[0].tag == "Player")
                 {
                     // Index is 1-based, hence the -1 into headSprite.
                     headImage[0].GetComponent<Image>().sprite = headSprite[lstTrooper[0].GetComponent<PlayerControl>().Index - 1];
                     headImage[1].GetComponent<Image>().sprite = headSprite[lstTrooper[1].GetComponent<PlayerControl>().Index - 1];
+                    ShowName1(lstTrooper[0].GetComponent<PlayerControl>().Index);
+                    ShowName2(lstTrooper[1].GetComponent<PlayerControl>().Index);
                 }
                 else
                 {
                     headImage[1].GetComponent<Image>().sprite = headSprite[lstTrooper[0].GetComponent<PlayerControl>().Index - 1];
                     headImage[0].GetComponent<Image>().sprite = headSprite[lstTrooper[1].GetComponent<PlayerControl>().Index - 1];
+                    ShowName2(lstTrooper[0].GetComponent<PlayerControl>().Index);
+                    ShowName1(lstTrooper[1].GetComponent<PlayerControl>().Index);
                 }
-                ShowName1(lstTrooper[0].GetComponent<PlayerControl>().Index);
-                ShowName2(lstTrooper[1].GetComponent<PlayerControl>().Index);
             }
             else
             {
