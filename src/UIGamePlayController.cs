@@ -1170,21 +1170,23 @@ public class UIGamePlayController : MonoBehaviour
             {
                 healthHeroObject[1].SetActive(true);
                 btnChange.SetActive(true);
-                // Head slot 0 always shows the hero tagged "Player", whichever list position that
-                // hero holds.
+                // Head and name slot 0 always show the hero tagged "Player", whichever list
+                // position that hero holds.
                 if (lstTrooper[0].tag == "Player")
                 {
                     // Index is 1-based, hence the -1 into headSprite.
                     headImage[0].GetComponent<Image>().sprite = headSprite[lstTrooper[0].GetComponent<PlayerControl>().Index - 1];
                     headImage[1].GetComponent<Image>().sprite = headSprite[lstTrooper[1].GetComponent<PlayerControl>().Index - 1];
+                    ShowName1(lstTrooper[0].GetComponent<PlayerControl>().Index);
+                    ShowName2(lstTrooper[1].GetComponent<PlayerControl>().Index);
                 }
                 else
                 {
                     headImage[1].GetComponent<Image>().sprite = headSprite[lstTrooper[0].GetComponent<PlayerControl>().Index - 1];
                     headImage[0].GetComponent<Image>().sprite = headSprite[lstTrooper[1].GetComponent<PlayerControl>().Index - 1];
+                    ShowName2(lstTrooper[0].GetComponent<PlayerControl>().Index);
+                    ShowName1(lstTrooper[1].GetComponent<PlayerControl>().Index);
                 }
-                ShowName1(lstTrooper[0].GetComponent<PlayerControl>().Index);
-                ShowName2(lstTrooper[1].GetComponent<PlayerControl>().Index);
             }
             else
             {
@@ -1276,6 +1278,10 @@ public class UIGamePlayController : MonoBehaviour
             hero1.GetComponent<PlayerControl>().isPlayer = false;
         }
 
+        // Both running health tweens are killed first, as in PlayerDie, so neither keeps moving
+        // the bar that now belongs to the other hero.
+        hero1.GetComponent<PlayerControl>().healthBarTween.Kill();
+        hero2.GetComponent<PlayerControl>().healthBarTween.Kill();
         // The outgoing hero's health, exp and level now write into the trooper slot. The fill
         // amounts are set at once from current/max, so the bars are right before that hero's next
         // update.
