@@ -1076,7 +1076,9 @@ public class PlayerControl : MonoBehaviour
         // including reflected damage, and only shows the miss popup.
         if (UnityEngine.Random.Range(0f, 1f) > ReturnBlockDamage(neTranh))
         {
-            float[] arr = HeroRecipe.Instance.GameDamageCalculationFormula(enemyDamage, enemyDamage, 1, armorPlayer, 1);
+            // An enemy's damage is taken against this hero's armor here; a rival hero's blow comes
+            // with its skill, crit, scale and this hero's armor already in it.
+            float[] arr = isPvP ? new float[] { damageEnemy, isCrit } : HeroRecipe.Instance.GameDamageCalculationFormula(enemyDamage, enemyDamage, 1, armorPlayer, 1);
 
             SpawnBeHitEffect(transform.position);
 
@@ -1111,8 +1113,8 @@ public class PlayerControl : MonoBehaviour
             }
 
             // The crit doubles the damage after armor has been applied, and before the flat
-            // reduction below is taken off.
-            if (isCrit == 2)
+            // reduction below is taken off; a rival's blow holds its crit already.
+            if (isCrit == 2 && !isPvP)
             {
                 arr[0] = arr[0] * 2;
             }
