@@ -41,7 +41,7 @@ public class Atlas_PvP : PvPPlayerControl
         }
     }
 
-    public override void OnEvent(TrackEntry entry, Event e)
+    public override void OnEvent(TrackEntry entry, Spine.Event e)
     {
         base.OnEvent(entry, e);
     }

@@ -36,7 +36,7 @@ public class Cliff_PvP : PvPPlayerControl
         }
     }
 
-    public override void OnEvent(TrackEntry entry, Event e)
+    public override void OnEvent(TrackEntry entry, Spine.Event e)
     {
         base.OnEvent(entry, e);
     }

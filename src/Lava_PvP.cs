@@ -38,7 +38,7 @@ public class Lava_PvP : PvPPlayerControl
         }
     }
 
-    public override void OnEvent(TrackEntry entry, Event e)
+    public override void OnEvent(TrackEntry entry, Spine.Event e)
     {
         base.OnEvent(entry, e);
     }

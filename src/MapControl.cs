@@ -2235,11 +2235,13 @@ public class MapControl : MonoBehaviour
 
         TimeSpan duration = (DateTime.Now - saveTime);
         // Countdown: with 7:59 as the target and 3m20s elapsed, the label shows "4 : 39".
-        double tempMinutes = minutesFreeDiamond - duration.Minutes;
+        double tempMinutes = minutesFreeDiamond - (int)duration.TotalMinutes;
         double tempSeconds = secondsFreeDiamond - duration.Seconds;
+        // Minutes below zero mean the wait is over, so the seconds are cleared with them.
         if (tempMinutes < 0)
         {
             tempMinutes = 0;
+            tempSeconds = 0;
         }
         else if (tempSeconds < 0)
         {

@@ -276,6 +276,10 @@ namespace GameTests
             Run(0.1f);
             Assert.False(Map.btnFreeDiamond.enabled);
             Assert.Matches("timeText: 7 : 5[89]", Screen());
+            // The countdown still running an hour later: the wait is over.
+            ObscuredPrefs.SetString("FreeDiamond2", DateTime.Now.AddMinutes(-60.5).ToBinary().ToString());
+            Run(0.1f);
+            Assert.True(Map.btnFreeDiamond.enabled);
 
             // The second claim waits 8 minutes; a wait that ended over an hour ago is over too.
             ObscuredPrefs.SetString("FreeDiamond2", DateTime.Now.AddMinutes(-65).ToBinary().ToString());
