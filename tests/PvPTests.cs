@@ -355,7 +355,8 @@ namespace GameTests
             Assert.Equal(max, rival.healthNow);                  // healed back at once
             Hit(hero, hero.redBox, ui.lstEnemy);                 // while the heal's bar still fills
             Assert.InRange(rival.maxHealthPlayer, max - 0.01f, max + 0.01f);
-            hero.healthNow = 1e9f;                               // the rival's blow of a thousand times its damage
+            hero.healthNow = 1e9f;                               // the rival's blow of a thousand times its damage,
+            (hero.armorPlayer, rival.xuyenGiap) = (1e9f, 1000);  // piercing the hero's armour at every draw
             Hit(rival, rival.redBox, ui.lstTrooper, "1000");
             Assert.True(1e9f - hero.healthNow > 100 * rival.damagePlayer);
             Hit(hero, hero.redBox, ui.lstEnemy, "1000");         // a blow of a thousand times the damage
