@@ -1068,7 +1068,6 @@ public class PlayerControl : MonoBehaviour
         else
         {
             enemyArmor = enemy.GetComponent<PvPPlayerControl>().armorPlayer;
-            enemyDamage = enemy.GetComponent<PvPPlayerControl>().damagePlayer;
         }
 
         // Dodge roll. A hit lands only when the roll is above the chance from neTranh, so with
