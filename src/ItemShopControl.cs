@@ -53,7 +53,7 @@ public class ItemShopControl : MonoBehaviour
         {
             prePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         }
-        if (Input.GetMouseButtonUp(0))
+        if (Input.GetMouseButtonUp(0) && panelItemShop.activeSelf)
         {
             curPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 

@@ -36,7 +36,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         public string name;
-        internal bool activeSelf = true;
+        public bool activeSelf { get; internal set; } = true;
         internal bool isAsset;
         internal bool kept;
         internal readonly List<Component> components = new List<Component>();
