@@ -356,14 +356,14 @@ public class PayManager : MonoBehaviour, IStoreListener
 	{
 		// Rewards are delivered through scene objects found at purchase time, so for most products
 		// nothing is granted when the matching screen is not loaded.
-		ShopControl obj = UnityEngine.Object.FindObjectOfType<ShopControl>();
+		ShopControl shopControl = UnityEngine.Object.FindObjectOfType<ShopControl>();
 		MapControl mapControl = UnityEngine.Object.FindObjectOfType<MapControl>();
 		switch (inAppID)
 		{
 		case "com.starlight.superhero.fight.pay.60diamond":
-			if (obj != null)
+			if (shopControl != null)
 			{
-				obj.PaySuccess60Diamond();
+				shopControl.PaySuccess60Diamond();
 				break;
 			}
 			// Only the 60 diamond pack has a fallback: without a ShopControl the diamonds are
@@ -371,33 +371,33 @@ public class PayManager : MonoBehaviour, IStoreListener
 			ObscuredPrefs.SetInt("Diamond", ObscuredPrefs.GetInt("Diamond") + 60);
 			break;
 		case "com.starlight.superhero.fight.pay.300diamond":
-			if (obj != null)
+			if (shopControl != null)
 			{
-				obj.PaySuccess300Diamond();
+				shopControl.PaySuccess300Diamond();
 			}
 			break;
 		case "com.starlight.superhero.fight.pay.800diamond":
-			if (obj != null)
+			if (shopControl != null)
 			{
-				obj.PaySuccess800Diamond();
+				shopControl.PaySuccess800Diamond();
 			}
 			break;
 		case "com.starlight.superhero.fight.pay.20000coin":
-			if (obj != null)
+			if (shopControl != null)
 			{
-				obj.PaySuccess20000Coin();
+				shopControl.PaySuccess20000Coin();
 			}
 			break;
 		case "com.starlight.superhero.fight.pay.66666coin":
-			if (obj != null)
+			if (shopControl != null)
 			{
-				obj.PaySuccess66666Coin();
+				shopControl.PaySuccess66666Coin();
 			}
 			break;
 		case "com.starlight.superhero.fight.pay.150000coin":
-			if (obj != null)
+			if (shopControl != null)
 			{
-				obj.PaySuccess150000Coin();
+				shopControl.PaySuccess150000Coin();
 			}
 			break;
 		case "com.starlight.superhero.fight.pay.item1package":
@@ -456,16 +456,16 @@ public class PayManager : MonoBehaviour, IStoreListener
 		case "com.starlight.superhero.fight.pay.rechargediamond":
 			// Recharge products share slots 5 and 4 with the diamond and coin packages.
 			DataControl.Instance.SetTurnOffPackage(5);
-			if (obj != null)
+			if (shopControl != null)
 			{
-				obj.RechargeSuccessDiamond();
+				shopControl.RechargeSuccessDiamond();
 			}
 			break;
 		case "com.starlight.superhero.fight.pay.rechargecoin":
 			DataControl.Instance.SetTurnOffPackage(4);
-			if (obj != null)
+			if (shopControl != null)
 			{
-				obj.RechargeSuccessCoin();
+				shopControl.RechargeSuccessCoin();
 			}
 			break;
 		case "com.starlight.superhero.fight.pay.epicpackage":
@@ -476,9 +476,9 @@ public class PayManager : MonoBehaviour, IStoreListener
 			break;
 		case "com.starlight.superhero.fight.pay.hero2package":
 			// ShopControl takes priority; MapControl is used only when no shop is loaded.
-			if (obj != null)
+			if (shopControl != null)
 			{
-				obj.PaySuccessHero2();
+				shopControl.PaySuccessHero2();
 			}
 			else if (mapControl != null)
 			{
@@ -486,9 +486,9 @@ public class PayManager : MonoBehaviour, IStoreListener
 			}
 			break;
 		case "com.starlight.superhero.fight.pay.hero3package":
-			if (obj != null)
+			if (shopControl != null)
 			{
-				obj.PaySuccessHero3();
+				shopControl.PaySuccessHero3();
 			}
 			else if (mapControl != null)
 			{
@@ -496,9 +496,9 @@ public class PayManager : MonoBehaviour, IStoreListener
 			}
 			break;
 		case "com.starlight.superhero.fight.pay.hero4package":
-			if (obj != null)
+			if (shopControl != null)
 			{
-				obj.PaySuccessHero4();
+				shopControl.PaySuccessHero4();
 			}
 			else if (mapControl != null)
 			{
@@ -506,9 +506,9 @@ public class PayManager : MonoBehaviour, IStoreListener
 			}
 			break;
 		case "com.starlight.superhero.fight.pay.hero5package":
-			if (obj != null)
+			if (shopControl != null)
 			{
-				obj.PaySuccessHero5();
+				shopControl.PaySuccessHero5();
 			}
 			else if (mapControl != null)
 			{
