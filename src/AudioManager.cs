@@ -63,8 +63,7 @@ public class AudioManager : MonoBehaviour
         {
             if (!ObscuredPrefs.HasKey("musicLanguage"))
             {
-                int ranMusic = Random.Range(0, 2);
-                ObscuredPrefs.SetInt("musicLanguage", ranMusic);
+                ObscuredPrefs.SetInt("musicLanguage", Random.Range(0, 2));
             }
             if (ObscuredPrefs.GetInt("musicLanguage") == 0)
             {

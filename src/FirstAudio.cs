@@ -10,8 +10,7 @@ public class FirstAudio : MonoBehaviour {
 	void Awake () {
 		// Picks 0 or 1 once (Range max is exclusive) and keeps it across launches.
 		if (!ObscuredPrefs.HasKey("musicLanguage")) {
-			int rdInt=UnityEngine.Random.Range(0,2);
-			ObscuredPrefs.SetInt("musicLanguage",rdInt);
+			ObscuredPrefs.SetInt("musicLanguage",UnityEngine.Random.Range(0,2));
 		}
 		if (ObscuredPrefs.GetInt("musicLanguage")==0) {
 			audi.clip=music;
