@@ -23,9 +23,9 @@ public class LoadingController : MonoBehaviour {
 
 	void Awake () {
 
-		// Range(0,5) yields 0..4; _spriteLoading needs at least five sprites and the switch covers
+		// Range(0,HERO_NUMBER) yields 0..4; _spriteLoading needs at least five sprites and the switch covers
 		// each index.
-		indexLoading=UnityEngine.Random.Range(0,5);
+		indexLoading=UnityEngine.Random.Range(0,Constants.HERO_NUMBER);
 		_bgLoading.sprite=_spriteLoading[indexLoading];
 		switch (indexLoading) {
 			case 0:
