@@ -171,17 +171,17 @@ public partial class MainControl : MonoBehaviour {
     void UseExp()
     {
         // For an experience item, maxLevelItem holds the amount of experience it grants.
-        int maxLevelItem = ItemIndexObject.GetComponent<ItemBagControl>().maxLevelItem;
+        int exp = ItemIndexObject.GetComponent<ItemBagControl>().maxLevelItem;
         int currentExp = _Data.GetExp(heroIndex);
         
-        // From here maxLevelItem is the running experience total, not the item's value.
-        maxLevelItem += currentExp;
+        // From here exp is the running experience total, not the item's value.
+        exp += currentExp;
 
         int currentLevel = _Data.GetLevel(heroIndex);
         int maxExp = (int)HeroRecipe.Instance.getMaxExpValue(heroIndex, currentLevel);
 
         // Update Level if possible
-        int numberLevel = maxLevelItem / maxExp;
+        int numberLevel = exp / maxExp;
 
         // numberLevel + 1 passes leave room for a final pass that stores the leftover. Because the
         // threshold is read again after each level, the real number of level-ups can differ from
@@ -192,9 +192,9 @@ public partial class MainControl : MonoBehaviour {
             {
                 // Uses a strict comparison, so a total exactly equal to the threshold is stored as
                 // experience and does not level up.
-                if (maxLevelItem > maxExp)
+                if (exp > maxExp)
                 {
-                    maxLevelItem -= maxExp;
+                    exp -= maxExp;
 
                     _Data.SetLevel(heroIndex);
                     currentLevel++;
@@ -202,13 +202,13 @@ public partial class MainControl : MonoBehaviour {
                 }
                 else
                 {
-                    _Data.SetExp(heroIndex, maxLevelItem);
+                    _Data.SetExp(heroIndex, exp);
                 }
             }
         }
         else
         {
-            _Data.SetExp(heroIndex, maxLevelItem);
+            _Data.SetExp(heroIndex, exp);
         }
 
 
