@@ -168,15 +168,15 @@ public partial class MainControl : MonoBehaviour {
         // With nothing selected, no gold is added and only the panel closes.
         if (lstSellItemSelected.Count > 0)
         {
-            int m = 0;
+            int removed = 0;
             for (int i = 0; i < lstSellItemSelected.Count; i++)
             {
                 // Removals must run in ascending IDPosition order, which AsendingSellItem
                 // guarantees. Each earlier removal is taken to shift later bag positions down by
-                // one, so the m items already removed are subtracted. For example, sorted
+                // one, so the number of items already removed is subtracted. For example, sorted
                 // positions 2, 5, 7 are passed as 2, 4, 5.
-                _Data.SetItem(0, 1, 0, lstSellItemSelected[i].IDPosition - m);
-                m++;
+                _Data.SetItem(0, 1, 0, lstSellItemSelected[i].IDPosition - removed);
+                removed++;
             }
             // Gold is credited once with the precomputed total after all removals.
             _Data.AddGold(priceSellItemSelected, goldText);
