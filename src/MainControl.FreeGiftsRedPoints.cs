@@ -54,7 +54,7 @@ public partial class MainControl : MonoBehaviour
                     }
                 }
 
-                int intValue = 0;
+                int powerGain = 0;
                 switch (runeID)
                 {
                     case 0:
@@ -65,7 +65,7 @@ public partial class MainControl : MonoBehaviour
                             // getFightValue takes the stat gain in the slot of that stat: attack
                             // first, then defence, then HP, then crit; only the difference between
                             // the two levels is passed in.
-                            intValue = (int)HeroRecipe.Instance.getFightValue(0, 0, newValue - oldValue, 0, 0);
+                            powerGain = (int)HeroRecipe.Instance.getFightValue(0, 0, newValue - oldValue, 0, 0);
                             break;
                         }
                     case 1:
@@ -73,7 +73,7 @@ public partial class MainControl : MonoBehaviour
                             oldValue = HeroRecipe.Instance.RuneAttValue(currentLevel);
                             currentLevel = currentLevel + 1;
                             newValue = HeroRecipe.Instance.RuneAttValue(currentLevel);
-                            intValue = (int)HeroRecipe.Instance.getFightValue(newValue - oldValue, 0, 0, 0, 0);
+                            powerGain = (int)HeroRecipe.Instance.getFightValue(newValue - oldValue, 0, 0, 0, 0);
                             break;
                         }
                     case 2:
@@ -81,7 +81,7 @@ public partial class MainControl : MonoBehaviour
                             oldValue = HeroRecipe.Instance.RuneDefValue(currentLevel);
                             currentLevel = currentLevel + 1;
                             newValue = HeroRecipe.Instance.RuneDefValue(currentLevel);
-                            intValue = (int)HeroRecipe.Instance.getFightValue(0, newValue - oldValue, 0, 0, 0);
+                            powerGain = (int)HeroRecipe.Instance.getFightValue(0, newValue - oldValue, 0, 0, 0);
                             break;
                         }
                     case 3:
@@ -89,7 +89,7 @@ public partial class MainControl : MonoBehaviour
                             oldValue = HeroRecipe.Instance.RuneCritValue(currentLevel);
                             currentLevel = currentLevel + 1;
                             newValue = HeroRecipe.Instance.RuneCritValue(currentLevel);
-                            intValue = (int)HeroRecipe.Instance.getFightValue(0, 0, 0, newValue - oldValue, 0);
+                            powerGain = (int)HeroRecipe.Instance.getFightValue(0, 0, 0, newValue - oldValue, 0);
                             break;
                         }
                     default: break;
@@ -101,7 +101,7 @@ public partial class MainControl : MonoBehaviour
                 btnUpgrateRune.enabled = false;
                 StartCoroutine(DelayEnableButtonUpgrateRune());
 
-                runePowerText.text = "+ " + intValue;
+                runePowerText.text = "+ " + powerGain;
                 StartCoroutine(WaitHideRunePower());
 
                 AudioManager.Instance.PlayAudioRuneBreak();
@@ -320,16 +320,16 @@ public partial class MainControl : MonoBehaviour
         SaveFreeGift customFreeGift = _Data.GetFreeGift();
         // Each ad reward is a fixed 5000 gold and 10 diamonds; items 98 and 101 are the icons
         // shown for them in the dialog.
-        int freeNumber = 5000;
-        int freeFreeNumber = 10;
+        int freeGold = 5000;
+        int freeDiamond = 10;
 
         int numberItem = 98;
         int numberFreeItem = 101;
-        int[] num = { freeNumber, freeFreeNumber };
+        int[] num = { freeGold, freeDiamond };
         int[] id = { numberItem, numberFreeItem };
 
-        _Data.AddGold(freeNumber, goldText);
-        _Data.AddDiamond(freeFreeNumber, diamondText);
+        _Data.AddGold(freeGold, goldText);
+        _Data.AddDiamond(freeDiamond, diamondText);
 
         panelDialogFree.SetActive(true);
 
@@ -928,9 +928,9 @@ public partial class MainControl : MonoBehaviour
         // The free gold wait comes from the shop's own table, indexed by the claim count in
         // freeData[1].
         if (customFreeGift.freeData[1] >= 5) return;
-        double minutesFreeDiamond = _Shop.timeData[customFreeGift.freeData[1], 0];
+        double minutesFreeGold = _Shop.timeData[customFreeGift.freeData[1], 0];
 
-        if (timeInterval.TotalMinutes >= minutesFreeDiamond + 1)
+        if (timeInterval.TotalMinutes >= minutesFreeGold + 1)
         {
             redPointMain[6].SetActive(true);
         }
