@@ -323,10 +323,8 @@ public partial class MainControl : MonoBehaviour
         int freeGold = 5000;
         int freeDiamond = 10;
 
-        int numberItem = 98;
-        int numberFreeItem = 101;
         int[] num = { freeGold, freeDiamond };
-        int[] id = { numberItem, numberFreeItem };
+        int[] id = { 98, 101 };
 
         _Data.AddGold(freeGold, goldText);
         _Data.AddDiamond(freeDiamond, diamondText);
