@@ -241,19 +241,19 @@ public partial class MainControl : MonoBehaviour {
         int idItem = ItemIndexObject.GetComponent<ItemBagControl>().idItem;
         switch (idItem)
         {
-            case (int)Constants.STAR:
+            case Constants.STAR:
                 heroIndex = (int)Constants.HERO.BARBARIAN;
                 break;
-            case (int)Constants.STAR + 1:
+            case Constants.STAR + 1:
                 heroIndex = (int)Constants.HERO.PALADIN;
                 break;
-            case (int)Constants.STAR + 2:
+            case Constants.STAR + 2:
                 heroIndex = (int)Constants.HERO.MAGE;
                 break;
-            case (int)Constants.STAR + 3:
+            case Constants.STAR + 3:
                 heroIndex = (int)Constants.HERO.ROGUE;
                 break;
-            case (int)Constants.STAR + 4:
+            case Constants.STAR + 4:
                 heroIndex = (int)Constants.HERO.GRANPAS;
                 break;
         }
