@@ -437,17 +437,17 @@ public partial class MainControl : MonoBehaviour {
 
     private void GetValueSlotInfoSkillHero( int idHero )
     {
-        HeroSlots _HeroSlots = new HeroSlots(new ItemSlots[5]);
-        for (int j = 0; j < 5; j++)
+        HeroSlots _HeroSlots = new HeroSlots(new ItemSlots[Constants.HERO_NUMBER]);
+        for (int j = 0; j < Constants.HERO_NUMBER; j++)
         {
-            _HeroSlots.lstItemSlots[j] = new ItemSlots(new Slot[4]);
+            _HeroSlots.lstItemSlots[j] = new ItemSlots(new Slot[Constants.SLOT_ARRAY_LENGTH]);
         }
 
         // The slot data from GetSlot replaces the empty structure built above.
         _HeroSlots = _Data.GetSlot(idHero);
 
         // Only the first four slots are passed to the slot controls.
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Constants.SLOT_ARRAY_LENGTH; i++)
         {
             slotInfoSkillImage[i].GetComponent<ItemSlotControl>().GetItemIndex(idHero, gameObject.GetComponent<MainControl>(), _HeroSlots, i);
         }
@@ -455,7 +455,7 @@ public partial class MainControl : MonoBehaviour {
 
     private void ShowValueIndexInfoSkill()
     {
-        int[] _HeroInfo = new int[4];
+        int[] _HeroInfo = new int[Constants.HERO_INFO_INDEX_ARRAY_LENGTH];
         _HeroInfo = HeroRecipe.Instance.SumValueIndexHero(heroIndex);
 
         infoInfoSkillText[0].text = _HeroInfo[0].ToString();
@@ -484,7 +484,7 @@ public partial class MainControl : MonoBehaviour {
 
         // Star counts outside 1 to 5 leave every star at the base sprite rather than indexing past
         // the five images.
-        if (_HeroStar > 0 && _HeroStar <= 5)
+        if (_HeroStar > 0 && _HeroStar <= Constants.MAX_VALUE_STAR_HERO)
         {
             for (int i = 0; i < _HeroStar; i++)
             {

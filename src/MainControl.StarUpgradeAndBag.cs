@@ -367,7 +367,7 @@ public partial class MainControl : MonoBehaviour
 		star++;
 		// The guard keeps the recipe lookup and the switch within targets 1–5. A maxed hero only
 		// hears the fail sound.
-		if (star <= 5)
+		if (star <= Constants.MAX_VALUE_STAR_HERO)
 		{
 			//Look up target star
 			int[] numberItemInUpgrateStar = new int[2];
@@ -555,10 +555,10 @@ public partial class MainControl : MonoBehaviour
 		
 		// Both recipe sums return one value per stat, and each text array must not be longer than
 		// the returned array.
-		int[] indexUpgrateStar = new int[4];
+		int[] indexUpgrateStar = new int[Constants.HERO_INFO_INDEX_ARRAY_LENGTH];
 		indexUpgrateStar = HeroRecipe.Instance.SumValueIndexHeroUpgrateStar(heroIndex);
 		
-		int[] indexCurentHero = new int[4];
+		int[] indexCurentHero = new int[Constants.HERO_INFO_INDEX_ARRAY_LENGTH];
 		indexCurentHero = HeroRecipe.Instance.SumValueIndexHero(heroIndex);
 
 		// The pre texts take the values from SumValueIndexHeroUpgrateStar, and the cur texts take
@@ -683,7 +683,7 @@ public partial class MainControl : MonoBehaviour
 
 		// At tutorial step 1 the next tutorial hint is shown, and the slot values are read again
 		// for the selected hero.
-		if (TutorialIndex.Instance.TutIndex == 1)
+		if (TutorialIndex.Instance.TutIndex == Constants.TUT_BAG)
 		{
 			TutorialIndex.Instance.ShowTut2();
 
@@ -725,7 +725,7 @@ public partial class MainControl : MonoBehaviour
 		ShowRedPointBag();
 		ShowRedPointInfoSkill();
 		AudioManager.Instance.PlayAudioButton();
-		if (TutorialIndex.Instance.TutIndex == 1)
+		if (TutorialIndex.Instance.TutIndex == Constants.TUT_BAG)
 		{
 			TutorialIndex.Instance.ShowTut2();
 		}
