@@ -168,15 +168,15 @@ public partial class MainControl : MonoBehaviour {
         // With nothing selected, no gold is added and only the panel closes.
         if (lstSellItemSelected.Count > 0)
         {
-            int m = 0;
+            int removed = 0;
             for (int i = 0; i < lstSellItemSelected.Count; i++)
             {
                 // Removals must run in ascending IDPosition order, which AsendingSellItem
                 // guarantees. Each earlier removal is taken to shift later bag positions down by
-                // one, so the m items already removed are subtracted. For example, sorted
+                // one, so the number of items already removed is subtracted. For example, sorted
                 // positions 2, 5, 7 are passed as 2, 4, 5.
-                _Data.SetItem(0, 1, 0, lstSellItemSelected[i].IDPosition - m);
-                m++;
+                _Data.SetItem(0, 1, 0, lstSellItemSelected[i].IDPosition - removed);
+                removed++;
             }
             // Gold is credited once with the precomputed total after all removals.
             _Data.AddGold(priceSellItemSelected, goldText);
@@ -437,17 +437,17 @@ public partial class MainControl : MonoBehaviour {
 
     private void GetValueSlotInfoSkillHero( int idHero )
     {
-        HeroSlots _HeroSlots = new HeroSlots(new ItemSlots[5]);
-        for (int j = 0; j < 5; j++)
+        HeroSlots _HeroSlots = new HeroSlots(new ItemSlots[Constants.HERO_NUMBER]);
+        for (int j = 0; j < Constants.HERO_NUMBER; j++)
         {
-            _HeroSlots.lstItemSlots[j] = new ItemSlots(new Slot[4]);
+            _HeroSlots.lstItemSlots[j] = new ItemSlots(new Slot[Constants.SLOT_ARRAY_LENGTH]);
         }
 
         // The slot data from GetSlot replaces the empty structure built above.
         _HeroSlots = _Data.GetSlot(idHero);
 
         // Only the first four slots are passed to the slot controls.
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Constants.SLOT_ARRAY_LENGTH; i++)
         {
             slotInfoSkillImage[i].GetComponent<ItemSlotControl>().GetItemIndex(idHero, gameObject.GetComponent<MainControl>(), _HeroSlots, i);
         }
@@ -455,7 +455,7 @@ public partial class MainControl : MonoBehaviour {
 
     private void ShowValueIndexInfoSkill()
     {
-        int[] _HeroInfo = new int[4];
+        int[] _HeroInfo = new int[Constants.HERO_INFO_INDEX_ARRAY_LENGTH];
         _HeroInfo = HeroRecipe.Instance.SumValueIndexHero(heroIndex);
 
         infoInfoSkillText[0].text = _HeroInfo[0].ToString();
@@ -484,7 +484,7 @@ public partial class MainControl : MonoBehaviour {
 
         // Star counts outside 1 to 5 leave every star at the base sprite rather than indexing past
         // the five images.
-        if (_HeroStar > 0 && _HeroStar <= 5)
+        if (_HeroStar > 0 && _HeroStar <= Constants.MAX_VALUE_STAR_HERO)
         {
             for (int i = 0; i < _HeroStar; i++)
             {
