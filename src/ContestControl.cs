@@ -151,13 +151,13 @@ public class ContestControl : MonoBehaviour
 
                         int[] card = new int[4];
                         card = HeroRecipe.Instance.SumValueIndexHero(idHero);
-                        int level = DataControl.Instance.GetLevelSkill(idHero, 1) + DataControl.Instance.GetLevelSkill(idHero, 2) + DataControl.Instance.GetLevelSkill(idHero, 3);
-                        int power = (int)HeroRecipe.Instance.getFightValue(card[1], card[2], card[0], card[3], level);
+                        int skillLevel = DataControl.Instance.GetLevelSkill(idHero, 1) + DataControl.Instance.GetLevelSkill(idHero, 2) + DataControl.Instance.GetLevelSkill(idHero, 3);
+                        int power = (int)HeroRecipe.Instance.getFightValue(card[1], card[2], card[0], card[3], skillLevel);
 
                         sumPower += power;
                     }
-                    int[] stuff = new int[2];
-                    int[] value = new int[2];
+                    int[] number = new int[2];
+                    int[] id = new int[2];
 
                     // The whole team's power is rolled against the contest requirement. The
                     // displayed rate is computed per hero instead, so the two can differ.
@@ -165,15 +165,15 @@ public class ContestControl : MonoBehaviour
                     {
                         // The upper reward bound is exclusive for integers. For example, contest 1
                         // gives 500 to 999 gold.
-                        stuff[0] = UnityEngine.Random.Range(goldReward[idContest - 1, 0], goldReward[idContest - 1, 1]);
-                        stuff[1] = UnityEngine.Random.Range(diamondReward[idContest - 1, 0], diamondReward[idContest - 1, 1]);
+                        number[0] = UnityEngine.Random.Range(goldReward[idContest - 1, 0], goldReward[idContest - 1, 1]);
+                        number[1] = UnityEngine.Random.Range(diamondReward[idContest - 1, 0], diamondReward[idContest - 1, 1]);
 
-                        value[0] = 98;
-                        value[1] = 101;
+                        id[0] = 98;
+                        id[1] = 101;
 
-                        DataControl.Instance.AddGold(stuff[0], _Main.goldText);
-                        DataControl.Instance.AddDiamond(stuff[1], _Main.diamondText);
-                        _Main.OpenDialogFree(stuff, value);
+                        DataControl.Instance.AddGold(number[0], _Main.goldText);
+                        DataControl.Instance.AddDiamond(number[1], _Main.diamondText);
+                        _Main.OpenDialogFree(number, id);
 
                         SetExpHero(expReward[idContest - 1]);
                         
@@ -210,17 +210,17 @@ public class ContestControl : MonoBehaviour
                             {
                                 DataControl.Instance.SubDiamond(coin, _Main.diamondText);
 
-                                int[] stuff = new int[2];
-                                stuff[0] = UnityEngine.Random.Range(goldReward[idContest - 1, 0], goldReward[idContest - 1, 1]);
-                                stuff[1] = UnityEngine.Random.Range(diamondReward[idContest - 1, 0], diamondReward[idContest - 1, 1]);
+                                int[] number = new int[2];
+                                number[0] = UnityEngine.Random.Range(goldReward[idContest - 1, 0], goldReward[idContest - 1, 1]);
+                                number[1] = UnityEngine.Random.Range(diamondReward[idContest - 1, 0], diamondReward[idContest - 1, 1]);
 
-                                int[] value = new int[2];
-                                value[0] = 98;
-                                value[1] = 101;
+                                int[] id = new int[2];
+                                id[0] = 98;
+                                id[1] = 101;
 
-                                DataControl.Instance.AddGold(stuff[0], _Main.goldText);
-                                DataControl.Instance.AddDiamond(stuff[1], _Main.diamondText);
-                                _Main.OpenDialogFree(stuff, value);
+                                DataControl.Instance.AddGold(number[0], _Main.goldText);
+                                DataControl.Instance.AddDiamond(number[1], _Main.diamondText);
+                                _Main.OpenDialogFree(number, id);
                                 SetExpHero(expReward[idContest - 1]);
 
                                 ShowInfoContest();
@@ -259,13 +259,13 @@ public class ContestControl : MonoBehaviour
 
         // Turn counters are refreshed for all contests whatever happened above. This assumes
         // turnNumberText has no more entries than lstContest.
-        ContestData dt = DataControl.Instance.GetContest();
+        ContestData updatedContest = DataControl.Instance.GetContest();
         for (int i = 0; i < turnNumberText.Length; i++)
         {
             // Remaining turns are shown as 2 minus the turns used. For example, 1 used shows "1 /
             // 2".
-            int k = 2 - dt.lstContest[i].countNumber;
-            turnNumberText[i].text = k + " / 2";
+            int turnsLeft = 2 - updatedContest.lstContest[i].countNumber;
+            turnNumberText[i].text = turnsLeft + " / 2";
         }
         AudioManager.Instance.PlayAudioButton();
     }
@@ -330,38 +330,38 @@ public class ContestControl : MonoBehaviour
             {
                 // This is a fresh copy per hero, so the halved amount is not reduced by the first
                 // hero's level-ups.
-                int numberExp0 = numberExp;
+                int numberExpHero = numberExp;
                 int idHero = contest.lstContest[idContest - 1].lstContestMap[i] - 1;
 
                 int levelHero = DataControl.Instance.GetLevel(idHero);
                 int expHero = DataControl.Instance.GetExp(idHero);
 
-                numberExp0 += expHero;
+                numberExpHero += expHero;
 
                 int maxExpValue = (int)HeroRecipe.Instance.getMaxExpValue(idHero, levelHero);
 
-                int levelUpAmount = numberExp0 / (int)maxExpValue;
+                int levelUpAmount = numberExpHero / (int)maxExpValue;
 
                 if (levelUpAmount > 0)
                 {
                     for (int j = 0; j < levelUpAmount + 1; j++)
                     {
-                        if (numberExp0 > maxExpValue)
+                        if (numberExpHero > maxExpValue)
                         {
-                            numberExp0 -= (int)maxExpValue;
+                            numberExpHero -= (int)maxExpValue;
                             DataControl.Instance.SetLevel(idHero);
                             levelHero++;
                             maxExpValue = (int)HeroRecipe.Instance.getMaxExpValue(idHero, levelHero);
                         }
                         else
                         {
-                            DataControl.Instance.SetExp(idHero, numberExp0);
+                            DataControl.Instance.SetExp(idHero, numberExpHero);
                         }
                     }
                 }
                 else
                 {
-                    DataControl.Instance.SetExp(idHero, numberExp0);
+                    DataControl.Instance.SetExp(idHero, numberExpHero);
                 }
             }
         }
@@ -375,9 +375,9 @@ public class ContestControl : MonoBehaviour
         if (!contest.lstContest[idContest-1].isReceiveReward)
         {
             nameButtonGoText.text = LocalizationManager.GetTranslation("Challenge/challenge_get");
-            DateTime saveTime = DateTime.Now;
+            DateTime now = DateTime.Now;
             DateTime storedTime = DateTime.FromBinary(contest.lstContest[idContest - 1].time);
-            TimeSpan timer = (saveTime - storedTime);
+            TimeSpan timer = (now - storedTime);
 
             // The wait lengths come from the table. They are copied into the fields that
             // CheckCoolDownSuccess, CoolDownTime and getHangSpeedCoin all read.
@@ -437,10 +437,10 @@ public class ContestControl : MonoBehaviour
     {
         // TotalSeconds includes whole days, so an old timestamp always counts as finished. A clock
         // moved backwards gives a negative value, which keeps the wait running.
-        int sec0 = (int)timeSpan.TotalSeconds;
-        int sec1 = (hours * 3600) + (minutes * 60) + (seconds);
+        int elapsedSeconds = (int)timeSpan.TotalSeconds;
+        int waitSeconds = (hours * 3600) + (minutes * 60) + (seconds);
 
-        if (sec0 >= sec1)
+        if (elapsedSeconds >= waitSeconds)
         {
             return true;
         }
@@ -546,7 +546,7 @@ public class ContestControl : MonoBehaviour
         ContestData contest = DataControl.Instance.GetContest();
         HeroInfo heroInfo = DataControl.Instance.GetObjectHeroInfo();
 
-        int power = 0;
+        int rate = 0;
         for (int i = 0; i < contest.lstContest[idContest - 1].lstContestMap.Count; i++)
         {
             int idHero = contest.lstContest[idContest - 1].lstContestMap[i] - 1;
@@ -564,26 +564,26 @@ public class ContestControl : MonoBehaviour
 
             int[] card = new int[4];
             card = HeroRecipe.Instance.SumValueIndexHero(idHero);
-            int level = DataControl.Instance.GetLevelSkill(idHero, 1) + DataControl.Instance.GetLevelSkill(idHero, 2) + DataControl.Instance.GetLevelSkill(idHero, 3);
-            int power0 = (int)HeroRecipe.Instance.getFightValue(card[1], card[2], card[0], card[3], level);
+            int skillLevel = DataControl.Instance.GetLevelSkill(idHero, 1) + DataControl.Instance.GetLevelSkill(idHero, 2) + DataControl.Instance.GetLevelSkill(idHero, 3);
+            int power = (int)HeroRecipe.Instance.getFightValue(card[1], card[2], card[0], card[3], skillLevel);
 
-            powerHeroText[i].text = power0.ToString();
+            powerHeroText[i].text = power.ToString();
 
             // The per-hero rates are added together and capped at 100. For example, two heroes at
             // 60% each show 100%.
-            power += getHangSuccessRate(fighter[idContest - 1], power0);
+            rate += getHangSuccessRate(fighter[idContest - 1], power);
         }
 
-        if (power > 100)
+        if (rate > 100)
         {
-            power = 100;
+            rate = 100;
         }
-        ratePercent.text = power.ToString() + " %";
+        ratePercent.text = rate.ToString() + " %";
 
         for (int i = 0; i < turnNumberText.Length; i++)
         {
-            int k = 2 - contest.lstContest[i].countNumber;
-            turnNumberText[i].text = k + " / 2";
+            int turnsLeft = 2 - contest.lstContest[i].countNumber;
+            turnNumberText[i].text = turnsLeft + " / 2";
         }
     }
 
@@ -881,30 +881,30 @@ public class ContestControl : MonoBehaviour
 
     int getHangSuccessRate(int fighter, int power)
     {
-        float f = (float)power / (float)fighter;
+        float ratio = (float)power / (float)fighter;
 
-        if (f > 1.0f)
+        if (ratio > 1.0f)
         {
-            f = 1.0f;
+            ratio = 1.0f;
         }
         // The rate is the team power divided by the contest's required power, capped at 1 and
         // truncated to whole percent. For example, 12000 power against 20000 gives 60, and 30000
         // against 20000 gives 100.
-        return (int)(f * 100);
+        return (int)(ratio * 100);
     }
 
     int getHangSpeedCoin(TimeSpan timeSpan)
     {
-        float f1 = (float)(hours * 3600) + (float)(minutes * 60) +(float) (seconds);
+        float waitSeconds = (float)(hours * 3600) + (float)(minutes * 60) +(float) (seconds);
         // Only the Hours, Minutes and Seconds components are read here, so days are ignored. Once
         // a whole day has passed, elapsed time wraps back toward zero.
-        float f2 = (float)(timeSpan.Hours * 3600) + (float)(timeSpan.Minutes * 60) + (float)( timeSpan.Seconds);
+        float elapsedSeconds = (float)(timeSpan.Hours * 3600) + (float)(timeSpan.Minutes * 60) + (float)( timeSpan.Seconds);
 
         // The skip price falls linearly with the time that remains. With a 1:59:59 wait (7199 s)
         // and 3600 s elapsed, contest 1 costs (7199-3600)/7199*100 = 49 gems after truncation.
-        float f = (f1 - f2) / f1 * coinNumber[idContest - 1];
+        float price = (waitSeconds - elapsedSeconds) / waitSeconds * coinNumber[idContest - 1];
 
-        return (int)f;
+        return (int)price;
     }
 }
 
