@@ -291,7 +291,7 @@ public class ContestControl : MonoBehaviour
 
             // This is a first estimate only. Later levels may need more exp, so the loop below
             // re-checks against each new threshold. A threshold of 0 would divide by zero here.
-            int levelUpAmount = (int)numberExp / (int)maxExpValue;
+            int levelUpAmount = numberExp / maxExpValue;
 
             if (levelUpAmount > 0)
             {
@@ -304,7 +304,7 @@ public class ContestControl : MonoBehaviour
                     // level.
                     if (numberExp > maxExpValue)
                     {
-                        numberExp -= (int)maxExpValue;
+                        numberExp -= maxExpValue;
                         DataControl.Instance.SetLevel(idHero);
                         levelHero++;
                         maxExpValue = (int)HeroRecipe.Instance.getMaxExpValue(idHero, levelHero);
@@ -340,7 +340,7 @@ public class ContestControl : MonoBehaviour
 
                 int maxExpValue = (int)HeroRecipe.Instance.getMaxExpValue(idHero, levelHero);
 
-                int levelUpAmount = numberExpHero / (int)maxExpValue;
+                int levelUpAmount = numberExpHero / maxExpValue;
 
                 if (levelUpAmount > 0)
                 {
@@ -348,7 +348,7 @@ public class ContestControl : MonoBehaviour
                     {
                         if (numberExpHero > maxExpValue)
                         {
-                            numberExpHero -= (int)maxExpValue;
+                            numberExpHero -= maxExpValue;
                             DataControl.Instance.SetLevel(idHero);
                             levelHero++;
                             maxExpValue = (int)HeroRecipe.Instance.getMaxExpValue(idHero, levelHero);
