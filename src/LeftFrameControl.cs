@@ -528,8 +528,7 @@ public class LeftFrameControl : MonoBehaviour
         {
             DateTime dateNow = DateTime.Now;
             DateTime timeBe = dateNow.AddDays(-1);
-            string test = timeBe.ToBinary().ToString();
-            ObscuredPrefs.SetString("SaveSign", test);
+            ObscuredPrefs.SetString("SaveSign", timeBe.ToBinary().ToString());
             // The reset runs only when SaveSign was empty, so on a first run the calendar and the
             // stored date start together.
             DataControl.Instance.ResetSignReward();
@@ -991,10 +990,7 @@ public class LeftFrameControl : MonoBehaviour
         {
             DateTime dateNow = DateTime.Now;
             dateNow = dateNow.AddMinutes(-59);
-            string test = dateNow.ToBinary().ToString();
-            string key = "FreeDialGold";
-
-            ObscuredPrefs.SetString(key, test);
+            ObscuredPrefs.SetString("FreeDialGold", dateNow.ToBinary().ToString());
         }
 
         DateTime DateLongTimeBe = DateTime.FromBinary(Convert.ToInt64(ObscuredPrefs.GetString("FreeDialGold")));
@@ -1062,9 +1058,7 @@ public class LeftFrameControl : MonoBehaviour
         {
             DateTime dateNow = DateTime.Now;
             dateNow = dateNow.AddMinutes(-59);
-            string test = dateNow.ToBinary().ToString();
-            string key = "FreeDialDiamond";
-            ObscuredPrefs.SetString(key, test);
+            ObscuredPrefs.SetString("FreeDialDiamond", dateNow.ToBinary().ToString());
         }
 
         DateTime DateLongTimeBe = DateTime.FromBinary(Convert.ToInt64(ObscuredPrefs.GetString("FreeDialDiamond")));
