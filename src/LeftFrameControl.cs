@@ -59,7 +59,7 @@ public class LeftFrameControl : MonoBehaviour
     public GameObject[] itemBuyedObject;
     public Image[] itemBuyedImage;
     public Text[] itemNameBuyedText;
-    private int countBuy;
+    private int lastDraw;
     //gold
     int[] listIdItem1 = new int[3] { 1, 2, 3 };
     int[] listIdItem2 = new int[4] { 4, 5, 6, 7 };
@@ -527,14 +527,14 @@ public class LeftFrameControl : MonoBehaviour
         if (ObscuredPrefs.GetString("SaveSign") == "")
         {
             DateTime dateNow = DateTime.Now;
-            DateTime timeBe = dateNow.AddDays(-1);
-            ObscuredPrefs.SetString("SaveSign", timeBe.ToBinary().ToString());
+            DateTime yesterday = dateNow.AddDays(-1);
+            ObscuredPrefs.SetString("SaveSign", yesterday.ToBinary().ToString());
             // The reset runs only when SaveSign was empty, so on a first run the calendar and the
             // stored date start together.
             DataControl.Instance.ResetSignReward();
         }
 
-        DateTime DateNowBe = DateTime.FromBinary(Convert.ToInt64(ObscuredPrefs.GetString("SaveSign")));
+        DateTime lastSignDate = DateTime.FromBinary(Convert.ToInt64(ObscuredPrefs.GetString("SaveSign")));
         DateTime DateNow = DateTime.Now;
         // SaveSign holds the last sign date as DateTime.ToBinary text; the seed above writes
         // yesterday so a new player can claim on the first day.
@@ -545,9 +545,9 @@ public class LeftFrameControl : MonoBehaviour
         // if it was today, sum is 3.
         int sum = 1;
 
-        if (DateNow.Year == DateNowBe.Year)
+        if (DateNow.Year == lastSignDate.Year)
         {
-            if (DateNow.Month == DateNowBe.Month)
+            if (DateNow.Month == lastSignDate.Month)
             {
                 for (int i = 0; i < saveSignReward.signReward.Length; i++)
                 {
@@ -558,7 +558,7 @@ public class LeftFrameControl : MonoBehaviour
                 }
                 // A sign earlier today means today's reward is taken, so the current day does not
                 // move forward.
-                if (DateNow.Day == DateNowBe.Day)
+                if (DateNow.Day == lastSignDate.Day)
                 {
                     sum--;
                 }
@@ -781,9 +781,9 @@ public class LeftFrameControl : MonoBehaviour
 
                 }
                 OpenPanelShowBuyedItem();
-                // countBuy records the kind of the last draw (1 gold single, 2 gold ten, 3 diamond
+                // lastDraw records the kind of the last draw (1 gold single, 2 gold ten, 3 diamond
                 // single, 4 diamond ten) so that ButtonRebuy repeats it.
-                countBuy = 1;
+                lastDraw = 1;
             }
             else
             {
@@ -808,7 +808,7 @@ public class LeftFrameControl : MonoBehaviour
 
             }
             OpenPanelShowBuyedItem();
-            countBuy = 1;
+            lastDraw = 1;
             isCoolDownDialGold = true;
             // Writing the draw time and the free-gift mark makes later checks use row 1 of the
             // cooldown table instead of the immediate first-free row.
@@ -845,7 +845,7 @@ public class LeftFrameControl : MonoBehaviour
 
             }
             OpenPanelShowBuyedItem();
-            countBuy = 2;
+            lastDraw = 2;
         }
         else
         {
@@ -879,7 +879,7 @@ public class LeftFrameControl : MonoBehaviour
 
                 }
                 OpenPanelShowBuyedItem();
-                countBuy = 3;
+                lastDraw = 3;
             }
             else
             {
@@ -904,7 +904,7 @@ public class LeftFrameControl : MonoBehaviour
 
             }
             OpenPanelShowBuyedItem();
-            countBuy = 3;
+            lastDraw = 3;
             isCoolDownDialDiamond = true;
             ObscuredPrefs.SetString("FreeDialDiamond", DateTime.Now.ToBinary().ToString());
             _Data.SetFreeGift(FreeGift.Type.DialDiamond);
@@ -940,7 +940,7 @@ public class LeftFrameControl : MonoBehaviour
 
             }
             OpenPanelShowBuyedItem();
-            countBuy = 4;
+            lastDraw = 4;
         }
         else
         {
@@ -960,13 +960,13 @@ public class LeftFrameControl : MonoBehaviour
         panelShowBuyedItem.SetActive(false);
         // 0 matches no case in ButtonRebuy, so rebuy does nothing after the result panel is
         // closed.
-        countBuy = 0;
+        lastDraw = 0;
         AudioManager.Instance.PlayAudioButton();
     }
 
     public void ButtonRebuy()
     {
-        switch (countBuy)
+        switch (lastDraw)
         {
             case 1:
                 ButtonOpenOnceByGold();
