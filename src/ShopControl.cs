@@ -316,10 +316,10 @@ public class ShopControl : MonoBehaviour {
 
     public void ButtonBuyExp()
     {
-        int numberRune = 5;
-        int idRune = 3;
-        int priceRune = 60;
-        SetItem(idRune, numberRune, priceRune);
+        int numberExp = 5;
+        int idExp = 3;
+        int priceExp = 60;
+        SetItem(idExp, numberExp, priceExp);
     }
 
     /// <summary>
@@ -431,17 +431,17 @@ public class ShopControl : MonoBehaviour {
         ObscuredPrefs.SetString("TimeShop", DateTime.Now.ToBinary().ToString());
         receiveFreeGoldButton.enabled = false;
 
-        int idGold = _Data.GetFreeGift().freeData[1];
+        int tier = _Data.GetFreeGift().freeData[1];
         int numberGold = 0;
         // Random.Range with int bounds excludes the upper bound, so equal bounds are handled apart
         // to return that exact amount. Example: (1000, 1500) yields 1000 to 1499.
-        if (goldData[idGold, 0] == goldData[idGold, 1])
+        if (goldData[tier, 0] == goldData[tier, 1])
         {
-            numberGold = goldData[idGold, 0];
+            numberGold = goldData[tier, 0];
         }
         else
         {
-            numberGold = UnityEngine.Random.Range(goldData[idGold, 0], goldData[idGold, 1]);
+            numberGold = UnityEngine.Random.Range(goldData[tier, 0], goldData[tier, 1]);
         }
 
 
@@ -507,14 +507,14 @@ public class ShopControl : MonoBehaviour {
     }
     public void RechargeSuccessDiamond()
     {
-        int idGold = 103;
-        int numberGold = 800;
-        _Data.AddDiamond(numberGold, _Main.diamondText);
+        int idDiamond = 103;
+        int numberDiamond = 800;
+        _Data.AddDiamond(numberDiamond, _Main.diamondText);
 
         // Removes the top-up dialog held in dialogObjectTemp before the reward dialog shows; if a
         // hero dialog was opened last, that one is destroyed instead, since both share the field.
         Destroy(this.dialogObjectTemp);
-        OpenDialog(idGold, numberGold);
+        OpenDialog(idDiamond, numberDiamond);
     }
 
     public void OpenPanelGold()
