@@ -222,14 +222,14 @@ public class ItemShopControl : MonoBehaviour
         
 
 
-        int i1, i2;
+        int property1, property2;
 
         itemIdexText1[0].text = I2.Loc.LocalizationManager.GetTranslation("ItemInfo/item_name_" + currentArr[0]);
-        i1 = DataControl.Instance._dataResource.Res[currentArr[0]-1].Property1;
-        i2 = DataControl.Instance._dataResource.Res[currentArr[0]-1].Property2;
-        itemIdexText1[1].text = type1Item1+ ": " + i1.ToString();
-        itemIdexText1[2].text = type2Item1 + ": " + i2.ToString();
-        if(i2 > 0)
+        property1 = DataControl.Instance._dataResource.Res[currentArr[0]-1].Property1;
+        property2 = DataControl.Instance._dataResource.Res[currentArr[0]-1].Property2;
+        itemIdexText1[1].text = type1Item1+ ": " + property1.ToString();
+        itemIdexText1[2].text = type2Item1 + ": " + property2.ToString();
+        if(property2 > 0)
         {
             itemIdexText1[2].gameObject.SetActive(true);
         }
@@ -238,11 +238,11 @@ public class ItemShopControl : MonoBehaviour
             itemIdexText1[2].gameObject.SetActive(false);
         }
         itemIdexText2[0].text = I2.Loc.LocalizationManager.GetTranslation("ItemInfo/item_name_" + currentArr[1]);
-        i1 = DataControl.Instance._dataResource.Res[currentArr[1]-1].Property1;
-        i2 = DataControl.Instance._dataResource.Res[currentArr[1]-1].Property2;
-        itemIdexText2[1].text = type1Item2 + ": " + i1.ToString();
-        itemIdexText2[2].text = type2Item2 + ": " + i2.ToString();
-        if (i2 > 0)
+        property1 = DataControl.Instance._dataResource.Res[currentArr[1]-1].Property1;
+        property2 = DataControl.Instance._dataResource.Res[currentArr[1]-1].Property2;
+        itemIdexText2[1].text = type1Item2 + ": " + property1.ToString();
+        itemIdexText2[2].text = type2Item2 + ": " + property2.ToString();
+        if (property2 > 0)
         {
             itemIdexText2[2].gameObject.SetActive(true);
         }
@@ -251,11 +251,11 @@ public class ItemShopControl : MonoBehaviour
             itemIdexText2[2].gameObject.SetActive(false);
         }
         itemIdexText3[0].text = I2.Loc.LocalizationManager.GetTranslation("ItemInfo/item_name_" + currentArr[2]);
-        i1 = DataControl.Instance._dataResource.Res[currentArr[2]-1].Property1;
-        i2 = DataControl.Instance._dataResource.Res[currentArr[2]-1].Property2;
-        itemIdexText3[1].text = type1Item3 + ": " + i1.ToString();
-        itemIdexText3[2].text = type2Item3 + ": " + i2.ToString();
-        if (i2 > 0)
+        property1 = DataControl.Instance._dataResource.Res[currentArr[2]-1].Property1;
+        property2 = DataControl.Instance._dataResource.Res[currentArr[2]-1].Property2;
+        itemIdexText3[1].text = type1Item3 + ": " + property1.ToString();
+        itemIdexText3[2].text = type2Item3 + ": " + property2.ToString();
+        if (property2 > 0)
         {
             itemIdexText3[2].gameObject.SetActive(true);
         }
@@ -264,11 +264,11 @@ public class ItemShopControl : MonoBehaviour
             itemIdexText3[2].gameObject.SetActive(false);
         }
         itemIdexText4[0].text = I2.Loc.LocalizationManager.GetTranslation("ItemInfo/item_name_" + currentArr[3]);
-        i1 = DataControl.Instance._dataResource.Res[currentArr[3]-1].Property1;
-        i2 = DataControl.Instance._dataResource.Res[currentArr[3]-1].Property2;
-        itemIdexText4[1].text = type1Item4 + ": " + i1.ToString();
-        itemIdexText4[2].text = type2Item4 + ": " + i2.ToString();
-        if (i2 > 0)
+        property1 = DataControl.Instance._dataResource.Res[currentArr[3]-1].Property1;
+        property2 = DataControl.Instance._dataResource.Res[currentArr[3]-1].Property2;
+        itemIdexText4[1].text = type1Item4 + ": " + property1.ToString();
+        itemIdexText4[2].text = type2Item4 + ": " + property2.ToString();
+        if (property2 > 0)
         {
             itemIdexText4[2].gameObject.SetActive(true);
         }
@@ -436,11 +436,11 @@ public class ItemShopControl : MonoBehaviour
         ObscuredPrefs.SetString("FreeFragment", DateTime.Now.ToBinary().ToString());
         btnFreeFragment.enabled = false;
         int count = 1;
-        int index = idFragment[UnityEngine.Random.Range(0, idFragment.Length)];
-        int[] item = { count };
-        int[] type = { index };
-        _Main.OpenDialogFree(item, type);
-        DataControl.Instance.SetItem(index, count, 0, 0);
+        int idItem = idFragment[UnityEngine.Random.Range(0, idFragment.Length)];
+        int[] number = { count };
+        int[] id = { idItem };
+        _Main.OpenDialogFree(number, id);
+        DataControl.Instance.SetItem(idItem, count, 0, 0);
         DataControl.Instance.SetFreeGift(3);
         SaveFreeGift data = DataControl.Instance.GetFreeGift();
         if (data.freeData[3] >= 5)
