@@ -350,7 +350,7 @@ public class TopControl : MonoBehaviour
         panelDialogAllHero.SetActive(true);
         panelBuyAllHero.SetActive(false);
 
-        int indexItem = 109;
+        int indexItem = Constants.STAR;
         int numberItem = 30;
 
         for(int i = 0; i < itemUnlockAllHero.Length; i++)
@@ -398,7 +398,7 @@ public class TopControl : MonoBehaviour
 
         // This unlocks hero indices 0 to 4. The count of 5 is fixed and does not follow
         // hero.Length.
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < Constants.HERO_NUMBER; i++)
         {
             DataControl.Instance.SetUnlockHero(i);
         }
