@@ -410,15 +410,15 @@ public class MapControl : MonoBehaviour
                                    (5 - saveSweep.sweep[levelNow - 1]) + " / 5";
             // Level to "stage - level" label: level 7 gives 7/5+1 = 2 and 7%5 = 2, so "2 - 2".
             // Level 10 gives 3 and 0, which is corrected to "2 - 5".
-            int showLevel1 = _level / 5 + 1;
-            int showLevel2 = _level % 5;
-            if (showLevel2 == 0)
+            int shownStage = _level / 5 + 1;
+            int shownLevel = _level % 5;
+            if (shownLevel == 0)
             {
-                showLevel1 -= 1;
-                showLevel2 = 5;
+                shownStage -= 1;
+                shownLevel = 5;
             }
 
-            levelShowText.text = showLevel1 + " - " + showLevel2;
+            levelShowText.text = shownStage + " - " + shownLevel;
             for (int i = 0; i < buttonSweepObject.Length; i++)
             {
                 buttonSweepObject[i].SetActive(true);
@@ -477,9 +477,9 @@ public class MapControl : MonoBehaviour
         }
 
         // Selects the highlight slot 1..5 within the stage. Level 10 maps to slot 5, not 0.
-        int num = _level % 5;
-        if (num == 0) num = 5;
-        selectedEffectObject[num - 1].SetActive(true);
+        int slot = _level % 5;
+        if (slot == 0) slot = 5;
+        selectedEffectObject[slot - 1].SetActive(true);
 
     }
 
@@ -819,8 +819,8 @@ public class MapControl : MonoBehaviour
                     // For example, Max 3 can add 0 to 3 copies.
                     for (int t = 0; t < DataControl.Instance._dataStageDrop.Drop[_level - 1].Library[i].Max; t++)
                     {
-                        int rdForLength = UnityEngine.Random.Range(0, 100);
-                        if (rdForLength <= DataControl.Instance._dataStageDrop.Drop[_level - 1].Library[i].Chance)
+                        int roll = UnityEngine.Random.Range(0, 100);
+                        if (roll <= DataControl.Instance._dataStageDrop.Drop[_level - 1].Library[i].Chance)
                         {
                             ListItem.Instance.lstItem.Add(DataControl.Instance._dataStageDrop.Drop[_level - 1].Library[i].ID);
                         }
@@ -1206,7 +1206,7 @@ public class MapControl : MonoBehaviour
 
     public void ButtonReceiveGift()
     {
-        int num = giftNumber[stageIndex - 1];
+        int diamonds = giftNumber[stageIndex - 1];
         // The main reward is always item 97 with giftNumber diamonds. The giftIDItem entry only
         // picks the button's sprite.
         int idItem = 97;
@@ -1215,16 +1215,16 @@ public class MapControl : MonoBehaviour
         effectGiftObject.SetActive(false);
         // The gift is recorded and the button disabled before the rewards are granted.
         DataControl.Instance.SetGiftMap(stageIndex);
-        DataControl.Instance.AddDiamond(num,diamondText);
+        DataControl.Instance.AddDiamond(diamonds,diamondText);
         // A zero in giftIDItem2 means the stage has no second item, and the dialog shows a single
         // slot.
         if (giftIDItem2[stageIndex - 1] == 0)
         {
-            OpenPanelDialogGift(idItem, 0, num);  
+            OpenPanelDialogGift(idItem, 0, diamonds);  
         }
         else
         {
-            OpenPanelDialogGift(idItem, idItem2, num);
+            OpenPanelDialogGift(idItem, idItem2, diamonds);
             DataControl.Instance.SetItem(idItem2, 1, 0, 0);
         }
         AudioManager.Instance.PlayAudioButton();
@@ -1656,11 +1656,11 @@ public class MapControl : MonoBehaviour
 
     private void ShowNumberCounterPart()
     {
-        CounterPart temp = DataControl.Instance.GetCounterPart();
+        CounterPart counterPart = DataControl.Instance.GetCounterPart();
 
-        numberCounterPartText[0].text = temp.map1 + " / 2";
-        numberCounterPartText[1].text = temp.map2 + " / 2";
-        numberCounterPartText[2].text = temp.map3 + " / 2";
+        numberCounterPartText[0].text = counterPart.map1 + " / 2";
+        numberCounterPartText[1].text = counterPart.map2 + " / 2";
+        numberCounterPartText[2].text = counterPart.map3 + " / 2";
     }
 
     public void ButtonCounterPart1()
@@ -2010,14 +2010,14 @@ public class MapControl : MonoBehaviour
             int heroExp = DataControl.Instance.GetExp(heroIndex);
             numberExp = numberExp + heroExp;
             var maxExp = (int)HeroRecipe.Instance.getMaxExpValue(heroIndex, heroLevel);
-            // Level-up example: with maxExp 100 and 250 total exp, tempNumber is 2 and the loop
+            // Level-up example: with maxExp 100 and 250 total exp, levelUps is 2 and the loop
             // runs 3 times. 250 becomes 150 (level up), then 50 (level up, if the next maxExp is
             // also 100), and the third pass stores 50 as the remaining exp.
-            var tempNumber = numberExp / maxExp;
+            var levelUps = numberExp / maxExp;
 
-            if (tempNumber > 0)
+            if (levelUps > 0)
             {
-                for (int i = 0; i < tempNumber + 1; i++)
+                for (int i = 0; i < levelUps + 1; i++)
                 {
                     if (numberExp > maxExp)
                     {
@@ -2054,11 +2054,11 @@ public class MapControl : MonoBehaviour
                 int heroExp = DataControl.Instance.GetExp(heroIndex);
                 numberExp2 = numberExp2 + heroExp;
                 var maxExp = (int)HeroRecipe.Instance.getMaxExpValue(heroIndex, heroLevel);
-                var tempNumber = numberExp2 / maxExp;
+                var levelUps = numberExp2 / maxExp;
 
-                if (tempNumber > 0)
+                if (levelUps > 0)
                 {
-                    for (int j = 0; j < tempNumber + 1; j++)
+                    for (int j = 0; j < levelUps + 1; j++)
                     {
                         if (numberExp2 > maxExp)
                         {
@@ -2201,12 +2201,12 @@ public class MapControl : MonoBehaviour
         DateTime saveTime =
             DateTime.FromBinary(Convert.ToInt64(ObscuredPrefs.GetString("FreeDiamond2")));
         TimeSpan duration = (DateTime.Now - saveTime);
-        SaveFreeGift temp = DataControl.Instance.GetFreeGift();
-        if (temp.freeData[5] >= 5) return;
+        SaveFreeGift freeGift = DataControl.Instance.GetFreeGift();
+        if (freeGift.freeData[5] >= 5) return;
         // timeData and diamondData are indexed by the number of claims so far (0..4). Row 0 holds
         // -1, so the test below passes with no wait.
-        minutesFreeDiamond = timeData[temp.freeData[5], 0];
-        secondsFreeDiamond = timeData[temp.freeData[5], 1];
+        minutesFreeDiamond = timeData[freeGift.freeData[5], 0];
+        secondsFreeDiamond = timeData[freeGift.freeData[5], 1];
 
         // The whole elapsed time is compared, in minutes. With row 1 (7, 59), the button is ready
         // once 8 minutes have passed.
@@ -2271,22 +2271,22 @@ public class MapControl : MonoBehaviour
         btnFreeDiamond.enabled = false;
         int index = DataControl.Instance.GetFreeGift().freeData[5];
         // Claims 1..5 give 1..5 diamonds.
-        int num = diamondData[index];
+        int diamonds = diamondData[index];
         int idItem = 101;
-        DataControl.Instance.AddDiamond(num, diamondText);
-        OpenPanelDialogFreeDiamond(num, idItem);
+        DataControl.Instance.AddDiamond(diamonds, diamondText);
+        OpenPanelDialogFreeDiamond(diamonds, idItem);
         DataControl.Instance.SetFreeGift(5);
-        SaveFreeGift temp = DataControl.Instance.GetFreeGift();
+        SaveFreeGift freeGift = DataControl.Instance.GetFreeGift();
         // After the fifth claim the button is hidden, which matches the check in Awake. Otherwise
         // the next row's wait time is loaded.
-        if (temp.freeData[5] >= 5)
+        if (freeGift.freeData[5] >= 5)
         {
             btnFreeDiamond.gameObject.SetActive(false);
         }
         else
         {
-            minutesFreeDiamond = timeData[temp.freeData[5], 0];
-            secondsFreeDiamond = timeData[temp.freeData[5], 1];
+            minutesFreeDiamond = timeData[freeGift.freeData[5], 0];
+            secondsFreeDiamond = timeData[freeGift.freeData[5], 1];
         }
         redPointFreeDiamond.SetActive(false);
         effectFree.SetActive(false);
