@@ -501,11 +501,7 @@ public class MapControl : MonoBehaviour
             int sumSkillLv = DataControl.Instance.GetLevelSkill(heroIndex, 1) +
                              DataControl.Instance.GetLevelSkill(heroIndex, 2) +
                              DataControl.Instance.GetLevelSkill(heroIndex, 3);
-            int[] info = new int[4]
-            {
-                0, 0, 0, 0
-            };
-            info = HeroRecipe.Instance.SumValueIndexHero(heroIndex);
+            int[] info = HeroRecipe.Instance.SumValueIndexHero(heroIndex);
             powerHeroText[heroIndex].text = LocalizationManager.GetTranslation("main_ui_bag_power") + " " +
                                         ((int) HeroRecipe.Instance.getFightValue(info[1], info[2], info[0], info[3],
                                             sumSkillLv)).ToString();
@@ -2160,8 +2156,7 @@ public class MapControl : MonoBehaviour
 
     public void ButtonBuyGold()
     {
-        int temp = 150000;
-        DataControl.Instance.AddGold(temp, goldText);
+        DataControl.Instance.AddGold(150000, goldText);
         panelShopGold.SetActive(false);
         AudioManager.Instance.PlayAudioButton();
         AudioManager.Instance.PlayAudioWow();
@@ -2181,8 +2176,7 @@ public class MapControl : MonoBehaviour
 
     public void ButtonBuyDiamond()
     {
-        int temp = 800;
-        DataControl.Instance.AddDiamond(temp, diamondText);
+        DataControl.Instance.AddDiamond(800, diamondText);
         panelShopDiamond.SetActive(false);
         AudioManager.Instance.PlayAudioButton();
         AudioManager.Instance.PlayAudioWow();
