@@ -394,7 +394,7 @@ public class MapControl : MonoBehaviour
             }
         }
 
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < Constants.HERO_NUMBER; i++)
         {
             ShowUnlock(i);
         }
@@ -485,7 +485,7 @@ public class MapControl : MonoBehaviour
 
     private void ShowUnlock(int heroIndex)
     {
-        if (DataControl.Instance.GetUnlockHero().hero[heroIndex] == 0)
+        if (DataControl.Instance.GetUnlockHero().hero[heroIndex] == (int)Constants.UNLOCK_HERO.LOCKED)
         {
             unlockHeroImage[heroIndex].SetActive(true);
             priceHeroObject[heroIndex].SetActive(true);
@@ -498,9 +498,9 @@ public class MapControl : MonoBehaviour
             powerHeroText[heroIndex].gameObject.SetActive(true);
             // Power combines the summed levels of skills 1..3 with the four hero values returned
             // by SumValueIndexHero.
-            int sumSkillLv = DataControl.Instance.GetLevelSkill(heroIndex, 1) +
-                             DataControl.Instance.GetLevelSkill(heroIndex, 2) +
-                             DataControl.Instance.GetLevelSkill(heroIndex, 3);
+            int sumSkillLv = DataControl.Instance.GetLevelSkill(heroIndex, (int)Constants.SKILL.ACTIVE_SKILL) +
+                             DataControl.Instance.GetLevelSkill(heroIndex, (int)Constants.SKILL.PASSIVE_SKILL1) +
+                             DataControl.Instance.GetLevelSkill(heroIndex, (int)Constants.SKILL.PASSIVE_SKILL2);
             int[] info = HeroRecipe.Instance.SumValueIndexHero(heroIndex);
             powerHeroText[heroIndex].text = LocalizationManager.GetTranslation("main_ui_bag_power") + " " +
                                         ((int) HeroRecipe.Instance.getFightValue(info[1], info[2], info[0], info[3],
@@ -542,7 +542,7 @@ public class MapControl : MonoBehaviour
     {        
         // Locked heroes open the unlock flow instead. Hero 2 is bought with gold; hero 3 and hero
         // 5 with diamonds.
-        if (DataControl.Instance.GetUnlockHero().hero[1] == 1)
+        if (DataControl.Instance.GetUnlockHero().hero[1] == (int)Constants.UNLOCK_HERO.UNLOCKED)
         {
             if (!_SelectHero.lstSelectHero.Contains(2))
             {
@@ -584,7 +584,7 @@ public class MapControl : MonoBehaviour
 
     public void ButtonSelectHero3()
     {
-        if (DataControl.Instance.GetUnlockHero().hero[2] == 1)
+        if (DataControl.Instance.GetUnlockHero().hero[2] == (int)Constants.UNLOCK_HERO.UNLOCKED)
         {
             if (!_SelectHero.lstSelectHero.Contains(3))
             {
@@ -626,7 +626,7 @@ public class MapControl : MonoBehaviour
 
     public void ButtonSelectHero4()
     {
-        if (DataControl.Instance.GetUnlockHero().hero[3] == 1)
+        if (DataControl.Instance.GetUnlockHero().hero[3] == (int)Constants.UNLOCK_HERO.UNLOCKED)
         {
             if (!_SelectHero.lstSelectHero.Contains(4))
             {
@@ -661,7 +661,7 @@ public class MapControl : MonoBehaviour
 
     public void ButtonSelectHero5()
     {
-        if (DataControl.Instance.GetUnlockHero().hero[4] == 1)
+        if (DataControl.Instance.GetUnlockHero().hero[4] == (int)Constants.UNLOCK_HERO.UNLOCKED)
         {
             if (!_SelectHero.lstSelectHero.Contains(5))
             {
@@ -1408,7 +1408,7 @@ public class MapControl : MonoBehaviour
     public void ButtonClosePanelBuyHero()
     {
         panelBuyHero.SetActive(false);
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < Constants.HERO_NUMBER; i++)
         {
             ShowUnlock(i);
         }
