@@ -394,7 +394,7 @@ public class MapControl : MonoBehaviour
             }
         }
 
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < Constants.HERO_NUMBER; i++)
         {
             ShowUnlock(i);
         }
@@ -410,15 +410,15 @@ public class MapControl : MonoBehaviour
                                    (5 - saveSweep.sweep[levelNow - 1]) + " / 5";
             // Level to "stage - level" label: level 7 gives 7/5+1 = 2 and 7%5 = 2, so "2 - 2".
             // Level 10 gives 3 and 0, which is corrected to "2 - 5".
-            int showLevel1 = _level / 5 + 1;
-            int showLevel2 = _level % 5;
-            if (showLevel2 == 0)
+            int shownStage = _level / 5 + 1;
+            int shownLevel = _level % 5;
+            if (shownLevel == 0)
             {
-                showLevel1 -= 1;
-                showLevel2 = 5;
+                shownStage -= 1;
+                shownLevel = 5;
             }
 
-            levelShowText.text = showLevel1 + " - " + showLevel2;
+            levelShowText.text = shownStage + " - " + shownLevel;
             for (int i = 0; i < buttonSweepObject.Length; i++)
             {
                 buttonSweepObject[i].SetActive(true);
@@ -477,15 +477,15 @@ public class MapControl : MonoBehaviour
         }
 
         // Selects the highlight slot 1..5 within the stage. Level 10 maps to slot 5, not 0.
-        int num = _level % 5;
-        if (num == 0) num = 5;
-        selectedEffectObject[num - 1].SetActive(true);
+        int slot = _level % 5;
+        if (slot == 0) slot = 5;
+        selectedEffectObject[slot - 1].SetActive(true);
 
     }
 
     private void ShowUnlock(int heroIndex)
     {
-        if (DataControl.Instance.GetUnlockHero().hero[heroIndex] == 0)
+        if (DataControl.Instance.GetUnlockHero().hero[heroIndex] == (int)Constants.UNLOCK_HERO.LOCKED)
         {
             unlockHeroImage[heroIndex].SetActive(true);
             priceHeroObject[heroIndex].SetActive(true);
@@ -498,14 +498,10 @@ public class MapControl : MonoBehaviour
             powerHeroText[heroIndex].gameObject.SetActive(true);
             // Power combines the summed levels of skills 1..3 with the four hero values returned
             // by SumValueIndexHero.
-            int sumSkillLv = DataControl.Instance.GetLevelSkill(heroIndex, 1) +
-                             DataControl.Instance.GetLevelSkill(heroIndex, 2) +
-                             DataControl.Instance.GetLevelSkill(heroIndex, 3);
-            int[] info = new int[4]
-            {
-                0, 0, 0, 0
-            };
-            info = HeroRecipe.Instance.SumValueIndexHero(heroIndex);
+            int sumSkillLv = DataControl.Instance.GetLevelSkill(heroIndex, (int)Constants.SKILL.ACTIVE_SKILL) +
+                             DataControl.Instance.GetLevelSkill(heroIndex, (int)Constants.SKILL.PASSIVE_SKILL1) +
+                             DataControl.Instance.GetLevelSkill(heroIndex, (int)Constants.SKILL.PASSIVE_SKILL2);
+            int[] info = HeroRecipe.Instance.SumValueIndexHero(heroIndex);
             powerHeroText[heroIndex].text = LocalizationManager.GetTranslation("main_ui_bag_power") + " " +
                                         ((int) HeroRecipe.Instance.getFightValue(info[1], info[2], info[0], info[3],
                                             sumSkillLv)).ToString();
@@ -546,7 +542,7 @@ public class MapControl : MonoBehaviour
     {        
         // Locked heroes open the unlock flow instead. Hero 2 is bought with gold; hero 3 and hero
         // 5 with diamonds.
-        if (DataControl.Instance.GetUnlockHero().hero[1] == 1)
+        if (DataControl.Instance.GetUnlockHero().hero[1] == (int)Constants.UNLOCK_HERO.UNLOCKED)
         {
             if (!_SelectHero.lstSelectHero.Contains(2))
             {
@@ -588,7 +584,7 @@ public class MapControl : MonoBehaviour
 
     public void ButtonSelectHero3()
     {
-        if (DataControl.Instance.GetUnlockHero().hero[2] == 1)
+        if (DataControl.Instance.GetUnlockHero().hero[2] == (int)Constants.UNLOCK_HERO.UNLOCKED)
         {
             if (!_SelectHero.lstSelectHero.Contains(3))
             {
@@ -630,7 +626,7 @@ public class MapControl : MonoBehaviour
 
     public void ButtonSelectHero4()
     {
-        if (DataControl.Instance.GetUnlockHero().hero[3] == 1)
+        if (DataControl.Instance.GetUnlockHero().hero[3] == (int)Constants.UNLOCK_HERO.UNLOCKED)
         {
             if (!_SelectHero.lstSelectHero.Contains(4))
             {
@@ -665,7 +661,7 @@ public class MapControl : MonoBehaviour
 
     public void ButtonSelectHero5()
     {
-        if (DataControl.Instance.GetUnlockHero().hero[4] == 1)
+        if (DataControl.Instance.GetUnlockHero().hero[4] == (int)Constants.UNLOCK_HERO.UNLOCKED)
         {
             if (!_SelectHero.lstSelectHero.Contains(5))
             {
@@ -819,8 +815,8 @@ public class MapControl : MonoBehaviour
                     // For example, Max 3 can add 0 to 3 copies.
                     for (int t = 0; t < DataControl.Instance._dataStageDrop.Drop[_level - 1].Library[i].Max; t++)
                     {
-                        int rdForLength = UnityEngine.Random.Range(0, 100);
-                        if (rdForLength <= DataControl.Instance._dataStageDrop.Drop[_level - 1].Library[i].Chance)
+                        int roll = UnityEngine.Random.Range(0, 100);
+                        if (roll <= DataControl.Instance._dataStageDrop.Drop[_level - 1].Library[i].Chance)
                         {
                             ListItem.Instance.lstItem.Add(DataControl.Instance._dataStageDrop.Drop[_level - 1].Library[i].ID);
                         }
@@ -1206,7 +1202,7 @@ public class MapControl : MonoBehaviour
 
     public void ButtonReceiveGift()
     {
-        int num = giftNumber[stageIndex - 1];
+        int diamonds = giftNumber[stageIndex - 1];
         // The main reward is always item 97 with giftNumber diamonds. The giftIDItem entry only
         // picks the button's sprite.
         int idItem = 97;
@@ -1215,16 +1211,16 @@ public class MapControl : MonoBehaviour
         effectGiftObject.SetActive(false);
         // The gift is recorded and the button disabled before the rewards are granted.
         DataControl.Instance.SetGiftMap(stageIndex);
-        DataControl.Instance.AddDiamond(num,diamondText);
+        DataControl.Instance.AddDiamond(diamonds,diamondText);
         // A zero in giftIDItem2 means the stage has no second item, and the dialog shows a single
         // slot.
         if (giftIDItem2[stageIndex - 1] == 0)
         {
-            OpenPanelDialogGift(idItem, 0, num);  
+            OpenPanelDialogGift(idItem, 0, diamonds);  
         }
         else
         {
-            OpenPanelDialogGift(idItem, idItem2, num);
+            OpenPanelDialogGift(idItem, idItem2, diamonds);
             DataControl.Instance.SetItem(idItem2, 1, 0, 0);
         }
         AudioManager.Instance.PlayAudioButton();
@@ -1412,7 +1408,7 @@ public class MapControl : MonoBehaviour
     public void ButtonClosePanelBuyHero()
     {
         panelBuyHero.SetActive(false);
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < Constants.HERO_NUMBER; i++)
         {
             ShowUnlock(i);
         }
@@ -1656,11 +1652,11 @@ public class MapControl : MonoBehaviour
 
     private void ShowNumberCounterPart()
     {
-        CounterPart temp = DataControl.Instance.GetCounterPart();
+        CounterPart counterPart = DataControl.Instance.GetCounterPart();
 
-        numberCounterPartText[0].text = temp.map1 + " / 2";
-        numberCounterPartText[1].text = temp.map2 + " / 2";
-        numberCounterPartText[2].text = temp.map3 + " / 2";
+        numberCounterPartText[0].text = counterPart.map1 + " / 2";
+        numberCounterPartText[1].text = counterPart.map2 + " / 2";
+        numberCounterPartText[2].text = counterPart.map3 + " / 2";
     }
 
     public void ButtonCounterPart1()
@@ -2010,14 +2006,14 @@ public class MapControl : MonoBehaviour
             int heroExp = DataControl.Instance.GetExp(heroIndex);
             numberExp = numberExp + heroExp;
             var maxExp = (int)HeroRecipe.Instance.getMaxExpValue(heroIndex, heroLevel);
-            // Level-up example: with maxExp 100 and 250 total exp, tempNumber is 2 and the loop
+            // Level-up example: with maxExp 100 and 250 total exp, levelUps is 2 and the loop
             // runs 3 times. 250 becomes 150 (level up), then 50 (level up, if the next maxExp is
             // also 100), and the third pass stores 50 as the remaining exp.
-            var tempNumber = numberExp / maxExp;
+            var levelUps = numberExp / maxExp;
 
-            if (tempNumber > 0)
+            if (levelUps > 0)
             {
-                for (int i = 0; i < tempNumber + 1; i++)
+                for (int i = 0; i < levelUps + 1; i++)
                 {
                     if (numberExp > maxExp)
                     {
@@ -2054,11 +2050,11 @@ public class MapControl : MonoBehaviour
                 int heroExp = DataControl.Instance.GetExp(heroIndex);
                 numberExp2 = numberExp2 + heroExp;
                 var maxExp = (int)HeroRecipe.Instance.getMaxExpValue(heroIndex, heroLevel);
-                var tempNumber = numberExp2 / maxExp;
+                var levelUps = numberExp2 / maxExp;
 
-                if (tempNumber > 0)
+                if (levelUps > 0)
                 {
-                    for (int j = 0; j < tempNumber + 1; j++)
+                    for (int j = 0; j < levelUps + 1; j++)
                     {
                         if (numberExp2 > maxExp)
                         {
@@ -2160,8 +2156,7 @@ public class MapControl : MonoBehaviour
 
     public void ButtonBuyGold()
     {
-        int temp = 150000;
-        DataControl.Instance.AddGold(temp, goldText);
+        DataControl.Instance.AddGold(150000, goldText);
         panelShopGold.SetActive(false);
         AudioManager.Instance.PlayAudioButton();
         AudioManager.Instance.PlayAudioWow();
@@ -2181,8 +2176,7 @@ public class MapControl : MonoBehaviour
 
     public void ButtonBuyDiamond()
     {
-        int temp = 800;
-        DataControl.Instance.AddDiamond(temp, diamondText);
+        DataControl.Instance.AddDiamond(800, diamondText);
         panelShopDiamond.SetActive(false);
         AudioManager.Instance.PlayAudioButton();
         AudioManager.Instance.PlayAudioWow();
@@ -2201,12 +2195,12 @@ public class MapControl : MonoBehaviour
         DateTime saveTime =
             DateTime.FromBinary(Convert.ToInt64(ObscuredPrefs.GetString("FreeDiamond2")));
         TimeSpan duration = (DateTime.Now - saveTime);
-        SaveFreeGift temp = DataControl.Instance.GetFreeGift();
-        if (temp.freeData[5] >= 5) return;
+        SaveFreeGift freeGift = DataControl.Instance.GetFreeGift();
+        if (freeGift.freeData[5] >= 5) return;
         // timeData and diamondData are indexed by the number of claims so far (0..4). Row 0 holds
         // -1, so the test below passes with no wait.
-        minutesFreeDiamond = timeData[temp.freeData[5], 0];
-        secondsFreeDiamond = timeData[temp.freeData[5], 1];
+        minutesFreeDiamond = timeData[freeGift.freeData[5], 0];
+        secondsFreeDiamond = timeData[freeGift.freeData[5], 1];
 
         // The whole elapsed time is compared, in minutes. With row 1 (7, 59), the button is ready
         // once 8 minutes have passed.
@@ -2271,22 +2265,22 @@ public class MapControl : MonoBehaviour
         btnFreeDiamond.enabled = false;
         int index = DataControl.Instance.GetFreeGift().freeData[5];
         // Claims 1..5 give 1..5 diamonds.
-        int num = diamondData[index];
+        int diamonds = diamondData[index];
         int idItem = 101;
-        DataControl.Instance.AddDiamond(num, diamondText);
-        OpenPanelDialogFreeDiamond(num, idItem);
+        DataControl.Instance.AddDiamond(diamonds, diamondText);
+        OpenPanelDialogFreeDiamond(diamonds, idItem);
         DataControl.Instance.SetFreeGift(5);
-        SaveFreeGift temp = DataControl.Instance.GetFreeGift();
+        SaveFreeGift freeGift = DataControl.Instance.GetFreeGift();
         // After the fifth claim the button is hidden, which matches the check in Awake. Otherwise
         // the next row's wait time is loaded.
-        if (temp.freeData[5] >= 5)
+        if (freeGift.freeData[5] >= 5)
         {
             btnFreeDiamond.gameObject.SetActive(false);
         }
         else
         {
-            minutesFreeDiamond = timeData[temp.freeData[5], 0];
-            secondsFreeDiamond = timeData[temp.freeData[5], 1];
+            minutesFreeDiamond = timeData[freeGift.freeData[5], 0];
+            secondsFreeDiamond = timeData[freeGift.freeData[5], 1];
         }
         redPointFreeDiamond.SetActive(false);
         effectFree.SetActive(false);
