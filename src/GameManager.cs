@@ -1015,14 +1015,14 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void SaveGold(int goldNumber)
     {
-        int temp_gold = (int)CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Gold");
+        int temp_gold = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Gold");
         temp_gold += goldNumber;
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Gold", temp_gold);
     }
 
     public void SaveDiamond(int diamondNumber)
     {
-        int temp_diamond = (int)CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Diamond");
+        int temp_diamond = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Diamond");
         temp_diamond += diamondNumber;
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Diamond", temp_diamond);
     }

@@ -8,13 +8,13 @@ public partial class HeroRecipe : MonoBehaviour {
 		float index = DataControl.Instance._dataResource.Res[_idItem-1].PropertyIndex1;
 		// Index times level is truncated before the base is added: base 10, index 1.5, level 3
 		// gives 14.
-		return (basePro + (int)((float)index*(float)_levelItem));
+		return (basePro + (int)(index*_levelItem));
 	}
 
 	public int RecipeProperty2(int _idItem, int _levelItem){
 		int basePro = DataControl.Instance._dataResource.Res[_idItem-1].Property2;
 		float index = DataControl.Instance._dataResource.Res[_idItem-1].PropertyIndex2;
-		return (basePro + (int)((float)index*(float)_levelItem));
+		return (basePro + (int)(index*_levelItem));
 	}
 
 	public int PriceSell(int _idItem, int _levelItem){

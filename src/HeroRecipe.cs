@@ -169,7 +169,7 @@ public partial class HeroRecipe : MonoBehaviour {
 
 	public float getSkillDistance(int id){
 		// Table distance is in hundredths: Distance 300 for id 70 gives 3*0.84 = 2.52.
-		return (float)DataControl.Instance._dataSkill.Skill[id].Distance * (float)GetTrueScale(id)/(float)100.0f;
+		return DataControl.Instance._dataSkill.Skill[id].Distance * GetTrueScale(id)/100.0f;
 	}
 
 	public int[] getHeroStarLevelUp(int idHero, int levelHero, int levelStar){

@@ -1137,7 +1137,7 @@ public class PlayerControl : MonoBehaviour
 
             float rdPos = UnityEngine.Random.Range(-0.5f, 0.5f);
 
-            GameObject temp = Instantiate(flyHealth, new Vector2(transform.position.x + rdPos, transform.position.y + 2), Quaternion.identity) as GameObject;
+            GameObject temp = Instantiate(flyHealth, new Vector2(transform.position.x + rdPos, transform.position.y + 2), Quaternion.identity);
 
             temp.GetComponent<MeshRenderer>().sortingOrder = 20;
 
@@ -1188,7 +1188,7 @@ public class PlayerControl : MonoBehaviour
         }
         else
         {
-            GameObject miss = Instantiate(_UIGame.missPrefab, new Vector2(transform.position.x, transform.position.y + 1.5f), Quaternion.identity) as GameObject;
+            GameObject miss = Instantiate(_UIGame.missPrefab, new Vector2(transform.position.x, transform.position.y + 1.5f), Quaternion.identity);
             miss.transform.SetParent(transform);
             miss.transform.DOMoveY(miss.transform.position.y + 1.5f, 0.7f);
             Destroy(miss, 0.7f);
@@ -1335,7 +1335,7 @@ public class PlayerControl : MonoBehaviour
         // longer.
         int index = UnityEngine.Random.Range(0, 5);
 
-        GameObject temp = Instantiate(_Game.beHitEffect[index], new Vector2(pos.x, pos.y + 1), Quaternion.identity) as GameObject;
+        GameObject temp = Instantiate(_Game.beHitEffect[index], new Vector2(pos.x, pos.y + 1), Quaternion.identity);
         
         if (index == 4)
         {
@@ -1363,7 +1363,7 @@ public class PlayerControl : MonoBehaviour
             maxExpLevelUp = HeroRecipe.Instance.getMaxExpValue(Index - 1, lv);
             levelText.text = lv.ToString();
 
-            GameObject temp = Instantiate(levelUpPrefab, transform.position, Quaternion.identity) as GameObject;
+            GameObject temp = Instantiate(levelUpPrefab, transform.position, Quaternion.identity);
 
             Destroy(temp, 0.633f);
 
@@ -1468,8 +1468,7 @@ public class PlayerControl : MonoBehaviour
         GameObject temp = Instantiate(
             _UIGame.healingPrefab,
             new Vector3(transform.position.x, transform.position.y + 1.5f, -1),
-            Quaternion.identity)
-            as GameObject;
+            Quaternion.identity);
 
         // Popups are drawn above the characters.
         temp.GetComponent<MeshRenderer>().sortingOrder = 20;
