@@ -1200,8 +1200,7 @@ public class PlayerControl : MonoBehaviour
         // Turns a stat into a fraction below 1 that grows more slowly as the stat rises: value /
         // (value + 1000). For example, 250 gives 1 - 1000/1250 = 0.2, 1000 gives 0.5 and 0 gives
         // 0. It serves both as the dodge chance and as the scale for flat damage reduction.
-        float f = 1 - (1000f / (value + 1000f));
-        return f;
+        return 1 - (1000f / (value + 1000f));
     }
 
     IEnumerator DelayFlyHealth(GameObject temp, float rdPos)
