@@ -46,11 +46,11 @@ public class DiamondControl : MonoBehaviour {
 			// Assumes anything tagged Player carries PlayerControl; otherwise this throws before
 			// the pickup is removed.
 			other.GetComponent<PlayerControl>()._Game.SaveDiamond(enemyDropDiamond);
-			var z = Instantiate(flyDropDiamond,this.transform.position,Quaternion.identity);
-			z.transform.DOMoveY(z.transform.position.y+3f,Random.Range(0.5f,1f));
-			z.GetComponent<TextMesh>().text=I2.Loc.LocalizationManager.GetTranslation("game_ui_Diamond")+enemyDropDiamond;
-			z.GetComponent<MeshRenderer>().sortingOrder=20;
-			Destroy(z,1);
+			var flyText = Instantiate(flyDropDiamond,this.transform.position,Quaternion.identity);
+			flyText.transform.DOMoveY(flyText.transform.position.y+3f,Random.Range(0.5f,1f));
+			flyText.GetComponent<TextMesh>().text=I2.Loc.LocalizationManager.GetTranslation("game_ui_Diamond")+enemyDropDiamond;
+			flyText.GetComponent<MeshRenderer>().sortingOrder=20;
+			Destroy(flyText,1);
 			Destroy(this.gameObject);
 			GameManager.Instance.countDiamond+=enemyDropDiamond;
 			AudioManager.Instance.PlayAudioDiamond();

@@ -30,11 +30,11 @@ public class DropItemControl : MonoBehaviour {
 			other.GetComponent<PlayerControl>().SaveItem(idItem);
 			// Destroy is deferred to frame end, so reading transform.position below still works.
 			Destroy(this.gameObject);
-			var z = Instantiate(flyDropItem,this.transform.position,Quaternion.identity);
-			z.transform.DOMoveY(z.transform.position.y+3f,Random.Range(0.5f,1f));
-			z.GetComponent<TextMesh>().text="x1 "+I2.Loc.LocalizationManager.GetTranslation("ItemInfo/item_name_"+idItem);
-			z.GetComponent<MeshRenderer>().sortingOrder=20;
-			Destroy(z,1);
+			var flyText = Instantiate(flyDropItem,this.transform.position,Quaternion.identity);
+			flyText.transform.DOMoveY(flyText.transform.position.y+3f,Random.Range(0.5f,1f));
+			flyText.GetComponent<TextMesh>().text="x1 "+I2.Loc.LocalizationManager.GetTranslation("ItemInfo/item_name_"+idItem);
+			flyText.GetComponent<MeshRenderer>().sortingOrder=20;
+			Destroy(flyText,1);
 			AudioManager.Instance.PlayAudioItem();
 		}
 	}

@@ -47,11 +47,11 @@ public class GoldControl : MonoBehaviour {
 			}
 
 			other.GetComponent<PlayerControl>()._Game.SaveGold(enemyDropGold);
-			var z = Instantiate(flyDropGold,this.transform.position,Quaternion.identity);
-			z.transform.DOMoveY(z.transform.position.y+3f,Random.Range(0.5f,1f));
-			z.GetComponent<TextMesh>().text=I2.Loc.LocalizationManager.GetTranslation("game_ui_gold")+enemyDropGold;
-			z.GetComponent<MeshRenderer>().sortingOrder=20;
-			Destroy(z,1);
+			var flyText = Instantiate(flyDropGold,this.transform.position,Quaternion.identity);
+			flyText.transform.DOMoveY(flyText.transform.position.y+3f,Random.Range(0.5f,1f));
+			flyText.GetComponent<TextMesh>().text=I2.Loc.LocalizationManager.GetTranslation("game_ui_gold")+enemyDropGold;
+			flyText.GetComponent<MeshRenderer>().sortingOrder=20;
+			Destroy(flyText,1);
 			Destroy(this.gameObject);
 			GameManager.Instance.countGold+=enemyDropGold;
 			AudioManager.Instance.PlayAudioCoin();
