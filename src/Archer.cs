@@ -82,17 +82,17 @@ public class Archer : EnemyControl
 
         // The rotation is identity, so only the direction passed to SetDir decides which way the
         // bullet travels.
-        var b = Instantiate(bullet[0], new Vector2(bulletPoint[0].position.x, bulletPoint[0].position.y), Quaternion.identity);
+        var newBullet = Instantiate(bullet[0], new Vector2(bulletPoint[0].position.x, bulletPoint[0].position.y), Quaternion.identity);
         if (anim.skeleton.FlipX)
         {
-            b.GetComponent<BulletControl>().SetDir(new Vector2(-1f, 0f), damageEnemy, gameObject);
+            newBullet.GetComponent<BulletControl>().SetDir(new Vector2(-1f, 0f), damageEnemy, gameObject);
         }
         else
         {
-            b.GetComponent<BulletControl>().SetDir(new Vector2(1f, 0f), damageEnemy, gameObject);
+            newBullet.GetComponent<BulletControl>().SetDir(new Vector2(1f, 0f), damageEnemy, gameObject);
         }
         // Bullets that hit nothing are removed after three seconds.
-        Destroy(b, 3f);
+        Destroy(newBullet, 3f);
       
     }
     private void SpawnBullet2()
@@ -108,15 +108,15 @@ public class Archer : EnemyControl
             bulletPoint[1].position = new Vector2(transform.position.x + posX[1], bulletPoint[1].position.y);
         }
 
-        var b = Instantiate(bullet[1], new Vector2(bulletPoint[1].position.x, bulletPoint[1].position.y), Quaternion.identity);
+        var newBullet = Instantiate(bullet[1], new Vector2(bulletPoint[1].position.x, bulletPoint[1].position.y), Quaternion.identity);
         if (anim.skeleton.FlipX)
         {
-            b.GetComponent<BulletControl>().SetDir(new Vector2(-1f, 0f), damageEnemy, gameObject);
+            newBullet.GetComponent<BulletControl>().SetDir(new Vector2(-1f, 0f), damageEnemy, gameObject);
         }
         else
         {
-            b.GetComponent<BulletControl>().SetDir(new Vector2(1f, 0f), damageEnemy, gameObject);
+            newBullet.GetComponent<BulletControl>().SetDir(new Vector2(1f, 0f), damageEnemy, gameObject);
         }
-        Destroy(b, 3f);
+        Destroy(newBullet, 3f);
     }
 }

@@ -80,16 +80,16 @@ public class Cannon : EnemyControl
             bulletPoint[0].position = new Vector2(transform.position.x + posX[0], bulletPoint[0].position.y);
         }
 
-        var b = Instantiate(bullet[0], new Vector2(bulletPoint[0].position.x, bulletPoint[0].position.y), Quaternion.identity);
+        var newBullet = Instantiate(bullet[0], new Vector2(bulletPoint[0].position.x, bulletPoint[0].position.y), Quaternion.identity);
         if (anim.skeleton.FlipX)
         {
-            b.GetComponent<BulletControl>().SetDir(new Vector2(-1f, 0f), damageEnemy, gameObject);
+            newBullet.GetComponent<BulletControl>().SetDir(new Vector2(-1f, 0f), damageEnemy, gameObject);
         }
         else
         {
-            b.GetComponent<BulletControl>().SetDir(new Vector2(1f, 0f), damageEnemy, gameObject);
+            newBullet.GetComponent<BulletControl>().SetDir(new Vector2(1f, 0f), damageEnemy, gameObject);
         }
-        Destroy(b, 3f);
+        Destroy(newBullet, 3f);
       
     }
     private void SpawnBullet2()
@@ -105,16 +105,16 @@ public class Cannon : EnemyControl
 
         // The second bullet prefab needs a BulletControl component, or GetComponent returns null
         // here.
-        var b = Instantiate(bullet[1], new Vector2(bulletPoint[1].position.x, bulletPoint[1].position.y), Quaternion.identity);
+        var newBullet = Instantiate(bullet[1], new Vector2(bulletPoint[1].position.x, bulletPoint[1].position.y), Quaternion.identity);
         if (anim.skeleton.FlipX)
         {
-            b.GetComponent<BulletControl>().SetDir(new Vector2(-1f, 0f), damageEnemy, gameObject);
+            newBullet.GetComponent<BulletControl>().SetDir(new Vector2(-1f, 0f), damageEnemy, gameObject);
         }
         else
         {
-            b.GetComponent<BulletControl>().SetDir(new Vector2(1f, 0f), damageEnemy, gameObject);
+            newBullet.GetComponent<BulletControl>().SetDir(new Vector2(1f, 0f), damageEnemy, gameObject);
         }
-        Destroy(b, 3f);
+        Destroy(newBullet, 3f);
     }
    
     

@@ -68,16 +68,16 @@ public class Crab : EnemyControl
             bulletPoint.position = new Vector2(transform.position.x + posX, bulletPoint.position.y);
         }
 
-        var b = Instantiate(bullet, new Vector2(bulletPoint.position.x, bulletPoint.position.y), Quaternion.identity);
+        var newBullet = Instantiate(bullet, new Vector2(bulletPoint.position.x, bulletPoint.position.y), Quaternion.identity);
         if (anim.skeleton.FlipX)
         {
-            b.GetComponent<BulletControl>().SetDir(new Vector2(-1f, 0f), damageEnemy, gameObject);
+            newBullet.GetComponent<BulletControl>().SetDir(new Vector2(-1f, 0f), damageEnemy, gameObject);
         }
         else
         {
-            b.GetComponent<BulletControl>().SetDir(new Vector2(1f, 0f), damageEnemy, gameObject);
+            newBullet.GetComponent<BulletControl>().SetDir(new Vector2(1f, 0f), damageEnemy, gameObject);
         }
-        Destroy(b, 3f);
+        Destroy(newBullet, 3f);
       
     }
    
