@@ -342,10 +342,10 @@ public class GameManager : MonoBehaviour
             if (!isGetPosRoom)
             {
                 midPosRoom = _Camera.GetPosRoom(0);
-                float temp_ = _Camera.GetWidthRoom(0);
+                float roomWidth = _Camera.GetWidthRoom(0);
                 // Example: middle 10 and width 20 give bounds 0.5 to 19.5.
-                minPosRoom = midPosRoom - (temp_ / 2 - 0.5f);
-                maxPosRoom = midPosRoom + (temp_ / 2 - 0.5f);
+                minPosRoom = midPosRoom - (roomWidth / 2 - 0.5f);
+                maxPosRoom = midPosRoom + (roomWidth / 2 - 0.5f);
                 isGetPosRoom = true;
             }
 
@@ -404,9 +404,9 @@ public class GameManager : MonoBehaviour
             if (!isGetPosRoom)
             {
                 midPosRoom = _Camera.GetPosRoom(0);
-                float temp_ = _Camera.GetWidthRoom(0);
-                minPosRoom = midPosRoom - (temp_ / 2 - 0.5f);
-                maxPosRoom = midPosRoom + (temp_ / 2 - 0.5f);
+                float roomWidth = _Camera.GetWidthRoom(0);
+                minPosRoom = midPosRoom - (roomWidth / 2 - 0.5f);
+                maxPosRoom = midPosRoom + (roomWidth / 2 - 0.5f);
                 isGetPosRoom = true;
             }
 
@@ -458,9 +458,9 @@ public class GameManager : MonoBehaviour
             if (!isGetPosRoom)
             {
                 midPosRoom = _Camera.GetPosRoom(0);
-                float temp_ = _Camera.GetWidthRoom(0);
-                minPosRoom = midPosRoom - (temp_ / 2 - 0.5f);
-                maxPosRoom = midPosRoom + (temp_ / 2 - 0.5f);
+                float roomWidth = _Camera.GetWidthRoom(0);
+                minPosRoom = midPosRoom - (roomWidth / 2 - 0.5f);
+                maxPosRoom = midPosRoom + (roomWidth / 2 - 0.5f);
                 isGetPosRoom = true;
             }
 
@@ -516,9 +516,9 @@ public class GameManager : MonoBehaviour
             if (!isGetPosRoom)
             {
                 midPosRoom = _Camera.GetPosRoom(0);
-                float temp_ = _Camera.GetWidthRoom(0);
-                minPosRoom = midPosRoom - (temp_ / 2 - 0.5f);
-                maxPosRoom = midPosRoom + (temp_ / 2 - 0.5f);
+                float roomWidth = _Camera.GetWidthRoom(0);
+                minPosRoom = midPosRoom - (roomWidth / 2 - 0.5f);
+                maxPosRoom = midPosRoom + (roomWidth / 2 - 0.5f);
                 isGetPosRoom = true;
             }
 
@@ -568,9 +568,9 @@ public class GameManager : MonoBehaviour
                             if (!isGetPosRoom)
                             {
                                 midPosRoom = _Camera.GetPosRoom(1);
-                                float temp_ = _Camera.GetWidthRoom(1);
-                                minPosRoom = midPosRoom - (temp_ / 2 - 0.5f);
-                                maxPosRoom = midPosRoom + (temp_ / 2 - 0.5f);
+                                float roomWidth = _Camera.GetWidthRoom(1);
+                                minPosRoom = midPosRoom - (roomWidth / 2 - 0.5f);
+                                maxPosRoom = midPosRoom + (roomWidth / 2 - 0.5f);
                                 isGetPosRoom = true;
                             }
 
@@ -619,9 +619,9 @@ public class GameManager : MonoBehaviour
             if (!isGetPosRoom)
             {
                 midPosRoom = _Camera.GetPosRoom(0);
-                float temp_ = _Camera.GetWidthRoom(0);
-                minPosRoom = midPosRoom - (temp_ / 2 - 0.5f);
-                maxPosRoom = midPosRoom + (temp_ / 2 - 0.5f);
+                float roomWidth = _Camera.GetWidthRoom(0);
+                minPosRoom = midPosRoom - (roomWidth / 2 - 0.5f);
+                maxPosRoom = midPosRoom + (roomWidth / 2 - 0.5f);
                 isGetPosRoom = true;
             }
 
@@ -667,9 +667,9 @@ public class GameManager : MonoBehaviour
                             if (!isGetPosRoom)
                             {
                                 midPosRoom = _Camera.GetPosRoom(1);
-                                float temp_ = _Camera.GetWidthRoom(1);
-                                minPosRoom = midPosRoom - (temp_ / 2 - 0.5f);
-                                maxPosRoom = midPosRoom + (temp_ / 2 - 0.5f);
+                                float roomWidth = _Camera.GetWidthRoom(1);
+                                minPosRoom = midPosRoom - (roomWidth / 2 - 0.5f);
+                                maxPosRoom = midPosRoom + (roomWidth / 2 - 0.5f);
                                 isGetPosRoom = true;
                             }
 
@@ -732,9 +732,9 @@ public class GameManager : MonoBehaviour
             if (!isGetPosRoom)
             {
                 midPosRoom = _Camera.GetPosRoom(0);
-                float temp_ = _Camera.GetWidthRoom(0);
-                minPosRoom = midPosRoom - (temp_ / 2 - 0.5f);
-                maxPosRoom = midPosRoom + (temp_ / 2 - 0.5f);
+                float roomWidth = _Camera.GetWidthRoom(0);
+                minPosRoom = midPosRoom - (roomWidth / 2 - 0.5f);
+                maxPosRoom = midPosRoom + (roomWidth / 2 - 0.5f);
                 isGetPosRoom = true;
             }
 
@@ -780,9 +780,9 @@ public class GameManager : MonoBehaviour
                             if (!isGetPosRoom)
                             {
                                 midPosRoom = _Camera.GetPosRoom(1);
-                                float temp_ = _Camera.GetWidthRoom(1);
-                                minPosRoom = midPosRoom - (temp_ / 2 - 0.5f);
-                                maxPosRoom = midPosRoom + (temp_ / 2 - 0.5f);
+                                float roomWidth = _Camera.GetWidthRoom(1);
+                                minPosRoom = midPosRoom - (roomWidth / 2 - 0.5f);
+                                maxPosRoom = midPosRoom + (roomWidth / 2 - 0.5f);
                                 isGetPosRoom = true;
                             }
 
@@ -835,9 +835,9 @@ public class GameManager : MonoBehaviour
                         if (!isGetPosRoom)
                         {
                             midPosRoom = _Camera.GetPosRoom(2);
-                            float temp_ = _Camera.GetWidthRoom(2);
-                            minPosRoom = midPosRoom - (temp_ / 2 - 0.5f);
-                            maxPosRoom = midPosRoom + (temp_ / 2 - 0.5f);
+                            float roomWidth = _Camera.GetWidthRoom(2);
+                            minPosRoom = midPosRoom - (roomWidth / 2 - 0.5f);
+                            maxPosRoom = midPosRoom + (roomWidth / 2 - 0.5f);
                             isGetPosRoom = true;
                         }
 

@@ -103,9 +103,9 @@ public class TutorialGameManager : MonoBehaviour
 
         _Camera.SetRoom(0);
         midPosRoom = _Camera.GetPosRoom(0);
-        float temp_ = _Camera.GetWidthRoom(0);
-        minPosRoom = midPosRoom - (temp_ / 2 - 0.5f);
-        maxPosRoom = midPosRoom + (temp_ / 2 - 0.5f);
+        float roomWidth = _Camera.GetWidthRoom(0);
+        minPosRoom = midPosRoom - (roomWidth / 2 - 0.5f);
+        maxPosRoom = midPosRoom + (roomWidth / 2 - 0.5f);
     }
 
     /// <summary>
