@@ -261,10 +261,10 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// The spawned hero is wired as the player for the UI, attack button and camera follow target.
     /// </summary>
-    void SpawnHero(GameObject _hero1)
+    void SpawnHero(GameObject heroPrefab)
     {
 
-        GameObject _player_Spawn = Instantiate(_hero1, new Vector2(-4, -1), Quaternion.identity);
+        GameObject _player_Spawn = Instantiate(heroPrefab, new Vector2(-4, -1), Quaternion.identity);
         _player_Spawn.GetComponent<PlayerControl>().isPlayer = true;
         _UIGame._Player = _player_Spawn.GetComponent<PlayerControl>();
         _BtnAttack._Player = _player_Spawn.GetComponent<PlayerControl>();
@@ -274,11 +274,11 @@ public class GameManager : MonoBehaviour
         _Camera.ChangeCameraMoveTarget(_UIGame._Player.gameObject);
     }
 
-    void SpawnTrooper(GameObject _hero2)
+    void SpawnTrooper(GameObject heroPrefab)
     {
 
         // Placed one unit behind the hero's spawn point at x = -4.
-        GameObject _trooper_Spawn = Instantiate(_hero2, new Vector2(-5, -1), Quaternion.identity);
+        GameObject _trooper_Spawn = Instantiate(heroPrefab, new Vector2(-5, -1), Quaternion.identity);
         _trooper_Spawn.GetComponent<PlayerControl>().isPlayer = false;
         _UIGame.ChangeHeadImageTrooper(_trooper_Spawn);
 

@@ -170,9 +170,9 @@ public class TutorialGameManager : MonoBehaviour
     /// <summary>
     /// Placed and wired as GameManager.SpawnHero does, and held in room 0.
     /// </summary>
-    void SpawnTutHero(GameObject _hero1)
+    void SpawnTutHero(GameObject heroPrefab)
     {
-        GameObject _player_Spawn = Instantiate(_hero1, new Vector2(-4, -1), Quaternion.identity);
+        GameObject _player_Spawn = Instantiate(heroPrefab, new Vector2(-4, -1), Quaternion.identity);
         _player_Spawn.GetComponent<PlayerControl>().isPlayer = true;
         _player_Spawn.GetComponent<PlayerControl>().minclampX = minPosRoom;
         _player_Spawn.GetComponent<PlayerControl>().maxClampX = maxPosRoom;
