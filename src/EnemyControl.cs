@@ -215,14 +215,14 @@ public class EnemyControl : MonoBehaviour
 	{
 		if (_UIGame.lstTrooper.Count > 0)
 		{
-			var numTarget = float.PositiveInfinity;
+			var closestDistance = float.PositiveInfinity;
 			GameObject closeTarget = null;
 			for (int i = 0; i < _UIGame.lstTrooper.Count; ++i)
 			{
 				var distance = Vector2.Distance(transform.position, _UIGame.lstTrooper[i].transform.position);
-				if (distance < numTarget)
+				if (distance < closestDistance)
 				{
-					numTarget = distance;
+					closestDistance = distance;
 					closeTarget = _UIGame.lstTrooper[i];
 				}
 			}
@@ -602,18 +602,18 @@ public class EnemyControl : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
 
         temp.transform.parent = null;
-        float spawnPos = 0;
+        float driftX = 0;
         
         if (rdPos > 0)
         {
-            spawnPos = UnityEngine.Random.Range(0.1f, 0.7f);
+            driftX = UnityEngine.Random.Range(0.1f, 0.7f);
         }
         else
         {
-            spawnPos = UnityEngine.Random.Range(-0.1f, -0.7f);
+            driftX = UnityEngine.Random.Range(-0.1f, -0.7f);
         }
         
-        temp.transform.DOMove(new Vector2(temp.transform.position.x + spawnPos, temp.transform.position.y + UnityEngine.Random.Range(1, 1.5f)), 0.5f).SetEase(Ease.Linear);
+        temp.transform.DOMove(new Vector2(temp.transform.position.x + driftX, temp.transform.position.y + UnityEngine.Random.Range(1, 1.5f)), 0.5f).SetEase(Ease.Linear);
     }
 
     IEnumerator DelayFlyHealthCrit(GameObject temp, float rdPos)
@@ -621,18 +621,18 @@ public class EnemyControl : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
 
         temp.transform.parent = null;
-        float spawnPos = 0;
+        float driftX = 0;
 
         if (rdPos > 0)
         {
-            spawnPos = UnityEngine.Random.Range(0.1f, 0.7f);
+            driftX = UnityEngine.Random.Range(0.1f, 0.7f);
         }
         else
         {
-            spawnPos = UnityEngine.Random.Range(-0.1f, -0.7f);
+            driftX = UnityEngine.Random.Range(-0.1f, -0.7f);
         }
 
-        temp.transform.DOMove(new Vector2(temp.transform.position.x + spawnPos, temp.transform.position.y + UnityEngine.Random.Range(1, 1.5f)), 0.5f).SetEase(Ease.Linear);
+        temp.transform.DOMove(new Vector2(temp.transform.position.x + driftX, temp.transform.position.y + UnityEngine.Random.Range(1, 1.5f)), 0.5f).SetEase(Ease.Linear);
     }
 
     public void GetHitPlayer(int beHitTypeValue, GameObject player)
