@@ -198,58 +198,58 @@ public class PlayerControl : MonoBehaviour
     private void GetData()
     {
         // Stored data is indexed from zero while Index starts at 1.
-        int i = Index - 1;
-        int value = DataControl.Instance.GetLevel(i);
+        int heroIndex = Index - 1;
+        int level = DataControl.Instance.GetLevel(heroIndex);
         // During the tutorial heroes 5 and 3 use fixed levels instead of the saved ones.
         if (TutorialIndex.Instance.isTut)
         {
             if (Index == 5)
             {
-                value = 50;
+                level = 50;
             }
             else if (Index == 3)
             {
-                value = 20;
+                level = 20;
             }
         }
 
         // Each hero's level is added to the game total.
-        _Game.sumLevelPlayer += value;
+        _Game.sumLevelPlayer += level;
 
-        int[] value2 = new int[4];
-        value2 = HeroRecipe.Instance.SumValueIndexHero(i);
+        int[] stats = new int[4];
+        stats = HeroRecipe.Instance.SumValueIndexHero(heroIndex);
 
-        healthNow = value2[0];
-        damagePlayer = value2[1];
+        healthNow = stats[0];
+        damagePlayer = stats[1];
         if (isPvP)
         {
             // In player-versus-player fights the hero's damage is halved.
             damagePlayer = damagePlayer / 2;
         }
-        armorPlayer = value2[2];
-        critPlayer = value2[3];
+        armorPlayer = stats[2];
+        critPlayer = stats[3];
 
         healthBarImage.fillAmount = healthNow / healthNow;
 
-        maxExpLevelUp = HeroRecipe.Instance.getMaxExpValue(i, value);
-        expNow = DataControl.Instance.GetExp(i);
+        maxExpLevelUp = HeroRecipe.Instance.getMaxExpValue(heroIndex, level);
+        expNow = DataControl.Instance.GetExp(heroIndex);
 
         expBarImage.fillAmount = expNow / maxExpLevelUp;
 
-        lv = value;
+        lv = level;
         levelText.text = lv.ToString();
 
-        int[] value3 = new int[8];
-        value3 = HeroRecipe.Instance.GetRandomProperty(Index - 1);
+        int[] randomProperties = new int[8];
+        randomProperties = HeroRecipe.Instance.GetRandomProperty(Index - 1);
 
-        hoiMau = value3[0];
-        coolDownSkill = value3[1];
-        crit = value3[2];
-        phanSatThuong = value3[3];
-        xuyenGiap = value3[4];
-        neTranh = value3[5];
-        boQuaSatThuong = value3[6];
-        satThuongChiMang = value3[7];
+        hoiMau = randomProperties[0];
+        coolDownSkill = randomProperties[1];
+        crit = randomProperties[2];
+        phanSatThuong = randomProperties[3];
+        xuyenGiap = randomProperties[4];
+        neTranh = randomProperties[5];
+        boQuaSatThuong = randomProperties[6];
+        satThuongChiMang = randomProperties[7];
 
         // Bonus crit from the random properties is added on top of the base crit.
         critPlayer += crit;
@@ -265,10 +265,10 @@ public class PlayerControl : MonoBehaviour
                     // The skill cooldown is cut by coolDownSkill percent. For example, a CD of 10
                     // with coolDownSkill 20 gives 10 - 2 = 8. Each hero reads three table entries:
                     // hero 1 uses entries 1 to 3.
-                    float Dis = DataControl.Instance._dataSkill.Skill[j + Index-1 + 1].CD - ((DataControl.Instance._dataSkill.Skill[j + Index-1 + 1].CD) * coolDownSkill / 100f);
-                    maxCoolDownTimeComSkill[j] = Dis;
+                    float coolDown = DataControl.Instance._dataSkill.Skill[j + Index-1 + 1].CD - ((DataControl.Instance._dataSkill.Skill[j + Index-1 + 1].CD) * coolDownSkill / 100f);
+                    maxCoolDownTimeComSkill[j] = coolDown;
 
-                    _UIGame.maxCoolDownTimeHero1[j] = Dis;
+                    _UIGame.maxCoolDownTimeHero1[j] = coolDown;
                 }
                 break;
 
@@ -277,10 +277,10 @@ public class PlayerControl : MonoBehaviour
                 {
                     // Hero 2 reads entries 5 to 7 (j + 2 + 3). Each hero's block starts four
                     // entries after the previous one.
-                    float Dis = DataControl.Instance._dataSkill.Skill[j + Index + 3].CD - ((DataControl.Instance._dataSkill.Skill[j + Index + 3].CD) * coolDownSkill / 100f);
-                    maxCoolDownTimeComSkill[j] = Dis;
+                    float coolDown = DataControl.Instance._dataSkill.Skill[j + Index + 3].CD - ((DataControl.Instance._dataSkill.Skill[j + Index + 3].CD) * coolDownSkill / 100f);
+                    maxCoolDownTimeComSkill[j] = coolDown;
 
-                    _UIGame.maxCoolDownTimeHero2[j] = Dis;
+                    _UIGame.maxCoolDownTimeHero2[j] = coolDown;
                 }
                 break;
 
@@ -288,10 +288,10 @@ public class PlayerControl : MonoBehaviour
                 for (int j = 0; j < 3; j++)
                 {
                     // Hero 3 reads entries 9 to 11.
-                    float Dis = DataControl.Instance._dataSkill.Skill[j + Index + 6].CD - ((DataControl.Instance._dataSkill.Skill[j + Index + 6].CD) * coolDownSkill / 100f);
-                    maxCoolDownTimeComSkill[j] = Dis;
+                    float coolDown = DataControl.Instance._dataSkill.Skill[j + Index + 6].CD - ((DataControl.Instance._dataSkill.Skill[j + Index + 6].CD) * coolDownSkill / 100f);
+                    maxCoolDownTimeComSkill[j] = coolDown;
 
-                    _UIGame.maxCoolDownTimeHero3[j] = Dis;
+                    _UIGame.maxCoolDownTimeHero3[j] = coolDown;
                 }
                 break;
 
@@ -299,10 +299,10 @@ public class PlayerControl : MonoBehaviour
                 for (int j = 0; j < 3; j++)
                 {
                     // Hero 4 reads entries 13 to 15.
-                    float Dis = DataControl.Instance._dataSkill.Skill[j + Index + 9].CD - ((DataControl.Instance._dataSkill.Skill[j + Index + 9].CD) * coolDownSkill / 100f);
-                    maxCoolDownTimeComSkill[j] = Dis;
+                    float coolDown = DataControl.Instance._dataSkill.Skill[j + Index + 9].CD - ((DataControl.Instance._dataSkill.Skill[j + Index + 9].CD) * coolDownSkill / 100f);
+                    maxCoolDownTimeComSkill[j] = coolDown;
 
-                    _UIGame.maxCoolDownTimeHero4[j] = Dis;
+                    _UIGame.maxCoolDownTimeHero4[j] = coolDown;
                 }
                 break;
 
@@ -310,10 +310,10 @@ public class PlayerControl : MonoBehaviour
                 for (int j = 0; j < 3; j++)
                 {
                     // Hero 5 reads entries 17 to 19.
-                    float Dis = DataControl.Instance._dataSkill.Skill[j + Index + 12].CD - ((DataControl.Instance._dataSkill.Skill[j + Index + 12].CD) * coolDownSkill / 100f);
-                    maxCoolDownTimeComSkill[j] = Dis;
+                    float coolDown = DataControl.Instance._dataSkill.Skill[j + Index + 12].CD - ((DataControl.Instance._dataSkill.Skill[j + Index + 12].CD) * coolDownSkill / 100f);
+                    maxCoolDownTimeComSkill[j] = coolDown;
 
-                    _UIGame.maxCoolDownTimeHero5[j] = Dis;
+                    _UIGame.maxCoolDownTimeHero5[j] = coolDown;
                 }
                 break;
         }
