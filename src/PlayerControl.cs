@@ -963,10 +963,10 @@ public class PlayerControl : MonoBehaviour
                 // Targets caught by the box that are no longer in the enemy list are skipped.
                 if (_UIGame.lstEnemy.Contains(_UIGame.lstEnemySetDamageScale[i]))
                 {
-                    float[] arr = new float[2];
+                    float[] damageResult = new float[2];
                     if (UnityEngine.Random.Range(0, 1000) < xuyenGiap)
                     {
-                        arr = HeroRecipe.Instance.GameDamageCalculationFormula(DamageNow, DamageBasic, critPlayer, 0, damageScaleValue);
+                        damageResult = HeroRecipe.Instance.GameDamageCalculationFormula(DamageNow, DamageBasic, critPlayer, 0, damageScaleValue);
                     }
                     else
                     {
@@ -979,24 +979,24 @@ public class PlayerControl : MonoBehaviour
                         {
                             enemyArmor = _UIGame.lstEnemySetDamageScale[i].GetComponent<PvPPlayerControl>().armorPlayer;
                         }
-                        arr = HeroRecipe.Instance.GameDamageCalculationFormula(DamageNow, DamageBasic, critPlayer, enemyArmor, damageScaleValue);
+                        damageResult = HeroRecipe.Instance.GameDamageCalculationFormula(DamageNow, DamageBasic, critPlayer, enemyArmor, damageScaleValue);
                     }
 
-                    float health = Mathf.Round(arr[0]);
+                    float damage = Mathf.Round(damageResult[0]);
 
                     // A crit result adds the flat satThuongChiMang bonus after rounding.
-                    if ((int)arr[1] == 2)
+                    if ((int)damageResult[1] == 2)
                     {
-                        health += satThuongChiMang;
+                        damage += satThuongChiMang;
                     }
 
                     if (!isPvP)
                     {
-                        _UIGame.lstEnemySetDamageScale[i].GetComponent<EnemyControl>().SetHealth(health, (int)arr[1]);
+                        _UIGame.lstEnemySetDamageScale[i].GetComponent<EnemyControl>().SetHealth(damage, (int)damageResult[1]);
                     }
                     else
                     {
-                        _UIGame.lstEnemySetDamageScale[i].GetComponent<PvPPlayerControl>().SetHealth(health, gameObject, (int)arr[1]);
+                        _UIGame.lstEnemySetDamageScale[i].GetComponent<PvPPlayerControl>().SetHealth(damage, gameObject, (int)damageResult[1]);
                     }
                     SpawnBeHitEffect(_UIGame.lstEnemySetDamageScale[i].transform.position);
                 }
@@ -1077,7 +1077,7 @@ public class PlayerControl : MonoBehaviour
         {
             // An enemy's damage is taken against this hero's armor here; a rival hero's blow comes
             // with its skill, crit, scale and this hero's armor already in it.
-            float[] arr = isPvP ? new float[] { damageEnemy, isCrit } : HeroRecipe.Instance.GameDamageCalculationFormula(enemyDamage, enemyDamage, 1, armorPlayer, 1);
+            float[] damageResult = isPvP ? new float[] { damageEnemy, isCrit } : HeroRecipe.Instance.GameDamageCalculationFormula(enemyDamage, enemyDamage, 1, armorPlayer, 1);
 
             SpawnBeHitEffect(transform.position);
 
@@ -1099,15 +1099,15 @@ public class PlayerControl : MonoBehaviour
                 // Reflected damage is based on the flat phanSatThuong value, not on the damage
                 // taken. It goes through the attacker's armor and is applied before this hero's
                 // own health changes.
-                float[] arr1 = HeroRecipe.Instance.GameDamageCalculationFormula(phanSatThuong, phanSatThuong, 1, enemyArmor, 1);
+                float[] reflectResult = HeroRecipe.Instance.GameDamageCalculationFormula(phanSatThuong, phanSatThuong, 1, enemyArmor, 1);
 
                 if (!isPvP)
                 {
-                    enemy.GetComponent<EnemyControl>().SetHealth(arr1[0], 1);
+                    enemy.GetComponent<EnemyControl>().SetHealth(reflectResult[0], 1);
                 }
                 else
                 {
-                    enemy.GetComponent<PvPPlayerControl>().SetHealthPD(arr1[0], gameObject, 1);
+                    enemy.GetComponent<PvPPlayerControl>().SetHealthPD(reflectResult[0], gameObject, 1);
                 }
             }
 
@@ -1115,23 +1115,23 @@ public class PlayerControl : MonoBehaviour
             // reduction below is taken off; a rival's blow holds its crit already.
             if (isCrit == 2 && !isPvP)
             {
-                arr[0] = arr[0] * 2;
+                damageResult[0] = damageResult[0] * 2;
             }
 
             // Flat reduction equals the stat times its own fraction. For example, boQuaSatThuong
             // 250 gives 0.2 * 250 = 50 points off.
             int valueDef = (int)(ReturnBlockDamage(boQuaSatThuong) * boQuaSatThuong);
 
-            int health = (int)(arr[0] - valueDef);
+            int damage = (int)(damageResult[0] - valueDef);
 
             // Every landed hit costs at least 1 health, even when the reduction is larger than the
             // damage.
-            if (health <= 0)
+            if (damage <= 0)
             {
-                health = 1;
+                damage = 1;
             }
 
-            healthNow -= health;
+            healthNow -= damage;
 
             healthBarTween = healthBarImage.DOFillAmount(healthNow / maxHealthPlayer, 0.5f);
 
@@ -1143,7 +1143,7 @@ public class PlayerControl : MonoBehaviour
 
             temp.transform.SetParent(transform);
 
-            temp.GetComponent<TextMesh>().text = health.ToString();
+            temp.GetComponent<TextMesh>().text = damage.ToString();
 
             StartCoroutine(DelayFlyHealth(temp, rdPos));
 
