@@ -1210,19 +1210,19 @@ public class PlayerControl : MonoBehaviour
         // the hero.
         temp.transform.parent = null;
 
-        float num = 0f;
+        float driftX = 0f;
 
         // The popup keeps drifting to the same side it spawned on.
         if (rdPos > 0)
         {
-            num = UnityEngine.Random.Range(0.1f, 0.7f);
+            driftX = UnityEngine.Random.Range(0.1f, 0.7f);
         }
         else
         {
-            num = UnityEngine.Random.Range(-0.1f, -0.7f);
+            driftX = UnityEngine.Random.Range(-0.1f, -0.7f);
         }
 
-        temp.transform.DOMove(new Vector2(temp.transform.position.x + num, temp.transform.position.y + UnityEngine.Random.Range(1f, 1.5f)), 0.5f).SetEase(Ease.Linear);
+        temp.transform.DOMove(new Vector2(temp.transform.position.x + driftX, temp.transform.position.y + UnityEngine.Random.Range(1f, 1.5f)), 0.5f).SetEase(Ease.Linear);
     }
 
     public void GetHitEnemy(int beHitTypeValue, GameObject enemy)
