@@ -14,12 +14,12 @@ public class SpawnItemControl : MonoBehaviour
 	/// </summary>
 	public void SpawnBagButton(ItemBags _itemBags, int _itemIndex)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.bagItemPrefabs, this.parentContent.position, Quaternion.identity);
+		GameObject bagItem = UnityEngine.Object.Instantiate<GameObject>(this.bagItemPrefabs, this.parentContent.position, Quaternion.identity);
 		// Reparenting can change the scale, so it is reset to 1 afterwards.
-		gameObject.transform.SetParent(this.parentContent);
-		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-		gameObject.GetComponent<ItemBagControl>().GetItemIndex(this._Main, _itemBags, _itemIndex);
-		this.lstItem.Add(gameObject);
+		bagItem.transform.SetParent(this.parentContent);
+		bagItem.transform.localScale = new Vector3(1f, 1f, 1f);
+		bagItem.GetComponent<ItemBagControl>().GetItemIndex(this._Main, _itemBags, _itemIndex);
+		this.lstItem.Add(bagItem);
 	}
 
 	public List<GameObject> lstItem;
