@@ -53,27 +53,27 @@ public class EnemyRecipe : MonoBehaviour {
 	public int getNpcDropGold(int id, int level){
 		int gold = 0;
 
-		int gr, le;
-		int ran = Random.Range(0, 100);
-		int itemRate = 30;
-		gr = 3;
-		le = 5;
+		int minMultiplier, maxMultiplier;
+		int roll = Random.Range(0, 100);
+		int dropChance = 30;
+		minMultiplier = 3;
+		maxMultiplier = 5;
 		if(DataControl.Instance._dataEnemy.Npc[id].Strong == 2){
-			le = 6;
-			gr = 4;
-			itemRate = 50;
+			maxMultiplier = 6;
+			minMultiplier = 4;
+			dropChance = 50;
 		}else if(DataControl.Instance._dataEnemy.Npc[id].Strong == 3){
-			le = 8;
-			gr = 6;
-			itemRate = 100;
+			maxMultiplier = 8;
+			minMultiplier = 6;
+			dropChance = 100;
 		}
 
-		// The integer Random.Range excludes its upper bound, so le is one past the largest
+		// The integer Random.Range excludes its upper bound, so maxMultiplier is one past the largest
 		// multiplier.
-		int rateItem = Random.Range(gr, le); 
-		if(ran < itemRate){
+		int multiplier = Random.Range(minMultiplier, maxMultiplier); 
+		if(roll < dropChance){
 			// At level 10 with multiplier 3 this gives (10+20)*3 = 90 gold.
-			gold = (10+2*level)*rateItem;
+			gold = (10+2*level)*multiplier;
 		}
 
 		return gold;
