@@ -1934,12 +1934,12 @@ public class UIGamePlayController : MonoBehaviour
     void SendResultPvP(int typeMode, int victory)
     {
         loadingTemp.SetActive(true);
-        string zz = SaveGameController.userId;
+        string userId = SaveGameController.userId;
         // The competitor's rank comes from the first entry of lstPvP, which is used as an index
         // into listCompetitor. lstPvP must hold at least one entry before a PvP match ends.
         Competitor comperit = DataControl.Instance._getEnemy_PvP_Mode.listCompetitor[DataControl.Instance.lstPvP[0]];
         int comperitRankTemp = typeMode == 0 ? comperit.rankMode1 : comperit.rankMode2;
-        StartCoroutine(SendResult(typeMode, zz, comperitRankTemp, victory));
+        StartCoroutine(SendResult(typeMode, userId, comperitRankTemp, victory));
     }
 
     /// <summary>
