@@ -463,8 +463,8 @@ public class UIGamePlayController : MonoBehaviour
                 // Fill = remaining / max. With max 30 and 12 seconds gone, 18 / 30 gives 0.6. This
                 // uses timeNowEffect, which is set only when the skill fires, not the per-second
                 // stamp.
-                float timeNow = maxCoolDownTimeHero1[0] - (Time.time - timeNowEffectHero1[0]);
-                coolDownImage[0].fillAmount = timeNow / maxCoolDownTimeHero1[0];
+                float timeLeft = maxCoolDownTimeHero1[0] - (Time.time - timeNowEffectHero1[0]);
+                coolDownImage[0].fillAmount = timeLeft / maxCoolDownTimeHero1[0];
 
             }
         }
@@ -495,8 +495,8 @@ public class UIGamePlayController : MonoBehaviour
 
                 timeText[1].gameObject.SetActive(true);
                 coolDownImage[1].gameObject.SetActive(true);
-                float timeNow = maxCoolDownTimeHero1[1] - (Time.time - timeNowEffectHero1[1]);
-                coolDownImage[1].fillAmount = timeNow / maxCoolDownTimeHero1[1];
+                float timeLeft = maxCoolDownTimeHero1[1] - (Time.time - timeNowEffectHero1[1]);
+                coolDownImage[1].fillAmount = timeLeft / maxCoolDownTimeHero1[1];
             }
         }
         else
@@ -527,8 +527,8 @@ public class UIGamePlayController : MonoBehaviour
 
                 timeText[2].gameObject.SetActive(true);
                 coolDownImage[2].gameObject.SetActive(true);
-                float timeNow = maxCoolDownTimeHero1[2] - (Time.time - timeNowEffectHero1[2]);
-                coolDownImage[2].fillAmount = timeNow / maxCoolDownTimeHero1[2];
+                float timeLeft = maxCoolDownTimeHero1[2] - (Time.time - timeNowEffectHero1[2]);
+                coolDownImage[2].fillAmount = timeLeft / maxCoolDownTimeHero1[2];
             }
         }
         else
@@ -561,8 +561,8 @@ public class UIGamePlayController : MonoBehaviour
                 btnSkillObject[0].GetComponent<Button>().enabled = false;
                 timeText[0].gameObject.SetActive(true);
                 coolDownImage[0].gameObject.SetActive(true);
-                float timeNow = maxCoolDownTimeHero2[0] - (Time.time - timeNowEffectHero2[0]);
-                coolDownImage[0].fillAmount = timeNow / maxCoolDownTimeHero2[0];
+                float timeLeft = maxCoolDownTimeHero2[0] - (Time.time - timeNowEffectHero2[0]);
+                coolDownImage[0].fillAmount = timeLeft / maxCoolDownTimeHero2[0];
 
             }
         }
@@ -593,8 +593,8 @@ public class UIGamePlayController : MonoBehaviour
 
                 timeText[1].gameObject.SetActive(true);
                 coolDownImage[1].gameObject.SetActive(true);
-                float timeNow = maxCoolDownTimeHero2[1] - (Time.time - timeNowEffectHero2[1]);
-                coolDownImage[1].fillAmount = timeNow / maxCoolDownTimeHero2[1];
+                float timeLeft = maxCoolDownTimeHero2[1] - (Time.time - timeNowEffectHero2[1]);
+                coolDownImage[1].fillAmount = timeLeft / maxCoolDownTimeHero2[1];
             }
         }
         else
@@ -625,8 +625,8 @@ public class UIGamePlayController : MonoBehaviour
 
                 timeText[2].gameObject.SetActive(true);
                 coolDownImage[2].gameObject.SetActive(true);
-                float timeNow = maxCoolDownTimeHero2[2] - (Time.time - timeNowEffectHero2[2]);
-                coolDownImage[2].fillAmount = timeNow / maxCoolDownTimeHero2[2];
+                float timeLeft = maxCoolDownTimeHero2[2] - (Time.time - timeNowEffectHero2[2]);
+                coolDownImage[2].fillAmount = timeLeft / maxCoolDownTimeHero2[2];
             }
         }
         else
@@ -659,8 +659,8 @@ public class UIGamePlayController : MonoBehaviour
                 btnSkillObject[0].GetComponent<Button>().enabled = false;
                 timeText[0].gameObject.SetActive(true);
                 coolDownImage[0].gameObject.SetActive(true);
-                float timeNow = maxCoolDownTimeHero3[0] - (Time.time - timeNowEffectHero3[0]);
-                coolDownImage[0].fillAmount = timeNow / maxCoolDownTimeHero3[0];
+                float timeLeft = maxCoolDownTimeHero3[0] - (Time.time - timeNowEffectHero3[0]);
+                coolDownImage[0].fillAmount = timeLeft / maxCoolDownTimeHero3[0];
 
             }
         }
@@ -691,8 +691,8 @@ public class UIGamePlayController : MonoBehaviour
 
                 timeText[1].gameObject.SetActive(true);
                 coolDownImage[1].gameObject.SetActive(true);
-                float timeNow = maxCoolDownTimeHero3[1] - (Time.time - timeNowEffectHero3[1]);
-                coolDownImage[1].fillAmount = timeNow / maxCoolDownTimeHero3[1];
+                float timeLeft = maxCoolDownTimeHero3[1] - (Time.time - timeNowEffectHero3[1]);
+                coolDownImage[1].fillAmount = timeLeft / maxCoolDownTimeHero3[1];
             }
         }
         else
@@ -723,8 +723,8 @@ public class UIGamePlayController : MonoBehaviour
 
                 timeText[2].gameObject.SetActive(true);
                 coolDownImage[2].gameObject.SetActive(true);
-                float timeNow = maxCoolDownTimeHero3[2] - (Time.time - timeNowEffectHero3[2]);
-                coolDownImage[2].fillAmount = timeNow / maxCoolDownTimeHero3[2];
+                float timeLeft = maxCoolDownTimeHero3[2] - (Time.time - timeNowEffectHero3[2]);
+                coolDownImage[2].fillAmount = timeLeft / maxCoolDownTimeHero3[2];
             }
         }
         else
@@ -757,8 +757,8 @@ public class UIGamePlayController : MonoBehaviour
                 btnSkillObject[0].GetComponent<Button>().enabled = false;
                 timeText[0].gameObject.SetActive(true);
                 coolDownImage[0].gameObject.SetActive(true);
-                float timeNow = maxCoolDownTimeHero4[0] - (Time.time - timeNowEffectHero4[0]);
-                coolDownImage[0].fillAmount = timeNow / maxCoolDownTimeHero4[0];
+                float timeLeft = maxCoolDownTimeHero4[0] - (Time.time - timeNowEffectHero4[0]);
+                coolDownImage[0].fillAmount = timeLeft / maxCoolDownTimeHero4[0];
 
             }
         }
@@ -789,8 +789,8 @@ public class UIGamePlayController : MonoBehaviour
 
                 timeText[1].gameObject.SetActive(true);
                 coolDownImage[1].gameObject.SetActive(true);
-                float timeNow = maxCoolDownTimeHero4[1] - (Time.time - timeNowEffectHero4[1]);
-                coolDownImage[1].fillAmount = timeNow / maxCoolDownTimeHero4[1];
+                float timeLeft = maxCoolDownTimeHero4[1] - (Time.time - timeNowEffectHero4[1]);
+                coolDownImage[1].fillAmount = timeLeft / maxCoolDownTimeHero4[1];
             }
         }
         else
@@ -821,8 +821,8 @@ public class UIGamePlayController : MonoBehaviour
 
                 timeText[2].gameObject.SetActive(true);
                 coolDownImage[2].gameObject.SetActive(true);
-                float timeNow = maxCoolDownTimeHero4[2] - (Time.time - timeNowEffectHero4[2]);
-                coolDownImage[2].fillAmount = timeNow / maxCoolDownTimeHero4[2];
+                float timeLeft = maxCoolDownTimeHero4[2] - (Time.time - timeNowEffectHero4[2]);
+                coolDownImage[2].fillAmount = timeLeft / maxCoolDownTimeHero4[2];
             }
         }
         else
@@ -855,8 +855,8 @@ public class UIGamePlayController : MonoBehaviour
                 btnSkillObject[0].GetComponent<Button>().enabled = false;
                 timeText[0].gameObject.SetActive(true);
                 coolDownImage[0].gameObject.SetActive(true);
-                float timeNow = maxCoolDownTimeHero5[0] - (Time.time - timeNowEffectHero5[0]);
-                coolDownImage[0].fillAmount = timeNow / maxCoolDownTimeHero5[0];
+                float timeLeft = maxCoolDownTimeHero5[0] - (Time.time - timeNowEffectHero5[0]);
+                coolDownImage[0].fillAmount = timeLeft / maxCoolDownTimeHero5[0];
 
             }
         }
@@ -887,8 +887,8 @@ public class UIGamePlayController : MonoBehaviour
 
                 timeText[1].gameObject.SetActive(true);
                 coolDownImage[1].gameObject.SetActive(true);
-                float timeNow = maxCoolDownTimeHero5[1] - (Time.time - timeNowEffectHero5[1]);
-                coolDownImage[1].fillAmount = timeNow / maxCoolDownTimeHero5[1];
+                float timeLeft = maxCoolDownTimeHero5[1] - (Time.time - timeNowEffectHero5[1]);
+                coolDownImage[1].fillAmount = timeLeft / maxCoolDownTimeHero5[1];
             }
         }
         else
@@ -919,8 +919,8 @@ public class UIGamePlayController : MonoBehaviour
 
                 timeText[2].gameObject.SetActive(true);
                 coolDownImage[2].gameObject.SetActive(true);
-                float timeNow = maxCoolDownTimeHero5[2] - (Time.time - timeNowEffectHero5[2]);
-                coolDownImage[2].fillAmount = timeNow / maxCoolDownTimeHero5[2];
+                float timeLeft = maxCoolDownTimeHero5[2] - (Time.time - timeNowEffectHero5[2]);
+                coolDownImage[2].fillAmount = timeLeft / maxCoolDownTimeHero5[2];
             }
         }
         else
@@ -1139,8 +1139,8 @@ public class UIGamePlayController : MonoBehaviour
     {
         if (coolDownTimeChange > 0)
         {
-            float timeNow = maxCoolDownTimeChange - (Time.time - timeNowChange2);
-            coolDownChangeImage.fillAmount = timeNow / maxCoolDownTimeChange;
+            float timeLeft = maxCoolDownTimeChange - (Time.time - timeNowChange2);
+            coolDownChangeImage.fillAmount = timeLeft / maxCoolDownTimeChange;
             if (Time.time - timeNowChange >= 1)
             {
                 timeNowChange = Time.time;
