@@ -194,15 +194,15 @@ public partial class HeroRecipe : MonoBehaviour {
 	}
 
 	public int getPercentSkill(int idHero, int idSkill){
-		int idSkill2 = GetIdSkill(idHero, idSkill);
+		int skillTableId = GetIdSkill(idHero, idSkill);
 		// The coefficient is shown as a whole percent: 1.5 becomes 150.
-		return (int)(DataControl.Instance._dataSkill.Skill[idSkill2].Coefficient * 100.0f);
+		return (int)(DataControl.Instance._dataSkill.Skill[skillTableId].Coefficient * 100.0f);
 	}
 
 	public int getDameSkill(int idHero, int idSkill){
 		int levelSkill = DataControl.Instance.GetLevelSkill(idHero, idSkill);
-		int idSkill2 = GetIdSkill(idHero, idSkill);
-		return (int)(DataControl.Instance._dataSkill.Skill[idSkill2].Damage + DataControl.Instance._dataSkill.Skill[idSkill2].DamageIndex*levelSkill);
+		int skillTableId = GetIdSkill(idHero, idSkill);
+		return (int)(DataControl.Instance._dataSkill.Skill[skillTableId].Damage + DataControl.Instance._dataSkill.Skill[skillTableId].DamageIndex*levelSkill);
 	}
 
 	public int getSkillCost(int idHero, int idSkill){
