@@ -1629,13 +1629,13 @@ public class UIGamePlayController : MonoBehaviour
             goldGameOverText.text = gold.ToString();
             diamondGameOverText.text = diamond.ToString();
 
-            int gold2 = ObscuredPrefs.GetInt("Gold");
-            gold2 += gold;
-            ObscuredPrefs.SetInt("Gold", gold2);
+            int savedGold = ObscuredPrefs.GetInt("Gold");
+            savedGold += gold;
+            ObscuredPrefs.SetInt("Gold", savedGold);
 
-            int diamond2 = ObscuredPrefs.GetInt("Diamond");
-            diamond2 += diamond;
-            ObscuredPrefs.SetInt("Diamond", diamond2);
+            int savedDiamond = ObscuredPrefs.GetInt("Diamond");
+            savedDiamond += diamond;
+            ObscuredPrefs.SetInt("Diamond", savedDiamond);
         }
 
         // The item strip is 105 units wide per item. Three items give 315. With no items the width
@@ -1779,13 +1779,13 @@ public class UIGamePlayController : MonoBehaviour
             goldText.text = gold.ToString();
             diamondText.text = diamond.ToString();
 
-            int gold2 = ObscuredPrefs.GetInt("Gold");
-            gold2 += gold;
-            ObscuredPrefs.SetInt("Gold", gold2);
+            int savedGold = ObscuredPrefs.GetInt("Gold");
+            savedGold += gold;
+            ObscuredPrefs.SetInt("Gold", savedGold);
 
-            int diamond2 = ObscuredPrefs.GetInt("Diamond");
-            diamond2 += diamond;
-            ObscuredPrefs.SetInt("Diamond", diamond2);
+            int savedDiamond = ObscuredPrefs.GetInt("Diamond");
+            savedDiamond += diamond;
+            ObscuredPrefs.SetInt("Diamond", savedDiamond);
         }
 
         itemContent.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 100);
@@ -2006,13 +2006,13 @@ public class UIGamePlayController : MonoBehaviour
     {
         btnWatchVideo.SetActive(false);
 
-        int gold2 = ObscuredPrefs.GetInt("Gold");
-        gold2 += _Game.countGold;
-        ObscuredPrefs.SetInt("Gold", gold2);
+        int savedGold = ObscuredPrefs.GetInt("Gold");
+        savedGold += _Game.countGold;
+        ObscuredPrefs.SetInt("Gold", savedGold);
 
-        int diamond2 = ObscuredPrefs.GetInt("Diamond");
-        diamond2 += _Game.countDiamond;
-        ObscuredPrefs.SetInt("Diamond", diamond2);
+        int savedDiamond = ObscuredPrefs.GetInt("Diamond");
+        savedDiamond += _Game.countDiamond;
+        ObscuredPrefs.SetInt("Diamond", savedDiamond);
 
         DOTween.To(() => SetValueTextGold, x => SetValueTextGold = x, _Game.countGold * 2, 1f);
         DOTween.To(() => SetValueTextDiamond, x => SetValueTextDiamond = x, _Game.countDiamond * 2, 1f);
