@@ -261,10 +261,10 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// The spawned hero is wired as the player for the UI, attack button and camera follow target.
     /// </summary>
-    void SpawnHero(GameObject _hero1)
+    void SpawnHero(GameObject heroPrefab)
     {
 
-        GameObject _player_Spawn = Instantiate(_hero1, new Vector2(-4, -1), Quaternion.identity);
+        GameObject _player_Spawn = Instantiate(heroPrefab, new Vector2(-4, -1), Quaternion.identity);
         _player_Spawn.GetComponent<PlayerControl>().isPlayer = true;
         _UIGame._Player = _player_Spawn.GetComponent<PlayerControl>();
         _BtnAttack._Player = _player_Spawn.GetComponent<PlayerControl>();
@@ -274,11 +274,11 @@ public class GameManager : MonoBehaviour
         _Camera.ChangeCameraMoveTarget(_UIGame._Player.gameObject);
     }
 
-    void SpawnTrooper(GameObject _hero2)
+    void SpawnTrooper(GameObject heroPrefab)
     {
 
         // Placed one unit behind the hero's spawn point at x = -4.
-        GameObject _trooper_Spawn = Instantiate(_hero2, new Vector2(-5, -1), Quaternion.identity);
+        GameObject _trooper_Spawn = Instantiate(heroPrefab, new Vector2(-5, -1), Quaternion.identity);
         _trooper_Spawn.GetComponent<PlayerControl>().isPlayer = false;
         _UIGame.ChangeHeadImageTrooper(_trooper_Spawn);
 
@@ -342,10 +342,10 @@ public class GameManager : MonoBehaviour
             if (!isGetPosRoom)
             {
                 midPosRoom = _Camera.GetPosRoom(0);
-                float temp_ = _Camera.GetWidthRoom(0);
+                float roomWidth = _Camera.GetWidthRoom(0);
                 // Example: middle 10 and width 20 give bounds 0.5 to 19.5.
-                minPosRoom = midPosRoom - (temp_ / 2 - 0.5f);
-                maxPosRoom = midPosRoom + (temp_ / 2 - 0.5f);
+                minPosRoom = midPosRoom - (roomWidth / 2 - 0.5f);
+                maxPosRoom = midPosRoom + (roomWidth / 2 - 0.5f);
                 isGetPosRoom = true;
             }
 
@@ -404,9 +404,9 @@ public class GameManager : MonoBehaviour
             if (!isGetPosRoom)
             {
                 midPosRoom = _Camera.GetPosRoom(0);
-                float temp_ = _Camera.GetWidthRoom(0);
-                minPosRoom = midPosRoom - (temp_ / 2 - 0.5f);
-                maxPosRoom = midPosRoom + (temp_ / 2 - 0.5f);
+                float roomWidth = _Camera.GetWidthRoom(0);
+                minPosRoom = midPosRoom - (roomWidth / 2 - 0.5f);
+                maxPosRoom = midPosRoom + (roomWidth / 2 - 0.5f);
                 isGetPosRoom = true;
             }
 
@@ -458,9 +458,9 @@ public class GameManager : MonoBehaviour
             if (!isGetPosRoom)
             {
                 midPosRoom = _Camera.GetPosRoom(0);
-                float temp_ = _Camera.GetWidthRoom(0);
-                minPosRoom = midPosRoom - (temp_ / 2 - 0.5f);
-                maxPosRoom = midPosRoom + (temp_ / 2 - 0.5f);
+                float roomWidth = _Camera.GetWidthRoom(0);
+                minPosRoom = midPosRoom - (roomWidth / 2 - 0.5f);
+                maxPosRoom = midPosRoom + (roomWidth / 2 - 0.5f);
                 isGetPosRoom = true;
             }
 
@@ -516,9 +516,9 @@ public class GameManager : MonoBehaviour
             if (!isGetPosRoom)
             {
                 midPosRoom = _Camera.GetPosRoom(0);
-                float temp_ = _Camera.GetWidthRoom(0);
-                minPosRoom = midPosRoom - (temp_ / 2 - 0.5f);
-                maxPosRoom = midPosRoom + (temp_ / 2 - 0.5f);
+                float roomWidth = _Camera.GetWidthRoom(0);
+                minPosRoom = midPosRoom - (roomWidth / 2 - 0.5f);
+                maxPosRoom = midPosRoom + (roomWidth / 2 - 0.5f);
                 isGetPosRoom = true;
             }
 
@@ -568,9 +568,9 @@ public class GameManager : MonoBehaviour
                             if (!isGetPosRoom)
                             {
                                 midPosRoom = _Camera.GetPosRoom(1);
-                                float temp_ = _Camera.GetWidthRoom(1);
-                                minPosRoom = midPosRoom - (temp_ / 2 - 0.5f);
-                                maxPosRoom = midPosRoom + (temp_ / 2 - 0.5f);
+                                float roomWidth = _Camera.GetWidthRoom(1);
+                                minPosRoom = midPosRoom - (roomWidth / 2 - 0.5f);
+                                maxPosRoom = midPosRoom + (roomWidth / 2 - 0.5f);
                                 isGetPosRoom = true;
                             }
 
@@ -619,9 +619,9 @@ public class GameManager : MonoBehaviour
             if (!isGetPosRoom)
             {
                 midPosRoom = _Camera.GetPosRoom(0);
-                float temp_ = _Camera.GetWidthRoom(0);
-                minPosRoom = midPosRoom - (temp_ / 2 - 0.5f);
-                maxPosRoom = midPosRoom + (temp_ / 2 - 0.5f);
+                float roomWidth = _Camera.GetWidthRoom(0);
+                minPosRoom = midPosRoom - (roomWidth / 2 - 0.5f);
+                maxPosRoom = midPosRoom + (roomWidth / 2 - 0.5f);
                 isGetPosRoom = true;
             }
 
@@ -667,9 +667,9 @@ public class GameManager : MonoBehaviour
                             if (!isGetPosRoom)
                             {
                                 midPosRoom = _Camera.GetPosRoom(1);
-                                float temp_ = _Camera.GetWidthRoom(1);
-                                minPosRoom = midPosRoom - (temp_ / 2 - 0.5f);
-                                maxPosRoom = midPosRoom + (temp_ / 2 - 0.5f);
+                                float roomWidth = _Camera.GetWidthRoom(1);
+                                minPosRoom = midPosRoom - (roomWidth / 2 - 0.5f);
+                                maxPosRoom = midPosRoom + (roomWidth / 2 - 0.5f);
                                 isGetPosRoom = true;
                             }
 
@@ -732,9 +732,9 @@ public class GameManager : MonoBehaviour
             if (!isGetPosRoom)
             {
                 midPosRoom = _Camera.GetPosRoom(0);
-                float temp_ = _Camera.GetWidthRoom(0);
-                minPosRoom = midPosRoom - (temp_ / 2 - 0.5f);
-                maxPosRoom = midPosRoom + (temp_ / 2 - 0.5f);
+                float roomWidth = _Camera.GetWidthRoom(0);
+                minPosRoom = midPosRoom - (roomWidth / 2 - 0.5f);
+                maxPosRoom = midPosRoom + (roomWidth / 2 - 0.5f);
                 isGetPosRoom = true;
             }
 
@@ -780,9 +780,9 @@ public class GameManager : MonoBehaviour
                             if (!isGetPosRoom)
                             {
                                 midPosRoom = _Camera.GetPosRoom(1);
-                                float temp_ = _Camera.GetWidthRoom(1);
-                                minPosRoom = midPosRoom - (temp_ / 2 - 0.5f);
-                                maxPosRoom = midPosRoom + (temp_ / 2 - 0.5f);
+                                float roomWidth = _Camera.GetWidthRoom(1);
+                                minPosRoom = midPosRoom - (roomWidth / 2 - 0.5f);
+                                maxPosRoom = midPosRoom + (roomWidth / 2 - 0.5f);
                                 isGetPosRoom = true;
                             }
 
@@ -835,9 +835,9 @@ public class GameManager : MonoBehaviour
                         if (!isGetPosRoom)
                         {
                             midPosRoom = _Camera.GetPosRoom(2);
-                            float temp_ = _Camera.GetWidthRoom(2);
-                            minPosRoom = midPosRoom - (temp_ / 2 - 0.5f);
-                            maxPosRoom = midPosRoom + (temp_ / 2 - 0.5f);
+                            float roomWidth = _Camera.GetWidthRoom(2);
+                            minPosRoom = midPosRoom - (roomWidth / 2 - 0.5f);
+                            maxPosRoom = midPosRoom + (roomWidth / 2 - 0.5f);
                             isGetPosRoom = true;
                         }
 
@@ -1015,14 +1015,14 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void SaveGold(int goldNumber)
     {
-        int temp_gold = (int)CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Gold");
+        int temp_gold = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Gold");
         temp_gold += goldNumber;
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Gold", temp_gold);
     }
 
     public void SaveDiamond(int diamondNumber)
     {
-        int temp_diamond = (int)CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Diamond");
+        int temp_diamond = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Diamond");
         temp_diamond += diamondNumber;
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("Diamond", temp_diamond);
     }

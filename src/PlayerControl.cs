@@ -198,58 +198,58 @@ public class PlayerControl : MonoBehaviour
     private void GetData()
     {
         // Stored data is indexed from zero while Index starts at 1.
-        int i = Index - 1;
-        int value = DataControl.Instance.GetLevel(i);
+        int heroIndex = Index - 1;
+        int level = DataControl.Instance.GetLevel(heroIndex);
         // During the tutorial heroes 5 and 3 use fixed levels instead of the saved ones.
         if (TutorialIndex.Instance.isTut)
         {
             if (Index == 5)
             {
-                value = 50;
+                level = 50;
             }
             else if (Index == 3)
             {
-                value = 20;
+                level = 20;
             }
         }
 
         // Each hero's level is added to the game total.
-        _Game.sumLevelPlayer += value;
+        _Game.sumLevelPlayer += level;
 
-        int[] value2 = new int[4];
-        value2 = HeroRecipe.Instance.SumValueIndexHero(i);
+        int[] stats = new int[4];
+        stats = HeroRecipe.Instance.SumValueIndexHero(heroIndex);
 
-        healthNow = value2[0];
-        damagePlayer = value2[1];
+        healthNow = stats[0];
+        damagePlayer = stats[1];
         if (isPvP)
         {
             // In player-versus-player fights the hero's damage is halved.
             damagePlayer = damagePlayer / 2;
         }
-        armorPlayer = value2[2];
-        critPlayer = value2[3];
+        armorPlayer = stats[2];
+        critPlayer = stats[3];
 
         healthBarImage.fillAmount = healthNow / healthNow;
 
-        maxExpLevelUp = HeroRecipe.Instance.getMaxExpValue(i, value);
-        expNow = DataControl.Instance.GetExp(i);
+        maxExpLevelUp = HeroRecipe.Instance.getMaxExpValue(heroIndex, level);
+        expNow = DataControl.Instance.GetExp(heroIndex);
 
         expBarImage.fillAmount = expNow / maxExpLevelUp;
 
-        lv = value;
+        lv = level;
         levelText.text = lv.ToString();
 
-        int[] value3 = new int[8];
-        value3 = HeroRecipe.Instance.GetRandomProperty(Index - 1);
+        int[] randomProperties = new int[8];
+        randomProperties = HeroRecipe.Instance.GetRandomProperty(Index - 1);
 
-        hoiMau = value3[0];
-        coolDownSkill = value3[1];
-        crit = value3[2];
-        phanSatThuong = value3[3];
-        xuyenGiap = value3[4];
-        neTranh = value3[5];
-        boQuaSatThuong = value3[6];
-        satThuongChiMang = value3[7];
+        hoiMau = randomProperties[0];
+        coolDownSkill = randomProperties[1];
+        crit = randomProperties[2];
+        phanSatThuong = randomProperties[3];
+        xuyenGiap = randomProperties[4];
+        neTranh = randomProperties[5];
+        boQuaSatThuong = randomProperties[6];
+        satThuongChiMang = randomProperties[7];
 
         // Bonus crit from the random properties is added on top of the base crit.
         critPlayer += crit;
@@ -265,10 +265,10 @@ public class PlayerControl : MonoBehaviour
                     // The skill cooldown is cut by coolDownSkill percent. For example, a CD of 10
                     // with coolDownSkill 20 gives 10 - 2 = 8. Each hero reads three table entries:
                     // hero 1 uses entries 1 to 3.
-                    float Dis = DataControl.Instance._dataSkill.Skill[j + Index-1 + 1].CD - ((DataControl.Instance._dataSkill.Skill[j + Index-1 + 1].CD) * coolDownSkill / 100f);
-                    maxCoolDownTimeComSkill[j] = Dis;
+                    float coolDown = DataControl.Instance._dataSkill.Skill[j + Index-1 + 1].CD - ((DataControl.Instance._dataSkill.Skill[j + Index-1 + 1].CD) * coolDownSkill / 100f);
+                    maxCoolDownTimeComSkill[j] = coolDown;
 
-                    _UIGame.maxCoolDownTimeHero1[j] = Dis;
+                    _UIGame.maxCoolDownTimeHero1[j] = coolDown;
                 }
                 break;
 
@@ -277,10 +277,10 @@ public class PlayerControl : MonoBehaviour
                 {
                     // Hero 2 reads entries 5 to 7 (j + 2 + 3). Each hero's block starts four
                     // entries after the previous one.
-                    float Dis = DataControl.Instance._dataSkill.Skill[j + Index + 3].CD - ((DataControl.Instance._dataSkill.Skill[j + Index + 3].CD) * coolDownSkill / 100f);
-                    maxCoolDownTimeComSkill[j] = Dis;
+                    float coolDown = DataControl.Instance._dataSkill.Skill[j + Index + 3].CD - ((DataControl.Instance._dataSkill.Skill[j + Index + 3].CD) * coolDownSkill / 100f);
+                    maxCoolDownTimeComSkill[j] = coolDown;
 
-                    _UIGame.maxCoolDownTimeHero2[j] = Dis;
+                    _UIGame.maxCoolDownTimeHero2[j] = coolDown;
                 }
                 break;
 
@@ -288,10 +288,10 @@ public class PlayerControl : MonoBehaviour
                 for (int j = 0; j < 3; j++)
                 {
                     // Hero 3 reads entries 9 to 11.
-                    float Dis = DataControl.Instance._dataSkill.Skill[j + Index + 6].CD - ((DataControl.Instance._dataSkill.Skill[j + Index + 6].CD) * coolDownSkill / 100f);
-                    maxCoolDownTimeComSkill[j] = Dis;
+                    float coolDown = DataControl.Instance._dataSkill.Skill[j + Index + 6].CD - ((DataControl.Instance._dataSkill.Skill[j + Index + 6].CD) * coolDownSkill / 100f);
+                    maxCoolDownTimeComSkill[j] = coolDown;
 
-                    _UIGame.maxCoolDownTimeHero3[j] = Dis;
+                    _UIGame.maxCoolDownTimeHero3[j] = coolDown;
                 }
                 break;
 
@@ -299,10 +299,10 @@ public class PlayerControl : MonoBehaviour
                 for (int j = 0; j < 3; j++)
                 {
                     // Hero 4 reads entries 13 to 15.
-                    float Dis = DataControl.Instance._dataSkill.Skill[j + Index + 9].CD - ((DataControl.Instance._dataSkill.Skill[j + Index + 9].CD) * coolDownSkill / 100f);
-                    maxCoolDownTimeComSkill[j] = Dis;
+                    float coolDown = DataControl.Instance._dataSkill.Skill[j + Index + 9].CD - ((DataControl.Instance._dataSkill.Skill[j + Index + 9].CD) * coolDownSkill / 100f);
+                    maxCoolDownTimeComSkill[j] = coolDown;
 
-                    _UIGame.maxCoolDownTimeHero4[j] = Dis;
+                    _UIGame.maxCoolDownTimeHero4[j] = coolDown;
                 }
                 break;
 
@@ -310,10 +310,10 @@ public class PlayerControl : MonoBehaviour
                 for (int j = 0; j < 3; j++)
                 {
                     // Hero 5 reads entries 17 to 19.
-                    float Dis = DataControl.Instance._dataSkill.Skill[j + Index + 12].CD - ((DataControl.Instance._dataSkill.Skill[j + Index + 12].CD) * coolDownSkill / 100f);
-                    maxCoolDownTimeComSkill[j] = Dis;
+                    float coolDown = DataControl.Instance._dataSkill.Skill[j + Index + 12].CD - ((DataControl.Instance._dataSkill.Skill[j + Index + 12].CD) * coolDownSkill / 100f);
+                    maxCoolDownTimeComSkill[j] = coolDown;
 
-                    _UIGame.maxCoolDownTimeHero5[j] = Dis;
+                    _UIGame.maxCoolDownTimeHero5[j] = coolDown;
                 }
                 break;
         }
@@ -963,10 +963,10 @@ public class PlayerControl : MonoBehaviour
                 // Targets caught by the box that are no longer in the enemy list are skipped.
                 if (_UIGame.lstEnemy.Contains(_UIGame.lstEnemySetDamageScale[i]))
                 {
-                    float[] arr = new float[2];
+                    float[] damageResult = new float[2];
                     if (UnityEngine.Random.Range(0, 1000) < xuyenGiap)
                     {
-                        arr = HeroRecipe.Instance.GameDamageCalculationFormula(DamageNow, DamageBasic, critPlayer, 0, damageScaleValue);
+                        damageResult = HeroRecipe.Instance.GameDamageCalculationFormula(DamageNow, DamageBasic, critPlayer, 0, damageScaleValue);
                     }
                     else
                     {
@@ -979,24 +979,24 @@ public class PlayerControl : MonoBehaviour
                         {
                             enemyArmor = _UIGame.lstEnemySetDamageScale[i].GetComponent<PvPPlayerControl>().armorPlayer;
                         }
-                        arr = HeroRecipe.Instance.GameDamageCalculationFormula(DamageNow, DamageBasic, critPlayer, enemyArmor, damageScaleValue);
+                        damageResult = HeroRecipe.Instance.GameDamageCalculationFormula(DamageNow, DamageBasic, critPlayer, enemyArmor, damageScaleValue);
                     }
 
-                    float health = Mathf.Round(arr[0]);
+                    float damage = Mathf.Round(damageResult[0]);
 
                     // A crit result adds the flat satThuongChiMang bonus after rounding.
-                    if ((int)arr[1] == 2)
+                    if ((int)damageResult[1] == 2)
                     {
-                        health += satThuongChiMang;
+                        damage += satThuongChiMang;
                     }
 
                     if (!isPvP)
                     {
-                        _UIGame.lstEnemySetDamageScale[i].GetComponent<EnemyControl>().SetHealth(health, (int)arr[1]);
+                        _UIGame.lstEnemySetDamageScale[i].GetComponent<EnemyControl>().SetHealth(damage, (int)damageResult[1]);
                     }
                     else
                     {
-                        _UIGame.lstEnemySetDamageScale[i].GetComponent<PvPPlayerControl>().SetHealth(health, gameObject, (int)arr[1]);
+                        _UIGame.lstEnemySetDamageScale[i].GetComponent<PvPPlayerControl>().SetHealth(damage, gameObject, (int)damageResult[1]);
                     }
                     SpawnBeHitEffect(_UIGame.lstEnemySetDamageScale[i].transform.position);
                 }
@@ -1077,7 +1077,7 @@ public class PlayerControl : MonoBehaviour
         {
             // An enemy's damage is taken against this hero's armor here; a rival hero's blow comes
             // with its skill, crit, scale and this hero's armor already in it.
-            float[] arr = isPvP ? new float[] { damageEnemy, isCrit } : HeroRecipe.Instance.GameDamageCalculationFormula(enemyDamage, enemyDamage, 1, armorPlayer, 1);
+            float[] damageResult = isPvP ? new float[] { damageEnemy, isCrit } : HeroRecipe.Instance.GameDamageCalculationFormula(enemyDamage, enemyDamage, 1, armorPlayer, 1);
 
             SpawnBeHitEffect(transform.position);
 
@@ -1099,15 +1099,15 @@ public class PlayerControl : MonoBehaviour
                 // Reflected damage is based on the flat phanSatThuong value, not on the damage
                 // taken. It goes through the attacker's armor and is applied before this hero's
                 // own health changes.
-                float[] arr1 = HeroRecipe.Instance.GameDamageCalculationFormula(phanSatThuong, phanSatThuong, 1, enemyArmor, 1);
+                float[] reflectResult = HeroRecipe.Instance.GameDamageCalculationFormula(phanSatThuong, phanSatThuong, 1, enemyArmor, 1);
 
                 if (!isPvP)
                 {
-                    enemy.GetComponent<EnemyControl>().SetHealth(arr1[0], 1);
+                    enemy.GetComponent<EnemyControl>().SetHealth(reflectResult[0], 1);
                 }
                 else
                 {
-                    enemy.GetComponent<PvPPlayerControl>().SetHealthPD(arr1[0], gameObject, 1);
+                    enemy.GetComponent<PvPPlayerControl>().SetHealthPD(reflectResult[0], gameObject, 1);
                 }
             }
 
@@ -1115,35 +1115,35 @@ public class PlayerControl : MonoBehaviour
             // reduction below is taken off; a rival's blow holds its crit already.
             if (isCrit == 2 && !isPvP)
             {
-                arr[0] = arr[0] * 2;
+                damageResult[0] = damageResult[0] * 2;
             }
 
             // Flat reduction equals the stat times its own fraction. For example, boQuaSatThuong
             // 250 gives 0.2 * 250 = 50 points off.
             int valueDef = (int)(ReturnBlockDamage(boQuaSatThuong) * boQuaSatThuong);
 
-            int health = (int)(arr[0] - valueDef);
+            int damage = (int)(damageResult[0] - valueDef);
 
             // Every landed hit costs at least 1 health, even when the reduction is larger than the
             // damage.
-            if (health <= 0)
+            if (damage <= 0)
             {
-                health = 1;
+                damage = 1;
             }
 
-            healthNow -= health;
+            healthNow -= damage;
 
             healthBarTween = healthBarImage.DOFillAmount(healthNow / maxHealthPlayer, 0.5f);
 
             float rdPos = UnityEngine.Random.Range(-0.5f, 0.5f);
 
-            GameObject temp = Instantiate(flyHealth, new Vector2(transform.position.x + rdPos, transform.position.y + 2), Quaternion.identity) as GameObject;
+            GameObject temp = Instantiate(flyHealth, new Vector2(transform.position.x + rdPos, transform.position.y + 2), Quaternion.identity);
 
             temp.GetComponent<MeshRenderer>().sortingOrder = 20;
 
             temp.transform.SetParent(transform);
 
-            temp.GetComponent<TextMesh>().text = health.ToString();
+            temp.GetComponent<TextMesh>().text = damage.ToString();
 
             StartCoroutine(DelayFlyHealth(temp, rdPos));
 
@@ -1188,7 +1188,7 @@ public class PlayerControl : MonoBehaviour
         }
         else
         {
-            GameObject miss = Instantiate(_UIGame.missPrefab, new Vector2(transform.position.x, transform.position.y + 1.5f), Quaternion.identity) as GameObject;
+            GameObject miss = Instantiate(_UIGame.missPrefab, new Vector2(transform.position.x, transform.position.y + 1.5f), Quaternion.identity);
             miss.transform.SetParent(transform);
             miss.transform.DOMoveY(miss.transform.position.y + 1.5f, 0.7f);
             Destroy(miss, 0.7f);
@@ -1200,8 +1200,7 @@ public class PlayerControl : MonoBehaviour
         // Turns a stat into a fraction below 1 that grows more slowly as the stat rises: value /
         // (value + 1000). For example, 250 gives 1 - 1000/1250 = 0.2, 1000 gives 0.5 and 0 gives
         // 0. It serves both as the dodge chance and as the scale for flat damage reduction.
-        float f = 1 - (1000f / (value + 1000f));
-        return f;
+        return 1 - (1000f / (value + 1000f));
     }
 
     IEnumerator DelayFlyHealth(GameObject temp, float rdPos)
@@ -1211,19 +1210,19 @@ public class PlayerControl : MonoBehaviour
         // the hero.
         temp.transform.parent = null;
 
-        float num = 0f;
+        float driftX = 0f;
 
         // The popup keeps drifting to the same side it spawned on.
         if (rdPos > 0)
         {
-            num = UnityEngine.Random.Range(0.1f, 0.7f);
+            driftX = UnityEngine.Random.Range(0.1f, 0.7f);
         }
         else
         {
-            num = UnityEngine.Random.Range(-0.1f, -0.7f);
+            driftX = UnityEngine.Random.Range(-0.1f, -0.7f);
         }
 
-        temp.transform.DOMove(new Vector2(temp.transform.position.x + num, temp.transform.position.y + UnityEngine.Random.Range(1f, 1.5f)), 0.5f).SetEase(Ease.Linear);
+        temp.transform.DOMove(new Vector2(temp.transform.position.x + driftX, temp.transform.position.y + UnityEngine.Random.Range(1f, 1.5f)), 0.5f).SetEase(Ease.Linear);
     }
 
     public void GetHitEnemy(int beHitTypeValue, GameObject enemy)
@@ -1335,7 +1334,7 @@ public class PlayerControl : MonoBehaviour
         // longer.
         int index = UnityEngine.Random.Range(0, 5);
 
-        GameObject temp = Instantiate(_Game.beHitEffect[index], new Vector2(pos.x, pos.y + 1), Quaternion.identity) as GameObject;
+        GameObject temp = Instantiate(_Game.beHitEffect[index], new Vector2(pos.x, pos.y + 1), Quaternion.identity);
         
         if (index == 4)
         {
@@ -1363,7 +1362,7 @@ public class PlayerControl : MonoBehaviour
             maxExpLevelUp = HeroRecipe.Instance.getMaxExpValue(Index - 1, lv);
             levelText.text = lv.ToString();
 
-            GameObject temp = Instantiate(levelUpPrefab, transform.position, Quaternion.identity) as GameObject;
+            GameObject temp = Instantiate(levelUpPrefab, transform.position, Quaternion.identity);
 
             Destroy(temp, 0.633f);
 
@@ -1468,8 +1467,7 @@ public class PlayerControl : MonoBehaviour
         GameObject temp = Instantiate(
             _UIGame.healingPrefab,
             new Vector3(transform.position.x, transform.position.y + 1.5f, -1),
-            Quaternion.identity)
-            as GameObject;
+            Quaternion.identity);
 
         // Popups are drawn above the characters.
         temp.GetComponent<MeshRenderer>().sortingOrder = 20;
