@@ -306,12 +306,12 @@ public class PvPManager : MonoBehaviour {
         string userId = SaveGameController.userId;
         string userName = SaveGameController.userName;
 
-        HeroSlots a = DataControl.Instance.GetHeroSlotObject();
-        RuneData b = DataControl.Instance.GetRune();
-        HeroInfo c = DataControl.Instance.GetObjectHeroInfo();
+        HeroSlots heroSlots = DataControl.Instance.GetHeroSlotObject();
+        RuneData runeData = DataControl.Instance.GetRune();
+        HeroInfo heroInfo = DataControl.Instance.GetObjectHeroInfo();
 
         int idHero = 0;
-        int level = c.lstInfo[idHero].level;
+        int level = heroInfo.lstInfo[idHero].level;
         int[] tempHeroValue = new int[4];
         tempHeroValue = HeroRecipe.Instance.SumValueIndexHero(idHero);
 
@@ -321,10 +321,10 @@ public class PvPManager : MonoBehaviour {
 
         DataControl.Instance.AddHero_Mode_1(idHero, level, (int)valueFight);
 
-        PvPData d = DataControl.Instance.GetPvP_Mode();
+        PvPData pvpData = DataControl.Instance.GetPvP_Mode();
 
         yield return StartCoroutine(SendUserMode1(userId, userName, countryCode, timeZone,
-            JsonUtility.ToJson(a), JsonUtility.ToJson(b), JsonUtility.ToJson(c), JsonUtility.ToJson(d), countryFlag));
+            JsonUtility.ToJson(heroSlots), JsonUtility.ToJson(runeData), JsonUtility.ToJson(heroInfo), JsonUtility.ToJson(pvpData), countryFlag));
     }
 
     /// <summary>
@@ -350,15 +350,15 @@ public class PvPManager : MonoBehaviour {
             string userId = SaveGameController.userId;
             string userName = SaveGameController.userName;
 
-            HeroSlots a = DataControl.Instance.GetHeroSlotObject();
-            RuneData b = DataControl.Instance.GetRune();
-            HeroInfo c = DataControl.Instance.GetObjectHeroInfo();
+            HeroSlots heroSlots = DataControl.Instance.GetHeroSlotObject();
+            RuneData runeData = DataControl.Instance.GetRune();
+            HeroInfo heroInfo = DataControl.Instance.GetObjectHeroInfo();
 
             int idHero1 = lstCheckEnoughHero[0];
             int idHero2 = lstCheckEnoughHero[1];
 
-            int level1 = c.lstInfo[idHero1].level;
-            int level2 = c.lstInfo[idHero2].level;
+            int level1 = heroInfo.lstInfo[idHero1].level;
+            int level2 = heroInfo.lstInfo[idHero2].level;
 
             int[] tempHeroValue1 = new int[4];
             tempHeroValue1 = HeroRecipe.Instance.SumValueIndexHero(idHero1);
@@ -372,10 +372,10 @@ public class PvPManager : MonoBehaviour {
 
             DataControl.Instance.AddHero_Mode_2(idHero1, level1, (int)valueFight1, idHero2, level2, (int)valueFight2);
 
-            PvPData d = DataControl.Instance.GetPvP_Mode();
+            PvPData pvpData = DataControl.Instance.GetPvP_Mode();
 
             yield return StartCoroutine(SendUserMode2(userId, userName, countryCode, timeZone,
-                JsonUtility.ToJson(a), JsonUtility.ToJson(b), JsonUtility.ToJson(c), JsonUtility.ToJson(d), countryFlag));
+                JsonUtility.ToJson(heroSlots), JsonUtility.ToJson(runeData), JsonUtility.ToJson(heroInfo), JsonUtility.ToJson(pvpData), countryFlag));
         }
     }
 
