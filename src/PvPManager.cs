@@ -379,7 +379,7 @@ public class PvPManager : MonoBehaviour {
         }
     }
 
-    IEnumerator SendUserMode1(string userId, string nameL, string countryL, string timeZone,
+    IEnumerator SendUserMode1(string userId, string userName, string country, string timeZone,
         string itemData, string runeData, string skillData, string pvpData, string flag)
     {
         WWWForm form = new WWWForm();
@@ -387,8 +387,8 @@ public class PvPManager : MonoBehaviour {
         form.AddField("InsertNewUserMode1", "");
 
         form.AddField("userID", userId);
-        form.AddField("userName", nameL);
-        form.AddField("country", countryL);
+        form.AddField("userName", userName);
+        form.AddField("country", country);
         form.AddField("timeZone", timeZone);
         form.AddField("itemData", itemData);
         form.AddField("runeData", runeData);
@@ -421,7 +421,7 @@ public class PvPManager : MonoBehaviour {
         }
     }
 
-    IEnumerator SendUserMode2(string userId, string nameL, string countryL, string timeZone,
+    IEnumerator SendUserMode2(string userId, string userName, string country, string timeZone,
         string itemData, string runeData, string skillData, string pvpData, string flag)
     {
         WWWForm form = new WWWForm();
@@ -429,8 +429,8 @@ public class PvPManager : MonoBehaviour {
         form.AddField("InsertNewUserMode2", "");
 
         form.AddField("userID", userId);
-        form.AddField("userName", nameL);
-        form.AddField("country", countryL);
+        form.AddField("userName", userName);
+        form.AddField("country", country);
         form.AddField("timeZone", timeZone);
         form.AddField("itemData", itemData);
         form.AddField("runeData", runeData);

@@ -114,7 +114,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		yield return StartCoroutine(GetLocalTime());
 
 		string userId = SaveGameController.userId;
-		string nameL = SaveGameController.userName;
+		string userName = SaveGameController.userName;
 
 		HeroSlots heroSlot = DataControl.Instance.GetHeroSlotObject();
 
@@ -140,7 +140,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 		PvPData pvpData = DataControl.Instance.GetPvP_Mode();
 
-		yield return StartCoroutine(SendUserMode1(userId, nameL, countryCode, timeZone, JsonUtility.ToJson(heroSlot), JsonUtility.ToJson(runeData), JsonUtility.ToJson(heroInfo), JsonUtility.ToJson(pvpData), countryFlag));
+		yield return StartCoroutine(SendUserMode1(userId, userName, countryCode, timeZone, JsonUtility.ToJson(heroSlot), JsonUtility.ToJson(runeData), JsonUtility.ToJson(heroInfo), JsonUtility.ToJson(pvpData), countryFlag));
 	}
 
 
@@ -190,14 +190,14 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		myEnergyText.text = DataControl.Instance.getUserPvP.energy + "/5";
 	}
 
-	IEnumerator SendUserMode1(string userId, string nameL, string countryL, string timeZone, string itemData, string runeData, string skillData, string pvpData, string flag)
+	IEnumerator SendUserMode1(string userId, string userName, string country, string timeZone, string itemData, string runeData, string skillData, string pvpData, string flag)
 	{
 		WWWForm form = new WWWForm();
 
 		form.AddField("InsertNewUserMode1", "");
 		form.AddField("userID", userId);
-		form.AddField("userName", nameL);
-		form.AddField("country", countryL);
+		form.AddField("userName", userName);
+		form.AddField("country", country);
 		form.AddField("timeZone", timeZone);
 		form.AddField("itemData", itemData);
 		form.AddField("runeData", runeData);

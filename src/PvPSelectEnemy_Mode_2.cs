@@ -403,12 +403,12 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour {
         }
     }
 
-    private IEnumerator SendUserMode2(string userId, string nameL, string countryL, string timeZone, string itemData, string runeData, string skillData, string pvpData, string flag) {
+    private IEnumerator SendUserMode2(string userId, string userName, string country, string timeZone, string itemData, string runeData, string skillData, string pvpData, string flag) {
         WWWForm form = new WWWForm();
         form.AddField("InsertNewUserMode2", "");
         form.AddField("userID", userId);
-        form.AddField("userName", nameL);
-        form.AddField("country", countryL);
+        form.AddField("userName", userName);
+        form.AddField("country", country);
         form.AddField("timeZone", timeZone);
         form.AddField("itemData", itemData);
         form.AddField("runeData", runeData);
