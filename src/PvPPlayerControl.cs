@@ -539,13 +539,13 @@ public class PvPPlayerControl : MonoBehaviour {
 	}
 	private void MoveX(Spine.Event e)
 	{
-		int a = e.Int;
+		int distance = e.Int;
 		// The event int is in hundredths of a unit along the facing direction. For example, 50
 		// moves 0.5 units over 0.03 s.
 		if (anim.skeleton.FlipX)
-			transform.DOMoveX(transform.position.x - a/100f, 0.03f).SetEase(Ease.Linear);
+			transform.DOMoveX(transform.position.x - distance/100f, 0.03f).SetEase(Ease.Linear);
 		else
-			transform.DOMoveX(transform.position.x + a/100f, 0.03f).SetEase(Ease.Linear);
+			transform.DOMoveX(transform.position.x + distance/100f, 0.03f).SetEase(Ease.Linear);
 	}
 	private void EventData(Spine.Event e)
 	{
@@ -1141,9 +1141,9 @@ public class PvPPlayerControl : MonoBehaviour {
 	void SpawnBeHitEffect(Vector2 pos)
 	{
 		// The draw yields effect index 0 to 4. Index 4 lives 0.5 s and the others 0.267 s.
-		int x = Random.Range (0, 5);
-		GameObject temp = Instantiate (_Game.beHitEffect[x], new Vector2 (pos.x, pos.y + 1), Quaternion.identity);
-		if (x == 4)
+		int effectIndex = Random.Range (0, 5);
+		GameObject temp = Instantiate (_Game.beHitEffect[effectIndex], new Vector2 (pos.x, pos.y + 1), Quaternion.identity);
+		if (effectIndex == 4)
 			Destroy (temp, 0.5f);
 		else
 			Destroy (temp, 0.267f);
