@@ -69,7 +69,7 @@ public class PvPGameManager : MonoBehaviour
         // The upper bound is exclusive, so this picks 0, 1 or 2 and the map array needs at least
         // three entries.
         int rd = UnityEngine.Random.Range(0, 3);
-        GameObject _map = Instantiate(map[rd], new Vector3(0f, 0f, 0f), Quaternion.identity);
+        Instantiate(map[rd], new Vector3(0f, 0f, 0f), Quaternion.identity);
     }
 
     void SpawnHero_Mode_1()

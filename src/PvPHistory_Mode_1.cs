@@ -127,8 +127,7 @@ public class PvPHistory_Mode_1 : MonoBehaviour
                             isAttack = int.Parse(element.InnerText);
 
                     }
-                    H_Mode_1 h_Mode_1 = new H_Mode_1(idBattle, idComperit, nameComperit,rankComperit, userRank, skillData, pvpData, comSkillData, comPvpData, countryComperit, victory,isAttack);
-                    lstHistory.history.Add(h_Mode_1);
+                    lstHistory.history.Add(new H_Mode_1(idBattle, idComperit, nameComperit,rankComperit, userRank, skillData, pvpData, comSkillData, comPvpData, countryComperit, victory,isAttack));
                 }
                 ShowUI();
             }

@@ -763,8 +763,7 @@ public class PvPPlayerControl : MonoBehaviour {
     {
         // The int overload returns 0 to 3. Case 0 always attacks, and each skill case falls back
         // to a basic attack while that skill is cooling down.
-        int x = Random.Range(0, 4);
-        switch (x)
+        switch (Random.Range(0, 4))
         {
             case 0:
                 isAttack = true;
