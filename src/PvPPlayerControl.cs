@@ -980,7 +980,7 @@ public class PvPPlayerControl : MonoBehaviour {
         float enemyArmor = enemy.GetComponent<PlayerControl>().armorPlayer;
         // The dodge roll here is a flat one: a draw of 0 to 999 at or below neTranh is a miss.
         // This path applies boQuaSatThuong as a flat amount and reflects nothing.
-        if (Random.Range(0, 1000) > (int)neTranh)
+        if (Random.Range(0, 1000) > neTranh)
         {
             SpawnBeHitEffect(this.transform.position);
             if (healthBarTween != null)
