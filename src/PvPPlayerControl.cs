@@ -1239,7 +1239,7 @@ public class PvPPlayerControl : MonoBehaviour {
 	{
 		int[] value = new int[4];
 		// Each hero has four gear slots, and each slot contributes its flat item stats.
-		for (int i = 0; i < 4; i++) //Mỗi hero lấy value index item 4 ô -----
+		for (int i = 0; i < Constants.SLOT_ARRAY_LENGTH; i++) //Mỗi hero lấy value index item 4 ô -----
 		{
 			value [0] += heroSlot.lstItemSlots [idHero].lstSlot[i].healthItem;
             value [1] += heroSlot.lstItemSlots [idHero].lstSlot [i].damageItem;

@@ -485,7 +485,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
     private int[] GetValueIndexItem(int idHero, HeroSlots heroSlot)
     {
         int[] temp = new int[4];
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Constants.SLOT_ARRAY_LENGTH; i++)
         {
             temp[0] = temp[0] + heroSlot.lstItemSlots[idHero].lstSlot[i].healthItem;
             temp[1] = temp[1] + heroSlot.lstItemSlots[idHero].lstSlot[i].damageItem;
