@@ -66,9 +66,9 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 	IEnumerator GetEnemy(string _userId, int type, int isRefresh)
 	{
-		string linkNewPlayer = "http://game-server.example/PVPMode.php?GetCompetitor=" + type + "&userID=" + WWW.EscapeURL(_userId) + "&isRefresh=" + isRefresh;
+		string url = "http://game-server.example/PVPMode.php?GetCompetitor=" + type + "&userID=" + WWW.EscapeURL(_userId) + "&isRefresh=" + isRefresh;
 
-		var w = new WWW(linkNewPlayer);
+		var w = new WWW(url);
 		yield return w;
 		if (w.error != null)
 		{
@@ -182,11 +182,11 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 	void ShowUIPlayer()
 	{
-		PvPData pVPData = JsonUtility.FromJson<PvPData>(DataControl.Instance.getUserPvP.pvpData);
+		PvPData pvpData = JsonUtility.FromJson<PvPData>(DataControl.Instance.getUserPvP.pvpData);
 
 		// setup name ,rank and power of player
 		myRankText.text = DataControl.Instance.getUserPvP.rankMode1.ToString();
-		myPowerText.text = pVPData.powerHeroPickMode1.ToString();
+		myPowerText.text = pvpData.powerHeroPickMode1.ToString();
 		myEnergyText.text = DataControl.Instance.getUserPvP.energy + "/5";
 	}
 
@@ -205,8 +205,8 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		form.AddField("pvpData", pvpData);
 		form.AddField("flag", flag);
 
-        var siteToVisit2 = "http://game-server.example/PVPMode.php";
-		WWW w = new WWW(siteToVisit2, form);
+        var url = "http://game-server.example/PVPMode.php";
+		WWW w = new WWW(url, form);
 		yield return w;
 		if (w.error != null)
 		{
@@ -234,9 +234,9 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 	IEnumerator GetLocalTime()
 	{
-		string ip = "http://api.ipstack.com/check?access_key=YOUR_IPSTACK_ACCESS_KEY&format=1";
+		string url = "http://api.ipstack.com/check?access_key=YOUR_IPSTACK_ACCESS_KEY&format=1";
 
-		var w = new WWW(ip);
+		var w = new WWW(url);
 		yield return w;
 		if (w.error != null)
 		{
@@ -246,11 +246,11 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		}
 		else
 		{
-			TimeServer tempTime = JsonUtility.FromJson<TimeServer>(w.text);
+			TimeServer timeServer = JsonUtility.FromJson<TimeServer>(w.text);
 
-			countryCode = tempTime.country_code;
-			countryFlag = tempTime.location.country_flag;
-			timeZone = tempTime.time_zone.id;
+			countryCode = timeServer.country_code;
+			countryFlag = timeServer.location.country_flag;
+			timeZone = timeServer.time_zone.id;
 		}
 	}
 
@@ -366,10 +366,10 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 	IEnumerator SubEnergy(string userID)
 	{
-		string linkCreate = "http://game-server.example/PVPMode.php?DecreaseEnergy&userID=" + WWW.EscapeURL(userID);
+		string url = "http://game-server.example/PVPMode.php?DecreaseEnergy&userID=" + WWW.EscapeURL(userID);
 
 		WWWForm form = new WWWForm();
-		var w = new WWW(linkCreate);
+		var w = new WWW(url);
 		yield return w;
 		if (w.error != null)
 		{
@@ -416,14 +416,14 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 	IEnumerator AddEnergy(string userID)
 	{
-		string linkCreate = "http://game-server.example/PVPMode.php";
+		string url = "http://game-server.example/PVPMode.php";
 
 		WWWForm form = new WWWForm();
 
 		form.AddField("ResetEnergy", "");
 		form.AddField("userID", userID);
 
-		WWW w = new WWW(linkCreate, form);
+		WWW w = new WWW(url, form);
 		yield return w;
 		if (w.error != null)
 		{
@@ -500,7 +500,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
     IEnumerator UpdateEquipmentForUser(string userID, string itemData, string runeData, string skillData)
 	{
-		string linkCreate = "http://game-server.example/PVPMode.php";
+		string url = "http://game-server.example/PVPMode.php";
 
 		WWWForm form = new WWWForm();
 
@@ -510,7 +510,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		form.AddField("runeData", runeData);
 		form.AddField("skillData", skillData);
 
-		WWW w = new WWW(linkCreate, form);
+		WWW w = new WWW(url, form);
 		yield return w;
 		if (w.error != null)
 		{
@@ -551,17 +551,17 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 			www.Dispose();
 			yield break;
 		}
-		Texture2D FlagImage = www.texture;
+		Texture2D texture = www.texture;
 		www.Dispose();
-		flagImage.sprite = Sprite.Create(FlagImage, new Rect(0, 0, FlagImage.width, FlagImage.height), new Vector2(0, 0));
+		flagImage.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
 		flagImage.gameObject.SetActive(true);
 	}
 
 	IEnumerator GetUser(string userID)
 	{
-		string linkCreate = "http://game-server.example/PVPMode.php?GetUser&userID=" + WWW.EscapeURL(userID);
+		string url = "http://game-server.example/PVPMode.php?GetUser&userID=" + WWW.EscapeURL(userID);
 
-		WWW w = new WWW(linkCreate);
+		WWW w = new WWW(url);
 		yield return w;
 		if (w.error != null)
 		{
@@ -591,9 +591,9 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 				DataControl.Instance.getUserPvP = JsonUtility.FromJson<GetUserPvP>(w.text);
 
-				PvPData pVPData = JsonUtility.FromJson<PvPData>(DataControl.Instance.getUserPvP.pvpData);
+				PvPData pvpData = JsonUtility.FromJson<PvPData>(DataControl.Instance.getUserPvP.pvpData);
 
-				myPowerText.text = pVPData.powerHeroPickMode1.ToString();
+				myPowerText.text = pvpData.powerHeroPickMode1.ToString();
 				myEnergyText.text = DataControl.Instance.getUserPvP.energy + "/5";
 
 				GetEnemyMode1();
