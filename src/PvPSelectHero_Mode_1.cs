@@ -157,7 +157,7 @@ public class PvPSelectHero_Mode_1 : MonoBehaviour
 
     IEnumerator UpdatePlayerForUser(string userID, string pvpData)
     {
-        string urlGetAll = "http://game-server.example/PVPMode.php";
+        string url = "http://game-server.example/PVPMode.php";
         WWWForm form = new WWWForm();
 
         //create a key value pair of post name and the variable to pass along
@@ -166,7 +166,7 @@ public class PvPSelectHero_Mode_1 : MonoBehaviour
         form.AddField("pvpData", pvpData);
 
         //Create a new WWW request, passing along the url and form (key value pairs) we just created
-        WWW w1 = new WWW(urlGetAll, form);
+        WWW w1 = new WWW(url, form);
         yield return w1;
 
 
@@ -198,8 +198,8 @@ public class PvPSelectHero_Mode_1 : MonoBehaviour
 
     IEnumerator GetUser(string userID)
     {
-        string urlGetAll = "http://game-server.example/PVPMode.php?GetUser&userID=" + WWW.EscapeURL(userID ?? "");
-        WWW w1 = new WWW(urlGetAll);
+        string url = "http://game-server.example/PVPMode.php?GetUser&userID=" + WWW.EscapeURL(userID ?? "");
+        WWW w1 = new WWW(url);
         yield return w1;
 
         if(w1.error != null)
