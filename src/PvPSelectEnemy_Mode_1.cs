@@ -15,7 +15,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 	PvPSelectEnemy_Mode_1 pvpSelectEnemy;
 
-	GameObject leaderboardTemp;
+	GameObject panelTemp;
 	public GameObject loadingTemp;
 	private PvPManager _PvP;
 	private TopControl _Top;
@@ -301,35 +301,35 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 	public void ButtonLeaderboard()
 	{
-		leaderboardTemp = Instantiate(Resources.Load(strLeaderboard, typeof(GameObject))) as GameObject;
-		leaderboardTemp.transform.SetParent(_Top.parentTop);
-		leaderboardTemp.transform.localScale = new Vector3(1, 1, 1);
-		leaderboardTemp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<PvPLeaderboard_Mode_1>().GetObject(pvpSelectEnemy);
+		panelTemp = Instantiate(Resources.Load(strLeaderboard, typeof(GameObject))) as GameObject;
+		panelTemp.transform.SetParent(_Top.parentTop);
+		panelTemp.transform.localScale = new Vector3(1, 1, 1);
+		panelTemp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+		panelTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+		panelTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+		panelTemp.GetComponent<PvPLeaderboard_Mode_1>().GetObject(pvpSelectEnemy);
 	}
 
 	public void ButtonHistory()
 	{
-		leaderboardTemp = Instantiate(Resources.Load(strHistory, typeof(GameObject))) as GameObject;
-		leaderboardTemp.transform.SetParent(_Top.parentTop);
-		leaderboardTemp.transform.localScale = new Vector3(1, 1, 1);
-		leaderboardTemp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<PvPHistory_Mode_1>().GetObject(pvpSelectEnemy);
+		panelTemp = Instantiate(Resources.Load(strHistory, typeof(GameObject))) as GameObject;
+		panelTemp.transform.SetParent(_Top.parentTop);
+		panelTemp.transform.localScale = new Vector3(1, 1, 1);
+		panelTemp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+		panelTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+		panelTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+		panelTemp.GetComponent<PvPHistory_Mode_1>().GetObject(pvpSelectEnemy);
 	}
 
 	public void ButtonReward()
 	{
-		leaderboardTemp = Instantiate(Resources.Load(strReward, typeof(GameObject))) as GameObject;
-		leaderboardTemp.transform.SetParent(_Top.parentTop);
-		leaderboardTemp.transform.localScale = new Vector3(1, 1, 1);
-		leaderboardTemp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<PvPReward_Mode_1>().GetObject(pvpSelectEnemy);
+		panelTemp = Instantiate(Resources.Load(strReward, typeof(GameObject))) as GameObject;
+		panelTemp.transform.SetParent(_Top.parentTop);
+		panelTemp.transform.localScale = new Vector3(1, 1, 1);
+		panelTemp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+		panelTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+		panelTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+		panelTemp.GetComponent<PvPReward_Mode_1>().GetObject(pvpSelectEnemy);
 	}
 
 	public void ButtonClose()

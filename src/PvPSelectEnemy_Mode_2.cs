@@ -8,7 +8,7 @@ using I2.Loc;
 using UnityEngine.SceneManagement;
 
 public class PvPSelectEnemy_Mode_2 : MonoBehaviour {
-    private GameObject Temp;
+    private GameObject panelTemp;
 
     private string strLeaderboard = "Dialogs/PvP/PanelLeaderboard_Mode_2";
     private string strHistory = "Dialogs/PvP/PanelHistory_Mode_2";
@@ -238,33 +238,33 @@ public class PvPSelectEnemy_Mode_2 : MonoBehaviour {
     }
 
     public void ButtonReward() {
-        Temp = Instantiate(Resources.Load(strReward, typeof(GameObject))) as GameObject;
-        Temp.transform.SetParent(_Top.parentTop);
-        Temp.transform.localScale = new Vector3(1f, 1f, 1f);
-        Temp.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
-        Temp.GetComponent<RectTransform>().offsetMin = new Vector2(0f, 0f);
-        Temp.GetComponent<RectTransform>().offsetMax = new Vector2(0f, 0f);
-        Temp.GetComponent<PvPReward_Mode_2>().GetObject(pvpSelectEnemy);
+        panelTemp = Instantiate(Resources.Load(strReward, typeof(GameObject))) as GameObject;
+        panelTemp.transform.SetParent(_Top.parentTop);
+        panelTemp.transform.localScale = new Vector3(1f, 1f, 1f);
+        panelTemp.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
+        panelTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0f, 0f);
+        panelTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0f, 0f);
+        panelTemp.GetComponent<PvPReward_Mode_2>().GetObject(pvpSelectEnemy);
     }
 
     public void ButtonHistory() {
-        Temp = Instantiate(Resources.Load(strHistory, typeof(GameObject))) as GameObject;
-        Temp.transform.SetParent(_Top.parentTop);
-        Temp.transform.localScale = new Vector3(1f, 1f, 1f);
-        Temp.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
-        Temp.GetComponent<RectTransform>().offsetMin = new Vector2(0f, 0f);
-        Temp.GetComponent<RectTransform>().offsetMax = new Vector2(0f, 0f);
-        Temp.GetComponent<PvPHistory_Mode_2>().GetObject(pvpSelectEnemy);
+        panelTemp = Instantiate(Resources.Load(strHistory, typeof(GameObject))) as GameObject;
+        panelTemp.transform.SetParent(_Top.parentTop);
+        panelTemp.transform.localScale = new Vector3(1f, 1f, 1f);
+        panelTemp.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
+        panelTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0f, 0f);
+        panelTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0f, 0f);
+        panelTemp.GetComponent<PvPHistory_Mode_2>().GetObject(pvpSelectEnemy);
     }
 
     public void ButtonLeaderboard() {
-        Temp = Instantiate(Resources.Load(strLeaderboard, typeof(GameObject))) as GameObject;
-        Temp.transform.SetParent(_Top.parentTop);
-        Temp.transform.localScale = new Vector3(1f, 1f, 1f);
-        Temp.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
-        Temp.GetComponent<RectTransform>().offsetMin = new Vector2(0f, 0f);
-        Temp.GetComponent<RectTransform>().offsetMax = new Vector2(0f, 0f);
-        Temp.GetComponent<PvPLeaderbroad_Mode_2>().GetObject(pvpSelectEnemy);
+        panelTemp = Instantiate(Resources.Load(strLeaderboard, typeof(GameObject))) as GameObject;
+        panelTemp.transform.SetParent(_Top.parentTop);
+        panelTemp.transform.localScale = new Vector3(1f, 1f, 1f);
+        panelTemp.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
+        panelTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0f, 0f);
+        panelTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0f, 0f);
+        panelTemp.GetComponent<PvPLeaderbroad_Mode_2>().GetObject(pvpSelectEnemy);
     }
 
     public void ButtonClose() {
