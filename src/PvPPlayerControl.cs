@@ -539,13 +539,13 @@ public class PvPPlayerControl : MonoBehaviour {
 	}
 	private void MoveX(Spine.Event e)
 	{
-		int a = e.Int;
+		int distance = e.Int;
 		// The event int is in hundredths of a unit along the facing direction. For example, 50
 		// moves 0.5 units over 0.03 s.
 		if (anim.skeleton.FlipX)
-			transform.DOMoveX(transform.position.x - a/100f, 0.03f).SetEase(Ease.Linear);
+			transform.DOMoveX(transform.position.x - distance/100f, 0.03f).SetEase(Ease.Linear);
 		else
-			transform.DOMoveX(transform.position.x + a/100f, 0.03f).SetEase(Ease.Linear);
+			transform.DOMoveX(transform.position.x + distance/100f, 0.03f).SetEase(Ease.Linear);
 	}
 	private void EventData(Spine.Event e)
 	{
@@ -763,8 +763,7 @@ public class PvPPlayerControl : MonoBehaviour {
     {
         // The int overload returns 0 to 3. Case 0 always attacks, and each skill case falls back
         // to a basic attack while that skill is cooling down.
-        int x = Random.Range(0, 4);
-        switch (x)
+        switch (Random.Range(0, 4))
         {
             case 0:
                 isAttack = true;
@@ -981,7 +980,7 @@ public class PvPPlayerControl : MonoBehaviour {
         float enemyArmor = enemy.GetComponent<PlayerControl>().armorPlayer;
         // The dodge roll here is a flat one: a draw of 0 to 999 at or below neTranh is a miss.
         // This path applies boQuaSatThuong as a flat amount and reflects nothing.
-        if (Random.Range(0, 1000) > (int)neTranh)
+        if (Random.Range(0, 1000) > neTranh)
         {
             SpawnBeHitEffect(this.transform.position);
             if (healthBarTween != null)
@@ -1141,9 +1140,9 @@ public class PvPPlayerControl : MonoBehaviour {
 	void SpawnBeHitEffect(Vector2 pos)
 	{
 		// The draw yields effect index 0 to 4. Index 4 lives 0.5 s and the others 0.267 s.
-		int x = Random.Range (0, 5);
-		GameObject temp = Instantiate (_Game.beHitEffect[x], new Vector2 (pos.x, pos.y + 1), Quaternion.identity);
-		if (x == 4)
+		int effectIndex = Random.Range (0, 5);
+		GameObject temp = Instantiate (_Game.beHitEffect[effectIndex], new Vector2 (pos.x, pos.y + 1), Quaternion.identity);
+		if (effectIndex == 4)
 			Destroy (temp, 0.5f);
 		else
 			Destroy (temp, 0.267f);
@@ -1240,7 +1239,7 @@ public class PvPPlayerControl : MonoBehaviour {
 	{
 		int[] value = new int[4];
 		// Each hero has four gear slots, and each slot contributes its flat item stats.
-		for (int i = 0; i < 4; i++) //Mỗi hero lấy value index item 4 ô -----
+		for (int i = 0; i < Constants.SLOT_ARRAY_LENGTH; i++) //Mỗi hero lấy value index item 4 ô -----
 		{
 			value [0] += heroSlot.lstItemSlots [idHero].lstSlot[i].healthItem;
             value [1] += heroSlot.lstItemSlots [idHero].lstSlot [i].damageItem;

@@ -15,7 +15,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 	PvPSelectEnemy_Mode_1 pvpSelectEnemy;
 
-	GameObject leaderboardTemp;
+	GameObject panelTemp;
 	public GameObject loadingTemp;
 	private PvPManager _PvP;
 	private TopControl _Top;
@@ -66,9 +66,9 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 	IEnumerator GetEnemy(string _userId, int type, int isRefresh)
 	{
-		string linkNewPlayer = "http://game-server.example/PVPMode.php?GetCompetitor=" + type + "&userID=" + WWW.EscapeURL(_userId) + "&isRefresh=" + isRefresh;
+		string url = "http://game-server.example/PVPMode.php?GetCompetitor=" + type + "&userID=" + WWW.EscapeURL(_userId) + "&isRefresh=" + isRefresh;
 
-		var w = new WWW(linkNewPlayer);
+		var w = new WWW(url);
 		yield return w;
 		if (w.error != null)
 		{
@@ -114,7 +114,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		yield return StartCoroutine(GetLocalTime());
 
 		string userId = SaveGameController.userId;
-		string nameL = SaveGameController.userName;
+		string userName = SaveGameController.userName;
 
 		HeroSlots heroSlot = DataControl.Instance.GetHeroSlotObject();
 
@@ -140,7 +140,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 		PvPData pvpData = DataControl.Instance.GetPvP_Mode();
 
-		yield return StartCoroutine(SendUserMode1(userId, nameL, countryCode, timeZone, JsonUtility.ToJson(heroSlot), JsonUtility.ToJson(runeData), JsonUtility.ToJson(heroInfo), JsonUtility.ToJson(pvpData), countryFlag));
+		yield return StartCoroutine(SendUserMode1(userId, userName, countryCode, timeZone, JsonUtility.ToJson(heroSlot), JsonUtility.ToJson(runeData), JsonUtility.ToJson(heroInfo), JsonUtility.ToJson(pvpData), countryFlag));
 	}
 
 
@@ -182,22 +182,22 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 	void ShowUIPlayer()
 	{
-		PvPData pVPData = JsonUtility.FromJson<PvPData>(DataControl.Instance.getUserPvP.pvpData);
+		PvPData pvpData = JsonUtility.FromJson<PvPData>(DataControl.Instance.getUserPvP.pvpData);
 
 		// setup name ,rank and power of player
 		myRankText.text = DataControl.Instance.getUserPvP.rankMode1.ToString();
-		myPowerText.text = pVPData.powerHeroPickMode1.ToString();
+		myPowerText.text = pvpData.powerHeroPickMode1.ToString();
 		myEnergyText.text = DataControl.Instance.getUserPvP.energy + "/5";
 	}
 
-	IEnumerator SendUserMode1(string userId, string nameL, string countryL, string timeZone, string itemData, string runeData, string skillData, string pvpData, string flag)
+	IEnumerator SendUserMode1(string userId, string userName, string country, string timeZone, string itemData, string runeData, string skillData, string pvpData, string flag)
 	{
 		WWWForm form = new WWWForm();
 
 		form.AddField("InsertNewUserMode1", "");
 		form.AddField("userID", userId);
-		form.AddField("userName", nameL);
-		form.AddField("country", countryL);
+		form.AddField("userName", userName);
+		form.AddField("country", country);
 		form.AddField("timeZone", timeZone);
 		form.AddField("itemData", itemData);
 		form.AddField("runeData", runeData);
@@ -205,8 +205,8 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		form.AddField("pvpData", pvpData);
 		form.AddField("flag", flag);
 
-        var siteToVisit2 = "http://game-server.example/PVPMode.php";
-		WWW w = new WWW(siteToVisit2, form);
+        var url = "http://game-server.example/PVPMode.php";
+		WWW w = new WWW(url, form);
 		yield return w;
 		if (w.error != null)
 		{
@@ -234,9 +234,9 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 	IEnumerator GetLocalTime()
 	{
-		string ip = "http://api.ipstack.com/check?access_key=YOUR_IPSTACK_ACCESS_KEY&format=1";
+		string url = "http://api.ipstack.com/check?access_key=YOUR_IPSTACK_ACCESS_KEY&format=1";
 
-		var w = new WWW(ip);
+		var w = new WWW(url);
 		yield return w;
 		if (w.error != null)
 		{
@@ -246,11 +246,11 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		}
 		else
 		{
-			TimeServer tempTime = JsonUtility.FromJson<TimeServer>(w.text);
+			TimeServer timeServer = JsonUtility.FromJson<TimeServer>(w.text);
 
-			countryCode = tempTime.country_code;
-			countryFlag = tempTime.location.country_flag;
-			timeZone = tempTime.time_zone.id;
+			countryCode = timeServer.country_code;
+			countryFlag = timeServer.location.country_flag;
+			timeZone = timeServer.time_zone.id;
 		}
 	}
 
@@ -301,35 +301,35 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 	public void ButtonLeaderboard()
 	{
-		leaderboardTemp = Instantiate(Resources.Load(strLeaderboard, typeof(GameObject))) as GameObject;
-		leaderboardTemp.transform.SetParent(_Top.parentTop);
-		leaderboardTemp.transform.localScale = new Vector3(1, 1, 1);
-		leaderboardTemp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<PvPLeaderboard_Mode_1>().GetObject(pvpSelectEnemy);
+		panelTemp = Instantiate(Resources.Load(strLeaderboard, typeof(GameObject))) as GameObject;
+		panelTemp.transform.SetParent(_Top.parentTop);
+		panelTemp.transform.localScale = new Vector3(1, 1, 1);
+		panelTemp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+		panelTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+		panelTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+		panelTemp.GetComponent<PvPLeaderboard_Mode_1>().GetObject(pvpSelectEnemy);
 	}
 
 	public void ButtonHistory()
 	{
-		leaderboardTemp = Instantiate(Resources.Load(strHistory, typeof(GameObject))) as GameObject;
-		leaderboardTemp.transform.SetParent(_Top.parentTop);
-		leaderboardTemp.transform.localScale = new Vector3(1, 1, 1);
-		leaderboardTemp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<PvPHistory_Mode_1>().GetObject(pvpSelectEnemy);
+		panelTemp = Instantiate(Resources.Load(strHistory, typeof(GameObject))) as GameObject;
+		panelTemp.transform.SetParent(_Top.parentTop);
+		panelTemp.transform.localScale = new Vector3(1, 1, 1);
+		panelTemp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+		panelTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+		panelTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+		panelTemp.GetComponent<PvPHistory_Mode_1>().GetObject(pvpSelectEnemy);
 	}
 
 	public void ButtonReward()
 	{
-		leaderboardTemp = Instantiate(Resources.Load(strReward, typeof(GameObject))) as GameObject;
-		leaderboardTemp.transform.SetParent(_Top.parentTop);
-		leaderboardTemp.transform.localScale = new Vector3(1, 1, 1);
-		leaderboardTemp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
-		leaderboardTemp.GetComponent<PvPReward_Mode_1>().GetObject(pvpSelectEnemy);
+		panelTemp = Instantiate(Resources.Load(strReward, typeof(GameObject))) as GameObject;
+		panelTemp.transform.SetParent(_Top.parentTop);
+		panelTemp.transform.localScale = new Vector3(1, 1, 1);
+		panelTemp.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+		panelTemp.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+		panelTemp.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+		panelTemp.GetComponent<PvPReward_Mode_1>().GetObject(pvpSelectEnemy);
 	}
 
 	public void ButtonClose()
@@ -366,10 +366,10 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 	IEnumerator SubEnergy(string userID)
 	{
-		string linkCreate = "http://game-server.example/PVPMode.php?DecreaseEnergy&userID=" + WWW.EscapeURL(userID);
+		string url = "http://game-server.example/PVPMode.php?DecreaseEnergy&userID=" + WWW.EscapeURL(userID);
 
 		WWWForm form = new WWWForm();
-		var w = new WWW(linkCreate);
+		var w = new WWW(url);
 		yield return w;
 		if (w.error != null)
 		{
@@ -416,14 +416,14 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 	IEnumerator AddEnergy(string userID)
 	{
-		string linkCreate = "http://game-server.example/PVPMode.php";
+		string url = "http://game-server.example/PVPMode.php";
 
 		WWWForm form = new WWWForm();
 
 		form.AddField("ResetEnergy", "");
 		form.AddField("userID", userID);
 
-		WWW w = new WWW(linkCreate, form);
+		WWW w = new WWW(url, form);
 		yield return w;
 		if (w.error != null)
 		{
@@ -485,7 +485,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
     private int[] GetValueIndexItem(int idHero, HeroSlots heroSlot)
     {
         int[] temp = new int[4];
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Constants.SLOT_ARRAY_LENGTH; i++)
         {
             temp[0] = temp[0] + heroSlot.lstItemSlots[idHero].lstSlot[i].healthItem;
             temp[1] = temp[1] + heroSlot.lstItemSlots[idHero].lstSlot[i].damageItem;
@@ -500,7 +500,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
     IEnumerator UpdateEquipmentForUser(string userID, string itemData, string runeData, string skillData)
 	{
-		string linkCreate = "http://game-server.example/PVPMode.php";
+		string url = "http://game-server.example/PVPMode.php";
 
 		WWWForm form = new WWWForm();
 
@@ -510,7 +510,7 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 		form.AddField("runeData", runeData);
 		form.AddField("skillData", skillData);
 
-		WWW w = new WWW(linkCreate, form);
+		WWW w = new WWW(url, form);
 		yield return w;
 		if (w.error != null)
 		{
@@ -551,17 +551,17 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 			www.Dispose();
 			yield break;
 		}
-		Texture2D FlagImage = www.texture;
+		Texture2D texture = www.texture;
 		www.Dispose();
-		flagImage.sprite = Sprite.Create(FlagImage, new Rect(0, 0, FlagImage.width, FlagImage.height), new Vector2(0, 0));
+		flagImage.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
 		flagImage.gameObject.SetActive(true);
 	}
 
 	IEnumerator GetUser(string userID)
 	{
-		string linkCreate = "http://game-server.example/PVPMode.php?GetUser&userID=" + WWW.EscapeURL(userID);
+		string url = "http://game-server.example/PVPMode.php?GetUser&userID=" + WWW.EscapeURL(userID);
 
-		WWW w = new WWW(linkCreate);
+		WWW w = new WWW(url);
 		yield return w;
 		if (w.error != null)
 		{
@@ -591,9 +591,9 @@ public class PvPSelectEnemy_Mode_1 : MonoBehaviour
 
 				DataControl.Instance.getUserPvP = JsonUtility.FromJson<GetUserPvP>(w.text);
 
-				PvPData pVPData = JsonUtility.FromJson<PvPData>(DataControl.Instance.getUserPvP.pvpData);
+				PvPData pvpData = JsonUtility.FromJson<PvPData>(DataControl.Instance.getUserPvP.pvpData);
 
-				myPowerText.text = pVPData.powerHeroPickMode1.ToString();
+				myPowerText.text = pvpData.powerHeroPickMode1.ToString();
 				myEnergyText.text = DataControl.Instance.getUserPvP.energy + "/5";
 
 				GetEnemyMode1();
