@@ -15,7 +15,7 @@ public class TopRankMode2 : MonoBehaviour
     public Image flagImage;
     private string name;
     private string flag;
-    private int[] power = new int[2];//0:ATK   1:HP
+    private int[] power = new int[2];//0, 1: the power of each of the two heroes
     public Text[] powerText;
     public void GetObject(int id, string name, string flag, int power1, int power2)
     {
